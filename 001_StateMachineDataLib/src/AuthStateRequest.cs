@@ -1,0 +1,9 @@
+namespace StateMachineDataLib
+{
+    /// <summary>
+    /// Requests the auth state; it carries no data.
+    /// </summary>
+    public class AuthStateRequest : StateRequest
+    {        
+    }
+}

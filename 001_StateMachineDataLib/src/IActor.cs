@@ -1,0 +1,10 @@
+namespace StateMachineDataLib
+{
+	/// <summary>
+	/// Актор это объект, обладающий состоянием (IsIdle).
+	/// </summary>
+	public interface IActor
+	{
+		bool IsIdle();
+	}
+}

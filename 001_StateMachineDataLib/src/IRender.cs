@@ -1,0 +1,14 @@
+namespace StateMachineDataLib
+{
+	/// <summary>
+	/// Render.
+	/// </summary>
+	public interface IRender
+	{
+		/// <summary>
+		/// Lets callers tell whether Destroy has already taken effect.
+		/// </summary>
+		bool Destroyed { get; }
+		void Destroy();
+	}
+}

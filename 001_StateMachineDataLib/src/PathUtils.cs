@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class PathUtils
+{
+	public static string GetPath(string path)
+	{
+		return Application.dataPath + "/../" + path ;
+	}
+
+	public static string GetRootPath()
+	{
+		return Application.dataPath + "/../";
+	}
+}

@@ -1,0 +1,20 @@
+using DataBaseLib;
+using StateMachineDataLib;
+
+namespace MosaicStateLib
+{
+    /// <summary>
+    /// Marks which bonus is selected. It uses the BonusPanel group, so it is queued with the other
+    /// bonus panel effects.
+    /// </summary>
+    public class RefreshBonusSelectionFxProcess : FxProcess
+    {
+        public readonly BonusType BonusType;
+
+        public RefreshBonusSelectionFxProcess(BonusType bonusType)
+            : base(GroupType.BonusPanel)
+        {
+            BonusType = bonusType;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace UtilsLib
+{
+    /// <summary>
+    /// Three-way comparison returning CompareResult.
+    /// </summary>
+    public interface ICompare<T>
+    {
+        CompareResult Compare(T other);
+    }
+}

@@ -1,0 +1,18 @@
+using CategoryTheoryLib;
+using DataBaseLib;
+
+namespace PuzzleStateLib
+{
+	/// <summary>
+	/// Iteration is the number of random swaps used to shuffle the puzzle.
+	/// </summary>
+	class Puzzle8StartSettings: StartSettings
+	{
+		public readonly int Iteration;
+
+		public Puzzle8StartSettings(int iteration, int row, int column, Index1<EpisodeSet> levelIndex): base(row, column, PuzzleType.Puzzle8, levelIndex)
+		{
+			this.Iteration = iteration;
+		}
+	}
+}
