@@ -121,7 +121,7 @@ namespace CategoryTheoryLib
 	}
 
 	/// <summary>
-	/// Index2 has only equality, and Compare returns UnComparable for any two different indexes.
+	/// Index2 has only equality, and Compare returns Undef for any two different indexes.
 	/// </summary>
 	public struct Index2<T> : ICompare<Index2<T>>{
 		private int ValueProp1;
@@ -179,7 +179,7 @@ namespace CategoryTheoryLib
 			if (Value1 == other.Value1 && Value2 == other.Value2) {
 				return CompareResult.Equal;
     		} else {
-				return CompareResult.UnComparable;
+				return CompareResult.Undef;
 			}
         }
 

@@ -203,7 +203,7 @@ namespace PuzzleStateLib
             // axis.
             if (tileEl.Compare(parentMinEl) == CompareResult.Less)
                 projectorVar.SetProj(ref tileCoord, parentMinEl);
-            if (tileEl.Compare(parentMaxEl) == CompareResult.More)
+            if (tileEl.Compare(parentMaxEl) == CompareResult.Greater)
                 projectorVar.SetProj(ref tileCoord, parentMaxEl);
             // The fixed axis always comes from the dragged tile, which keeps the tile on its own
             // row or column.
