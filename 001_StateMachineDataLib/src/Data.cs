@@ -95,19 +95,19 @@ namespace StateMachineDataLib {
 		}
 
 		/// <summary>
-		/// Picks thousand and decimal separators per language; any language not listed uses
-		/// comma_point.
+		/// Picks the thousands separator per language; any language not listed uses
+		/// Comma.
 		/// </summary>
 		static NumberSplitterType GetNumberSplitterType(string languageId) {
 			switch (languageId) {
 				case "it":
-					return NumberSplitterType.point_space;
+					return NumberSplitterType.Dot;
 				case "nl":
-					return NumberSplitterType.point_space;
+					return NumberSplitterType.Dot;
 				case "fr":
-					return NumberSplitterType.space_comma;
+					return NumberSplitterType.Space;
 				default:
-					return NumberSplitterType.comma_point;
+					return NumberSplitterType.Comma;
 			}
 		}
 
@@ -118,9 +118,9 @@ namespace StateMachineDataLib {
 			LoadDataBaseBundle2(DataBase.DialogTable, AssetBundleManager.AssetType.LocalizationDialog, languageId);
 			LoadDataBaseBundleFromFile(DataBase.MosaicTable, AssetBundleManager.AssetType.LocalizationMosaics, languageId);
 			// Episode asset types are taken as consecutive enum values counted from
-			// LocalizationEpisode1.
+			// LocalizationAddon1.
 			foreach (var i in 1.Traverse()) {
-				LoadDataBaseBundleFromFile(DataBase.LocalizedTextTable, AssetBundleManager.AssetType.LocalizationEpisode1 + i, languageId);
+				LoadDataBaseBundleFromFile(DataBase.LocalizedTextTable, AssetBundleManager.AssetType.LocalizationAddon1 + i, languageId);
 			}
 		}
 	}

@@ -38,15 +38,15 @@ namespace StateMachineDataLib
       this.Localizer = (ILocalizer) stateMachineStpSmLoc;
       this.CaptionFrame = stateMachineGf.CreateGameObjectGui(this.GetChild("CaptionFrame"));
       this.Caption = stateMachineGf.CreateTextGui(this.CaptionFrame.GetChild("Caption"));
-      this.EasyButton = stateMachineGf.CreateRadioButtonGui(LocalizedTextType.DifficultyPanel_EasyButton, this.GetChild("EasyButton"));
-      this.NormalButton = stateMachineGf.CreateRadioButtonGui(LocalizedTextType.DifficultyPanel_NormalButton, this.GetChild("NormalButton"));
-      this.ExpertButton = stateMachineGf.CreateRadioButtonGui(LocalizedTextType.DifficultyPanel_ExpertButton, this.GetChild("ExpertButton"));
-      this.ZenButton = stateMachineGf.CreateRadioButtonGui(LocalizedTextType.DifficultyPanel_ZenButton, this.GetChild("ZenButton"));
+      this.EasyButton = stateMachineGf.CreateRadioButtonGui(LocalizedTextType.DifficultyEasyButton, this.GetChild("EasyButton"));
+      this.NormalButton = stateMachineGf.CreateRadioButtonGui(LocalizedTextType.DifficultyNormalButton, this.GetChild("NormalButton"));
+      this.ExpertButton = stateMachineGf.CreateRadioButtonGui(LocalizedTextType.DifficultyExpertButton, this.GetChild("ExpertButton"));
+      this.ZenButton = stateMachineGf.CreateRadioButtonGui(LocalizedTextType.DifficultyZenButton, this.GetChild("ZenButton"));
       this.EasyDescription = stateMachineGf.CreateTextGui(this.GetChild("EasyDescription"));
       this.NormalDescription = stateMachineGf.CreateTextGui(this.GetChild("NormalDescription"));
       this.ExpertDescription = stateMachineGf.CreateTextGui(this.GetChild("ExpertDescription"));
       this.ZenDescription = stateMachineGf.CreateTextGui(this.GetChild("ZenDescription"));
-      this.OkButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.General_Ok, this.GetChild("OkButton"));
+      this.OkButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.Ok, this.GetChild("OkButton"));
     }
 
     /// <summary>
@@ -80,15 +80,15 @@ namespace StateMachineDataLib
     /// </summary>
     public void RefreshLocalization()
     {
-      this.Caption.SetText(this.Localizer.GetLocalizedText(LocalizedTextType.DifficultyPanel_Caption));
+      this.Caption.SetText(this.Localizer.GetLocalizedText(LocalizedTextType.DifficultyCaption));
       this.EasyButton.RefreshLocalization();
       this.NormalButton.RefreshLocalization();
       this.ExpertButton.RefreshLocalization();
       this.ZenButton.RefreshLocalization();
-      this.EasyDescription.SetText(this.Localizer.GetLocalizedText(LocalizedTextType.LevelList_SelectPanel_EasyModeDescription));
-      this.NormalDescription.SetText(this.Localizer.GetLocalizedText(LocalizedTextType.LevelList_SelectPanel_NormalModeDescription));
-      this.ExpertDescription.SetText(this.Localizer.GetLocalizedText(LocalizedTextType.LevelList_SelectPanel_ExpertModeDescription));
-      this.ZenDescription.SetText(this.Localizer.GetLocalizedText(LocalizedTextType.LevelList_SelectPanel_ZenModeDescription));
+      this.EasyDescription.SetText(this.Localizer.GetLocalizedText(LocalizedTextType.DifficultyEasyDescription));
+      this.NormalDescription.SetText(this.Localizer.GetLocalizedText(LocalizedTextType.DifficultyNormalDescription));
+      this.ExpertDescription.SetText(this.Localizer.GetLocalizedText(LocalizedTextType.DifficultyExpertDescription));
+      this.ZenDescription.SetText(this.Localizer.GetLocalizedText(LocalizedTextType.DifficultyZenDescription));
     }
 
     /// <summary>

@@ -49,6 +49,14 @@ namespace StateMachineDataLib
       LevelMenu,
       Question,
       Shop,
+      BonusData,
+      MakeMoveRequest,
+      MosaicFxProcess,
+      StandardFxProcess,
+      AfterStartMosaicFxProcess,
+      DeleteFxProcess,
+      WaitAfterShowGridResultFxProcess1,
+      Sync,
     }
   }
 }

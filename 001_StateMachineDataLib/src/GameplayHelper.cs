@@ -29,6 +29,7 @@ namespace StateMachineDataLib {
 
 		public static Index1<EpisodeSet> MainEpisodeIndex = new Index1<EpisodeSet>(10);
 		public static Index1<EpisodeSet> BonusEpisodeIndex = new Index1<EpisodeSet>(11);
+		public static Index1<SublevelSet> PuzzleSublevelIndex = new Index1<SublevelSet>(10);
 
 
 
@@ -62,7 +63,7 @@ namespace StateMachineDataLib {
 		/// <summary>
 		/// Area covers the cell and its four orthogonal neighbours; Eye covers no cells.
 		/// </summary>
-		public static IEnumerable<IndexDelta2<LevelGrid>> GetBonusCellList(BonusType bonusType) {
+		public static IEnumerable<IndexDelta2<LevelGrid>> GetBonusCellList(this BonusType bonusType) {
 			switch (bonusType) {
 				case BonusType.Area:
 					return GetAreaCellList();
@@ -174,6 +175,10 @@ namespace StateMachineDataLib {
 		/// </summary>
 		public static string GetPanelSpriteName(this Index1<PaletteSlot> index1) {
 			return "07_panel_colour_" + Helper.Digit2(index1.Value);
+		}
+
+		public static UnityEngine.Sprite GetDigitSpriteName(this SpriteReferenceMono spriteReferenceMono, int count) {
+			return spriteReferenceMono.GetSprite("small_digits_" + Helper.Digit2(count));
 		}
 
 		public static Index1<CrystalSet> LevelMenuCrystalIndex = new Index1<CrystalSet>(1);

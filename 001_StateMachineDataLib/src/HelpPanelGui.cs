@@ -40,13 +40,13 @@ namespace StateMachineDataLib
       this.Base = stateMachineGf.CreateGameObjectGui(gameObject);
       this.Localizer = localizer;
       this.InfoPanel = stateMachineGf.CreateGameObjectGui(this.Base.GetChild("InfoPanel"));
-      this.LeftButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.HelpPanel_Left, this.InfoPanel.GetChild("LeftButton"));
-      this.RightButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.HelpPanel_Right, this.InfoPanel.GetChild("RightButton"));
+      this.LeftButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.TooltipHelpLeftArrow, this.InfoPanel.GetChild("LeftButton"));
+      this.RightButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.TooltipHelpRightArrow, this.InfoPanel.GetChild("RightButton"));
       // CaptionFrame is created as a text wrapper here, not as the plain game object wrapper
       // DifficultyPanelGui uses.
       this.CaptionFrame = stateMachineGf.CreateTextGui(this.InfoPanel.GetChild("CaptionFrame"));
       this.Caption = stateMachineGf.CreateTextGui(this.CaptionFrame.GetChild("Caption"));
-      this.OkButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.General_Ok, this.InfoPanel.GetChild("OkButton"));
+      this.OkButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.Ok, this.InfoPanel.GetChild("OkButton"));
       this.PageDot = new Array1<HelpPageSet, PageDotGui>(SetInfoHelper.HelpPageSet);
       foreach (Index1<HelpPageSet> traverseIndex in this.PageDot.TraverseIndex())
         this.PageDot[traverseIndex] = new PageDotGui(stateMachineGf, this.InfoPanel.GetChild("PageDot_" + traverseIndex.ToString()));
@@ -56,32 +56,32 @@ namespace StateMachineDataLib
       // Page numbers and panel counts are fixed here; changing HelpPageSet needs matching changes
       // in this list.
       PageGui pageGui1 = this.PageGui[new Index1<HelpPageSet>(1)];
-      pageGui1.SetPanelText(1, LocalizedTextType.HelpPanel_Info_Set1_Panel1);
-      pageGui1.SetPanelText(2, LocalizedTextType.HelpPanel_Info_Set1_Panel2);
-      pageGui1.SetPanelText(3, LocalizedTextType.HelpPanel_Info_Set1_Panel3);
+      pageGui1.SetPanelText(1, LocalizedTextType.Instruction1Text1);
+      pageGui1.SetPanelText(2, LocalizedTextType.Instruction1Text2);
+      pageGui1.SetPanelText(3, LocalizedTextType.Instruction1Text3);
       PageGui pageGui2 = this.PageGui[new Index1<HelpPageSet>(2)];
-      pageGui2.SetPanelText(1, LocalizedTextType.HelpPanel_Info_Set2_Panel1);
-      pageGui2.SetPanelText(2, LocalizedTextType.HelpPanel_Info_Set2_Panel2);
-      pageGui2.SetPanelText(3, LocalizedTextType.HelpPanel_Info_Set2_Panel3);
-      pageGui2.SetPanelText(4, LocalizedTextType.HelpPanel_Info_Set2_Panel4);
+      pageGui2.SetPanelText(1, LocalizedTextType.Instruction2Text1);
+      pageGui2.SetPanelText(2, LocalizedTextType.Instruction2Text2);
+      pageGui2.SetPanelText(3, LocalizedTextType.Instruction2Text3);
+      pageGui2.SetPanelText(4, LocalizedTextType.Instruction2Text4);
       PageGui pageGui3 = this.PageGui[new Index1<HelpPageSet>(3)];
-      pageGui3.SetPanelText(1, LocalizedTextType.HelpPanel_Info_Set3_Panel1);
-      pageGui3.SetPanelText(2, LocalizedTextType.HelpPanel_Info_Set3_Panel2);
+      pageGui3.SetPanelText(1, LocalizedTextType.Instruction3Text1);
+      pageGui3.SetPanelText(2, LocalizedTextType.Instruction3Text2);
       PageGui pageGui4 = this.PageGui[new Index1<HelpPageSet>(4)];
-      pageGui4.SetPanelText(1, LocalizedTextType.HelpPanel_Info_Set4_Panel1);
-      pageGui4.SetPanelText(2, LocalizedTextType.HelpPanel_Info_Set4_Panel2);
-      pageGui4.SetPanelText(3, LocalizedTextType.HelpPanel_Info_Set4_Panel3);
-      pageGui4.SetPanelText(4, LocalizedTextType.HelpPanel_Info_Set4_Panel4);
+      pageGui4.SetPanelText(1, LocalizedTextType.Instruction4Text1);
+      pageGui4.SetPanelText(2, LocalizedTextType.Instruction4Text2);
+      pageGui4.SetPanelText(3, LocalizedTextType.Instruction4Text3);
+      pageGui4.SetPanelText(4, LocalizedTextType.Instruction4Text4);
       PageGui pageGui5 = this.PageGui[new Index1<HelpPageSet>(5)];
-      pageGui5.SetPanelText(1, LocalizedTextType.HelpPanel_Info_Set5_Panel1);
+      pageGui5.SetPanelText(1, LocalizedTextType.Instruction5Text1);
       PageGui pageGui6 = this.PageGui[new Index1<HelpPageSet>(6)];
-      pageGui6.SetPanelText(1, LocalizedTextType.HelpPanel_Info_Set6_Panel1);
-      pageGui6.SetPanelText(2, LocalizedTextType.HelpPanel_Info_Set6_Panel2);
-      pageGui6.SetPanelText(3, LocalizedTextType.HelpPanel_Info_Set6_Panel3);
-      pageGui6.SetPanelText(4, LocalizedTextType.HelpPanel_Info_Set6_Panel4);
+      pageGui6.SetPanelText(1, LocalizedTextType.Instruction6Text1);
+      pageGui6.SetPanelText(2, LocalizedTextType.Instruction6Text2);
+      pageGui6.SetPanelText(3, LocalizedTextType.Instruction6Text3);
+      pageGui6.SetPanelText(4, LocalizedTextType.Instruction6Text4);
       PageGui pageGui7 = this.PageGui[new Index1<HelpPageSet>(7)];
-      pageGui7.SetPanelText(1, LocalizedTextType.HelpPanel_Info_Set7_Panel1);
-      pageGui7.SetPanelText(2, LocalizedTextType.HelpPanel_Info_Set7_Panel2);
+      pageGui7.SetPanelText(1, LocalizedTextType.Instruction7Text1);
+      pageGui7.SetPanelText(2, LocalizedTextType.Instruction7Text2);
       // A speed of 3 means a fade in or out takes about a third of a second, assuming speed is
       // measured per second.
       this.VisibleValue.SetSpeed(3f);
@@ -96,7 +96,7 @@ namespace StateMachineDataLib
 
     public void RefreshLocalization()
     {
-      this.Caption.SetText(this.Localizer.GetLocalizedText(LocalizedTextType.HelpPanel_Caption));
+      this.Caption.SetText(this.Localizer.GetLocalizedText(LocalizedTextType.HelpMenuCaption));
       // Page texts are refreshed along with the caption, since each page holds its own localized
       // panels.
       foreach (PageGui pageGui in this.PageGui)

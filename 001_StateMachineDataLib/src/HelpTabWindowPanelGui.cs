@@ -64,9 +64,9 @@ namespace StateMachineDataLib
         {
             StateMachinePm = stateMachinePm;
 
-            LeftButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.PrevPage, GetChild(HelpWindowTab.Instruction, "LeftButton"));
-            RightButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.NextPage, GetChild(HelpWindowTab.Instruction, "RightButton"));
-            InstructionOkButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.OkButtonCaption, GetChild(HelpWindowTab.Instruction, "InstructionOkButton"));
+            LeftButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.TooltipHelpLeftArrow, GetChild(HelpWindowTab.Instruction, "LeftButton"));
+            RightButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.TooltipHelpRightArrow, GetChild(HelpWindowTab.Instruction, "RightButton"));
+            InstructionOkButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.Ok, GetChild(HelpWindowTab.Instruction, "InstructionOkButton"));
 
             PageDot = new Array1<HelpPageSet, PageDotGui>(SetInfoHelper.HelpPageSet);
             // The dot and page objects are found by child name, "PageDot_" or "Page_" followed by
@@ -81,54 +81,54 @@ namespace StateMachineDataLib
             // Panel texts are set by page and panel number; each page object needs at least as
             // many panels as the highest number used for it here.
             var page1 = PageGui[new Index1<HelpPageSet>(1)];
-            page1.SetPanelText(1, LocalizedTextType.HelpText1);
-            page1.SetPanelText(2,  LocalizedTextType.MakeMove);
-            page1.SetPanelText(3, LocalizedTextType.RevertMove);
+            page1.SetPanelText(1, LocalizedTextType.Instruction1Text1);
+            page1.SetPanelText(2,  LocalizedTextType.Instruction1Text2);
+            page1.SetPanelText(3, LocalizedTextType.Instruction1Text3);
 
 
             var page2 = PageGui[new Index1<HelpPageSet>(2)];
-            page2.SetPanelText(1, LocalizedTextType.HelpTextRule);
-            page2.SetPanelText(2, LocalizedTextType.HelpTextRootChange);
-            page2.SetPanelText(3, LocalizedTextType.HelpTextRootSame);
-            page2.SetPanelText(4, LocalizedTextType.RootRuleCovers);
+            page2.SetPanelText(1, LocalizedTextType.Instruction2Text1);
+            page2.SetPanelText(2, LocalizedTextType.Instruction2Text2);
+            page2.SetPanelText(3, LocalizedTextType.Instruction2Text3);
+            page2.SetPanelText(4, LocalizedTextType.Instruction2Text4);
 
 
             var page3 = PageGui[new Index1<HelpPageSet>(3)];
-            page3.SetPanelText(1, LocalizedTextType.HelpRootSameOverrideRootChange);
-            page3.SetPanelText(2, LocalizedTextType.HelpTextClear);
+            page3.SetPanelText(1, LocalizedTextType.Instruction3Text1);
+            page3.SetPanelText(2, LocalizedTextType.Instruction3Text2);
 
             var page4 = PageGui[new Index1<HelpPageSet>(4)];
-            page4.SetPanelText(1, LocalizedTextType.HelpTextTriangle);
-            page4.SetPanelText(2, LocalizedTextType.HelpElementRuleDiagram);
+            page4.SetPanelText(1, LocalizedTextType.Instruction4Text1);
+            page4.SetPanelText(2, LocalizedTextType.Instruction4Text2);
 
-            page4.SetPanelText(3, LocalizedTextType.HelpElementRuleDiagramTriangle);
+            page4.SetPanelText(3, LocalizedTextType.Instruction4Text3);
 
-            page4.SetPanelText(4, LocalizedTextType.HelpToCreateTriangle);
+            page4.SetPanelText(4, LocalizedTextType.Instruction4Text4);
 
             var page5 = PageGui[new Index1<HelpPageSet>(5)];
 
-            page5.SetPanelText(1, LocalizedTextType.HelpPuzzleSolutionRule);
+            page5.SetPanelText(1, LocalizedTextType.Instruction5Text1);
             
             var page6 = PageGui[new Index1<HelpPageSet>(6)];
-            page6.SetPanelText(1, LocalizedTextType.HelpRevertBadMove);
-            page6.SetPanelText(2, LocalizedTextType.PuzzleSolvableInRule);
-            page6.SetPanelText(3, LocalizedTextType.PuzzleSolutionMinimal);
-            page6.SetPanelText(4, LocalizedTextType.DisableReset);
+            page6.SetPanelText(1, LocalizedTextType.Instruction6Text1);
+            page6.SetPanelText(2, LocalizedTextType.Instruction6Text2);
+            page6.SetPanelText(3, LocalizedTextType.Instruction6Text3);
+            page6.SetPanelText(4, LocalizedTextType.Instruction6Text4);
 
             var page7 = PageGui[new Index1<HelpPageSet>(7)];
-            page7.SetPanelText(1, LocalizedTextType.HelpSaveProgress);
-            page7.SetPanelText(2, LocalizedTextType.HelpCloneGameplay);
+            page7.SetPanelText(1, LocalizedTextType.Instruction7Text1);
+            page7.SetPanelText(2, LocalizedTextType.Instruction7Text2);
 
             DifficulyCaption = stateMachineGf.CreateTextGui(GetChild(HelpWindowTab.Difficulty, "DifficulyCaption"));
-            EasyButton = stateMachineGf.CreateRadioButtonGui(LocalizedTextType.EasyGameplayMode, GetChild(HelpWindowTab.Difficulty, "EasyButton"));
-            NormalButton = stateMachineGf.CreateRadioButtonGui(LocalizedTextType.NormalGameplayMode, GetChild(HelpWindowTab.Difficulty, "NormalButton"));
-            ExpertButton = stateMachineGf.CreateRadioButtonGui(LocalizedTextType.ExpertGameplayMode, GetChild(HelpWindowTab.Difficulty, "ExpertButton"));
-            ZenButton = stateMachineGf.CreateRadioButtonGui(LocalizedTextType.ZenGameplayMode, GetChild(HelpWindowTab.Difficulty, "ZenButton"));
+            EasyButton = stateMachineGf.CreateRadioButtonGui(LocalizedTextType.DifficultyEasyButton, GetChild(HelpWindowTab.Difficulty, "EasyButton"));
+            NormalButton = stateMachineGf.CreateRadioButtonGui(LocalizedTextType.DifficultyNormalButton, GetChild(HelpWindowTab.Difficulty, "NormalButton"));
+            ExpertButton = stateMachineGf.CreateRadioButtonGui(LocalizedTextType.DifficultyExpertButton, GetChild(HelpWindowTab.Difficulty, "ExpertButton"));
+            ZenButton = stateMachineGf.CreateRadioButtonGui(LocalizedTextType.DifficultyZenButton, GetChild(HelpWindowTab.Difficulty, "ZenButton"));
             EasyDescription = stateMachineGf.CreateTextGui(GetChild(HelpWindowTab.Difficulty, "EasyDescription"));
             NormalDescription = stateMachineGf.CreateTextGui(GetChild(HelpWindowTab.Difficulty, "NormalDescription"));
             ExpertDescription = stateMachineGf.CreateTextGui(GetChild(HelpWindowTab.Difficulty, "ExpertDescription"));
             ZenDescription = stateMachineGf.CreateTextGui(GetChild(HelpWindowTab.Difficulty, "ZenDescription"));
-            DifficultyOkButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.OkButtonCaption, GetChild(HelpWindowTab.Difficulty, "DifficultyOkButton"));
+            DifficultyOkButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.Ok, GetChild(HelpWindowTab.Difficulty, "DifficultyOkButton"));
 
             // Shows page 1 and sets the radio buttons once at build time, before any Show call, so
             // the window never appears with every page visible or stale buttons.
@@ -147,15 +147,15 @@ namespace StateMachineDataLib
             foreach (var variable in PageGui)
                 variable.RefreshLocalization();
 
-            DifficulyCaption.SetText(StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.SelectGameplayMode));
+            DifficulyCaption.SetText(StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.DifficultyCaption));
             EasyButton.RefreshLocalization();
             NormalButton.RefreshLocalization();
             ExpertButton.RefreshLocalization();
             ZenButton.RefreshLocalization();
-            EasyDescription.SetText(StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.EasyGameplayModeDescription));
-            NormalDescription.SetText(StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.NormalGameplayModeDescription));
-            ExpertDescription.SetText(StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.ExpertGameplayModeDescription));
-            ZenDescription.SetText(StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.ZenGameplayModeDescription));
+            EasyDescription.SetText(StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.DifficultyEasyDescription));
+            NormalDescription.SetText(StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.DifficultyNormalDescription));
+            ExpertDescription.SetText(StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.DifficultyExpertDescription));
+            ZenDescription.SetText(StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.DifficultyZenDescription));
         }
 
         /// <summary>
@@ -353,9 +353,9 @@ namespace StateMachineDataLib
             switch (tab)
             {
                 case HelpWindowTab.Instruction:
-                    return LocalizedTextType.Instruction;
+                    return LocalizedTextType.SettingsInstruction;
                 case HelpWindowTab.Difficulty:
-                    return LocalizedTextType.Difficulty;
+                    return LocalizedTextType.SettingsDifficulty;
                 default:
                     throw new ImpossibleCaseException();
             }

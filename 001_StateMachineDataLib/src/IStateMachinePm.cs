@@ -11,6 +11,7 @@ namespace StateMachineDataLib
 		SublevelStateType GetSublevelStateTypeLogic(LevelNumber levelNumber);
 		int GetEpisodeGem(Index1<EpisodeSet> levelIndex);
 		int GetSublevelGem(LevelNumber levelNumber);
+		GameplayMode GetGameplayMode();
 
 		/// <summary>
 		/// The levelIndex parameters here take an episode index, Index1&lt;EpisodeSet&gt;.

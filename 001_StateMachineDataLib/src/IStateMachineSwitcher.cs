@@ -17,5 +17,6 @@ namespace StateMachineDataLib
 		void SetMosaicState(LevelPair levelPair, bool autoComplete, bool fromEditor);
 		void SetEpisodeMenuState();
 		void SetLevelMenuState(Index1<EpisodeSet> episodeIndex, LevelMenuOption option);
+		void SetPuzzleState(Index1<EpisodeSet> episodeIndex);
 	}
 }

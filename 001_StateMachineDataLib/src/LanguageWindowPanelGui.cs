@@ -137,7 +137,7 @@ namespace StateMachineDataLib
 
 		public void RefreshLocalization()
 		{
-			Caption.SetText(Localizer.GetLocalizedText(LocalizedTextType.LanguageCaption));
+			Caption.SetText(Localizer.GetLocalizedText(LocalizedTextType.LanguageTab));
 		}
 
 		/// <summary>

@@ -16,7 +16,7 @@ namespace StateMachineDataLib {
 			// The value is kept in a file under the persistent data path; the global constant only
 			// supplies the default when no value exists yet.
 			DarkTheme = new BoolFileValue(SettingsManager.PersistentDataPathFile(DarkThemeParam));
-			DarkTheme.InitDefault(DataBase.GetGlobalConstant(GlobalConstantType.DarkThemeOnStart).GetBool());
+			DarkTheme.InitDefault(DataBase.GetGlobalConstant(GlobalConstantType.DarkFonByDefault).GetBool());
 		}
 	}
 }

@@ -6,7 +6,7 @@ namespace StateMachineDataLib {
     /// Wraps a canvas prefab instance; the private constructor means instances come only from
     /// Create or Find.
     /// </summary>
-    public class MosaicCanvas : Canvas {
+    public class MosaicCanvas : GuiLib.Canvas {
         private MosaicCanvas(GameObject gameObject) : base(gameObject) {}
 
         public static MosaicCanvas Create() {

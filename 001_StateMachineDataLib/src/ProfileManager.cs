@@ -152,7 +152,7 @@ namespace StateMachineDataLib
             {
                 // Every slot from the removed index onward takes the profile of the next slot, so
                 // the profiles stay packed at the front; the last slot is then emptied.
-                if (GreaterOrEqual(index, profileIndex))
+                if (index.GreaterOrEqual(profileIndex))
                 {
                     if (index.Equals(ProfileRecord.SetInfo.MaxIndex))
                     {

@@ -4,23 +4,22 @@ using DataBaseLib;
 namespace StateMachineDataLib
 {
 	/// <summary>
-	/// Process-wide static fields that hold default values until other code assigns them. Every
-	/// reader shares the same values.
+	/// Process-wide index sets and bonus lists. Every reader shares the same values.
 	/// </summary>
 	public static class SetInfoHelper
 	{
-		public static BonusType[] StoreBonusType;
-		public static List<BonusType> OnlyBonusType;
+		public static BonusType[] StoreBonusType = { BonusType.Eye, BonusType.Area };
+		public static List<BonusType> OnlyBonusType = new List<BonusType> { BonusType.Eye, BonusType.Area };
 
-		public static PaletteSlot PaletteSlot;
-		public static LevelColorSlot LevelColorSlot;
-		public static EpisodeSet EpisodeSet;
-		public static SublevelSet SublevelSet;
-		public static DirectionSet DirectionSet;
-		public static HelpPageSet HelpPageSet;
-		public static ProfileSet ProfileSet;
-		public static MoreGameSetInfo MoreGameSetInfo;
-		public static CrystalSet CrystalSet;
-		public static DotSet DotSet;
+		public static PaletteSlot PaletteSlot = new PaletteSlot();
+		public static LevelColorSlot LevelColorSlot = new LevelColorSlot();
+		public static EpisodeSet EpisodeSet = new EpisodeSet();
+		public static SublevelSet SublevelSet = new SublevelSet();
+		public static DirectionSet DirectionSet = new DirectionSet();
+		public static HelpPageSet HelpPageSet = new HelpPageSet();
+		public static ProfileSet ProfileSet = new ProfileSet();
+		public static MoreGameSetInfo MoreGameSetInfo = new MoreGameSetInfo();
+		public static CrystalSet CrystalSet = new CrystalSet();
+		public static DotSet DotSet = new DotSet();
 	}
 }

@@ -40,24 +40,24 @@ namespace StateMachineDataLib
             // Both sliders share the 90..910 range set by SliderMinValue and SliderMaxValue. The
             // values that reach the listener and RefreshSliderPosition belong to the slider's own
             // position scale.
-            this.SoundSliderGui = stateMachineGf.CreateSliderGui(SettingsWindowPanelGui.SliderMinValue, SettingsWindowPanelGui.SliderMaxValue, SliderControllerType.Horizontal, this.GetChild("SoundSlider"));
-            this.MusicSliderGui = stateMachineGf.CreateSliderGui(SettingsWindowPanelGui.SliderMinValue, SettingsWindowPanelGui.SliderMaxValue, SliderControllerType.Horizontal, this.GetChild("MusicSlider"));
+            this.SoundSliderGui = stateMachineGf.CreateSliderGui(SettingsWindowPanelGui.SliderMinValue, SettingsWindowPanelGui.SliderMaxValue, SliderControllerType.Horisontal, this.GetChild("SoundSlider"));
+            this.MusicSliderGui = stateMachineGf.CreateSliderGui(SettingsWindowPanelGui.SliderMinValue, SettingsWindowPanelGui.SliderMaxValue, SliderControllerType.Horisontal, this.GetChild("MusicSlider"));
             this.SoundCaption = stateMachineGf.CreateTextGui(this.GetChild("SoundCaption"));
             this.MusicCaption = stateMachineGf.CreateTextGui(this.GetChild("MusicCaption"));
-            this.FullscreenCheckbox = stateMachineGf.CreateCheckboxGui(LocalizedTextType.Fullscreen, this.GetChild("FullscreenCheckbox"));
-            this.CustomCursorCheckbox = stateMachineGf.CreateCheckboxGui(LocalizedTextType.CustomCursor, this.GetChild("CustomCursorCheckbox"));
+            this.FullscreenCheckbox = stateMachineGf.CreateCheckboxGui(LocalizedTextType.SettingsMenuFullscreen, this.GetChild("FullscreenCheckbox"));
+            this.CustomCursorCheckbox = stateMachineGf.CreateCheckboxGui(LocalizedTextType.SettingsMenuCustomCursor, this.GetChild("CustomCursorCheckbox"));
             this.CaptionFrame = stateMachineGf.CreateGameObjectGui(this.GetChild("CaptionFrame"));
             // Caption is found under CaptionFrame rather than directly under the panel, so
             // CaptionFrame has to be created first.
             this.Caption = stateMachineGf.CreateTextGui(this.CaptionFrame.GetChild("Caption"));
 
-            this.ThemeButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.ThemeTooltip, this.GetChild("ThemeButton"));
-            this.Theme2Button = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.ThemeTooltip, this.GetChild("Theme2Button"));
-            this.DifficultyButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.DifficultyTooltip, this.GetChild("DifficultyButton"));
-            this.InstructionButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.InstructionTooltip, this.GetChild("InstructionButton"));
-            this.Instruction2Button = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.InstructionTooltip, this.GetChild("Instruction2Button"));
-            this.SkipButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.SkipTooltip, this.GetChild("SkipButton"));
-            this.MainMenuButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.MainMenuTooltip, this.GetChild("MainMenuButton"));
+            this.ThemeButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.TooltipTilesAndPalette, this.GetChild("ThemeButton"));
+            this.Theme2Button = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.TooltipTilesAndPalette, this.GetChild("Theme2Button"));
+            this.DifficultyButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.TooltipDifficulty, this.GetChild("DifficultyButton"));
+            this.InstructionButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.TooltipHelpButton, this.GetChild("InstructionButton"));
+            this.Instruction2Button = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.TooltipHelpButton, this.GetChild("Instruction2Button"));
+            this.SkipButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.TooltipSettingsSkip, this.GetChild("SkipButton"));
+            this.MainMenuButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.TooltipMainMenu, this.GetChild("MainMenuButton"));
             this.BackButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.Ok, this.GetChild("BackButton"));
             this.LanguageButton = stateMachineGf.CreateAnimButtonGui(this.GetChild("LanguageButton"));
             // LanguageFlag is a child of LanguageButton, so hiding the button also hides the flag.
@@ -83,21 +83,21 @@ namespace StateMachineDataLib
         /// </summary>
         public void RefreshLocalization()
         {
-            this.Caption.SetText(this.Localizer.GetLocalizedText(LocalizedTextType.Settings));
+            this.Caption.SetText(this.Localizer.GetLocalizedText(LocalizedTextType.SettingsMenuCaption));
 
             // The theme labels fit to width and the sound and music captions fit to height. The
             // numbers 50 and 80 are the limits passed to those fitting calls.
-            this.ThemeButton.SetTextFitWidth(this.Localizer.GetLocalizedText(LocalizedTextType.Theme), 50);
-            this.Theme2Button.SetTextFitWidth(this.Localizer.GetLocalizedText(LocalizedTextType.Theme), 50);
-            this.DifficultyButton.SetText(this.Localizer.GetLocalizedText(LocalizedTextType.Difficulty));
-            this.InstructionButton.SetText(this.Localizer.GetLocalizedText(LocalizedTextType.Instruction));
-            this.Instruction2Button.SetText(this.Localizer.GetLocalizedText(LocalizedTextType.Instruction));
-            this.SkipButton.SetText(this.Localizer.GetLocalizedText(LocalizedTextType.Skip));
-            this.MainMenuButton.SetText(this.Localizer.GetLocalizedText(LocalizedTextType.MainMenu));
-            this.BackButton.SetText(this.Localizer.GetLocalizedText(LocalizedTextType.Back));
+            this.ThemeButton.SetTextFitWidth(this.Localizer.GetLocalizedText(LocalizedTextType.SettingsTilesAndPalette), 50);
+            this.Theme2Button.SetTextFitWidth(this.Localizer.GetLocalizedText(LocalizedTextType.SettingsTilesAndPalette), 50);
+            this.DifficultyButton.SetText(this.Localizer.GetLocalizedText(LocalizedTextType.SettingsDifficulty));
+            this.InstructionButton.SetText(this.Localizer.GetLocalizedText(LocalizedTextType.SettingsInstruction));
+            this.Instruction2Button.SetText(this.Localizer.GetLocalizedText(LocalizedTextType.SettingsInstruction));
+            this.SkipButton.SetText(this.Localizer.GetLocalizedText(LocalizedTextType.SettingsSkip));
+            this.MainMenuButton.SetText(this.Localizer.GetLocalizedText(LocalizedTextType.SettingsMainMenu));
+            this.BackButton.SetText(this.Localizer.GetLocalizedText(LocalizedTextType.SettingsBack));
 
-            this.SoundCaption.SetTextFitHeight(this.Localizer.GetLocalizedText(LocalizedTextType.Sound), 80);
-            this.MusicCaption.SetTextFitHeight(this.Localizer.GetLocalizedText(LocalizedTextType.Music), 80);
+            this.SoundCaption.SetTextFitHeight(this.Localizer.GetLocalizedText(LocalizedTextType.SettingsMenuSoundVolume), 80);
+            this.MusicCaption.SetTextFitHeight(this.Localizer.GetLocalizedText(LocalizedTextType.SettingsMenuMusicVolume), 80);
             this.FullscreenCheckbox.RefreshLocalization();
             this.CustomCursorCheckbox.RefreshLocalization();
 

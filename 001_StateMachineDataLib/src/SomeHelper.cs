@@ -10,7 +10,7 @@ namespace StateMachineDataLib
         /// <summary>
         /// Sprite centred on its pivot, at 100 pixels per unit, covering the whole texture.
         /// </summary>
-        public static Sprite LoadSpriteFromFile(IResourceLoader resourceLoader, string path)
+        public static Sprite LoadSpriteFromFile(this IResourceLoader resourceLoader, string path)
         {
             var texture = LoadTextreFromFile(resourceLoader, path);
             var sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height),

@@ -51,7 +51,7 @@ namespace StateMachineDataLib
                 this.CellGrid[index] = new ThemeCellGui(index, stateMachineGf, this.ResourceReferenceManager, this.CellConner.GetChild(string.Format("Cell_{0}_{1}", index.Value1, index.Value2)));
             }
 
-            this.DarkThemeCheckbox = stateMachineGf.CreateCheckboxGui(LocalizedTextType.DarkTheme, this.GetChild("DarkThemeCheckbox"));
+            this.DarkThemeCheckbox = stateMachineGf.CreateCheckboxGui(LocalizedTextType.SettingsDarkTheme, this.GetChild("DarkThemeCheckbox"));
             this.OkButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.Ok, this.GetChild("OkButton"));
         }
 

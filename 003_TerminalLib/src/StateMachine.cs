@@ -520,16 +520,16 @@ namespace TerminalLib {
 			return StateMachineData.ProfileManager.GetEpisodeStateLogic(levelIndex);
 		}
 
-		public int GetEpisodeStar(Index1<EpisodeSet> levelIndex) {
-			return StateMachineData.ProfileManager.GetEpisodeStar(levelIndex);
+		public int GetEpisodeGem(Index1<EpisodeSet> levelIndex) {
+			return StateMachineData.ProfileManager.GetEpisodeGem(levelIndex);
 		}
 		
 		public SublevelStateType GetSublevelStateTypeLogic(LevelNumber levelNumber) {
 			return StateMachineData.ProfileManager.GetSublevelStateTypeLogic(levelNumber);
 		}
 
-		public int GetSublevelStar(LevelNumber levelNumber) {
-			return StateMachineData.ProfileManager.GetSublevelStarLogic(levelNumber);
+		public int GetSublevelGem(LevelNumber levelNumber) {
+			return StateMachineData.ProfileManager.GetSublevelGemLogic(levelNumber);
 		}
 
 		public void CompleteSublevel(LevelNumber levelNumber, int gem) {

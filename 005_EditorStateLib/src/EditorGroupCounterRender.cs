@@ -1,6 +1,7 @@
 namespace EditorStateLib {
     using CategoryTheoryLib;
     using MosaicStateLib;
+    using StateMachineDataLib;
     using GuiLib;
     using UnityEngine;
 

@@ -130,9 +130,9 @@ namespace EditorStateLib
             else
             {
                 // Rebuilds the progress from the current grid on every call, so the counts always
-                // match the latest paint. A fake profile manager is passed, and the editor mode is
+                // match the latest paint. A fake profile manager is passed, and the Normal mode is
                 // used.
-                var levelProgress = new LevelProgress(LevelPair.LevelData, LevelPair.LevelNumber, true, GameplayMode.Editor, new FakeMosaicProfileManager(), StateMachineData.DataBase);
+                var levelProgress = new LevelProgress(LevelPair.LevelData, LevelPair.LevelNumber, true, GameplayMode.Normal, new FakeMosaicProfileManager(), StateMachineData.DataBase);
                 {
                     var rowArray = EditorGridManager.RowEditorGroupCounterRender;
                     foreach (var index in rowArray.TraverseIndex())
@@ -554,9 +554,9 @@ namespace EditorStateLib
             GUILayout.BeginVertical();
             if (GUILayout.Button("CHECK", GUILayout.Width(150), GUILayout.Height(50)))
             {
-                // CheckLevel fills LevelProgress through the ref argument. RefreshUnknown then
+                // CheckLevel fills LevelProgress through the out argument. RefreshUnknown then
                 // uses it to mark the cells the solver left unknown.
-                LevelCheck = BotController.CheckLevel(LevelPair.LevelData, LevelPair.LevelNumber, GameplayMode.Bot, ref LevelProgress, StateMachineData.DataBase);
+                LevelCheck = BotController.CheckLevel(LevelPair.LevelData, LevelPair.LevelNumber, GameplayMode.Normal, out LevelProgress, StateMachineData.DataBase);
                 RefreshUnknown();
             }
             if (LevelCheck != null)
@@ -754,7 +754,7 @@ namespace EditorStateLib
                 var levelPair = StateMachineData.LevelDataBase.Get(levelNumber);
                 LevelProgress levelProgress = null;
                 var levelData = levelPair.LevelData;
-                var levelCheck = BotController.CheckLevel(levelData, levelPair.LevelNumber, GameplayMode.Bot, ref levelProgress, StateMachineData.DataBase);
+                var levelCheck = BotController.CheckLevel(levelData, levelPair.LevelNumber, GameplayMode.Normal, out levelProgress, StateMachineData.DataBase);
                 LevelCheckDictionary.Add(levelPair.LevelData, levelCheck);
                 // Captions must be unique. A repeat is logged for the second and later levels, and
                 // the first level with that caption is not reported.

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using CategoryTheoryLib;
 using StateMachineDataLib;
 using GuiLib;
 using DataBaseLib;
@@ -248,9 +249,9 @@ namespace MainMenuStateLib
         /// </summary>
         private IEnumerable<string> DefaultPlayerName()
         {
-            yield return StateMachineData.DataBase.GetLocalizedText(LocalizedTextType.Profile);
+            yield return StateMachineData.DataBase.GetLocalizedText(LocalizedTextType.ProfileDefaultPlayerName);
             foreach (var i in Helper.TraverseInteger(1))
-                yield return StateMachineData.DataBase.GetLocalizedText(LocalizedTextType.Profile) + Helper.Digit2(i);
+                yield return StateMachineData.DataBase.GetLocalizedText(LocalizedTextType.ProfileDefaultPlayerName) + Helper.Digit2(i);
             throw new ImpossibleHappenException();
         }
 
@@ -267,11 +268,11 @@ namespace MainMenuStateLib
         public void OnPlayButtonClick()
         {
             // A profile with no gameplay mode yet must pick a difficulty first, offered with
-            // Novice preselected; closing that window then opens the theme panel before play.
-            if (StateMachineData.ProfileManager.CurrentProfile.GameplayMode == GameplayMode.UndefinedYet)
+            // Easy preselected; closing that window then opens the theme panel before play.
+            if (StateMachineData.ProfileManager.CurrentProfile.GameplayMode == GameplayMode.Unsellected)
             {
                 ZtmlPanelGui.SetVisible(true);
-                DifficultyPanelGui.Show(GameplayMode.Novice);
+                DifficultyPanelGui.Show(GameplayMode.Easy);
                 OpenDifficultyFromSettings = false;
                 MainPanelGui.PlayAnimationHide();
                 MainPanelGui.SetGreetingVisible(false);
@@ -342,7 +343,7 @@ namespace MainMenuStateLib
 
         public void OnChangeExpertMode(bool expertMode)
         {
-            StateMachineData.ProfileManager.SetGameplayMode(expertMode ? GameplayMode.Expert : GameplayMode.Novice);
+            StateMachineData.ProfileManager.SetGameplayMode(expertMode ? GameplayMode.Expert : GameplayMode.Easy);
         }
 
         public void OnChangeCustomCursor(bool customCursor)
@@ -403,7 +404,7 @@ namespace MainMenuStateLib
 
         public void OnProfileRemoveButtonClick()
         {
-            StateMachineSdp.ShowDialoguePanel(StateMachineData.DataBase.GetLocalizedText(LocalizedTextType.ConfirmDelete), OnProfileRemoveConfirm);
+            StateMachineSdp.ShowDialoguePanel(StateMachineData.DataBase.GetLocalizedText(LocalizedTextType.DialoguePanelRemoveProfile), OnProfileRemoveConfirm);
         }
 
         /// <summary>
@@ -465,7 +466,7 @@ namespace MainMenuStateLib
 
         public void OnMoreGamesClick()
         {
-            UiMoreGamesGui.SetVisible(true);
+            UiMoreGamesGui.SetVisible(true, false);
         }
 
         public void OnMoreGamesButtonClick(string url)
@@ -475,7 +476,7 @@ namespace MainMenuStateLib
 
         public void OnMoreGamesHideClick()
         {
-            UiMoreGamesGui.SetVisible(false);
+            UiMoreGamesGui.SetVisible(false, false);
         }
         public void CheckSymbol()
         {
@@ -521,7 +522,7 @@ namespace MainMenuStateLib
         public void OnExitButtonClick()
         {
             // Application.Quit runs only after the player confirms.
-            StateMachineSdp.ShowDialoguePanel(StateMachineData.DataBase.GetLocalizedText(LocalizedTextType.ConfirmQuit), Application.Quit);
+            StateMachineSdp.ShowDialoguePanel(StateMachineData.DataBase.GetLocalizedText(LocalizedTextType.DialoguePanelQuitApplication), Application.Quit);
         }
     }
 }

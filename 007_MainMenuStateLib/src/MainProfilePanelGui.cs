@@ -38,7 +38,7 @@ namespace MainMenuStateLib
 			Caption = stateMachineGf.CreateTextGui(CaptionFrame.GetChild("Caption"));
 			CreateButton = stateMachineGf.CreateButtonGui(GetChild("CreateButton"));
 			RemoveButton = stateMachineGf.CreateButtonGui(GetChild("RemoveButton"));
-			OkButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.ok, GetChild("OkButton"));
+			OkButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.Ok, GetChild("OkButton"));
 			SpriteReferenceMono = GameObject.GetComponent<SpriteReferenceMono>();
 			ColorListMono = GameObject.GetComponent<ColorListMono>();
 			// Buttons are looked up as "ProfileButton_" plus the slot index, so the scene must
@@ -54,9 +54,9 @@ namespace MainMenuStateLib
 
 		public void RefreshLocalization()
 		{
-			Caption.SetText(Localizer.GetLocalizedText(LocalizedTextType.choose_profile));
-			CreateButton.SetText(Localizer.GetLocalizedText(LocalizedTextType.create));
-			RemoveButton.SetText(Localizer.GetLocalizedText(LocalizedTextType.remove));
+			Caption.SetText(Localizer.GetLocalizedText(LocalizedTextType.ProfileMenuCaption));
+			CreateButton.SetText(Localizer.GetLocalizedText(LocalizedTextType.ProfileMenuCreate));
+			RemoveButton.SetText(Localizer.GetLocalizedText(LocalizedTextType.ProfileMenuRemove));
 		}
 
 		public override void OnUpdate(float elapse)

@@ -36,16 +36,16 @@ namespace MainMenuStateLib
 			CaptionFrame2 = stateMachineGf.CreateGameObjectGui(GetChild("CaptionFrame2"));
 			Caption2 = stateMachineGf.CreateTextGui(CaptionFrame2.GetChild("Caption2"));
 			NameInputField = stateMachineGf.CreateInputeField(GetChild("NameInputField"));
-			NameOkButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.name_ok, GetChild("NameOkButton"));
-			NameCloseButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.close, GetChild("NameCloseButton"));
+			NameOkButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.Ok, GetChild("NameOkButton"));
+			NameCloseButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.TooltipCloseWindow, GetChild("NameCloseButton"));
 			ErrorFrame = stateMachineGf.CreateGameObjectGui(GetChild("ErrorFrame"));
 			ErrorText = stateMachineGf.CreateTextGui(ErrorFrame.GetChild("ErrorText"));
 		}
 
 		public void RefreshLocalization()
 		{
-			Caption2.SetText(Localizer.GetLocalizedText(LocalizedTextType.enter_name));
-			NameInputField.SetDefaultText(Localizer.GetLocalizedText(LocalizedTextType.name_placeholder));
+			Caption2.SetText(Localizer.GetLocalizedText(LocalizedTextType.ProfileMenuEnterNameCaption));
+			NameInputField.SetDefaultText(Localizer.GetLocalizedText(LocalizedTextType.ProfileMenuEnterName));
 		}
 
 		/// <summary>
@@ -105,26 +105,26 @@ namespace MainMenuStateLib
 			var result = Listener.CheckPlayerName(NameInputField.Text);
 			switch(result)
 			{
-				case CreateProfileResult.NameCorrect:
+				case CreateProfileResult.Ok:
 					NameOkButton.SetAvailable(true);
 					NameOkButton.SetInteractable(true);
 					ErrorText.SetActive(false);
 					ErrorFrame.SetActive(false);
 					break;
 
-				case CreateProfileResult.NameIsEmpty:
+				case CreateProfileResult.Empty:
 					NameOkButton.SetAvailable(false);
 					NameOkButton.SetInteractable(false);
 					ErrorText.SetActive(true);
-					ErrorText.SetText(Localizer.GetLocalizedText(LocalizedTextType.name_empty_message));
+					ErrorText.SetText(Localizer.GetLocalizedText(LocalizedTextType.ProfileMenuErrorNameEmpty));
 					ErrorFrame.SetActive(true);
 					break;
 
-				case CreateProfileResult.NameIsInUse:
+				case CreateProfileResult.ExistName:
 					NameOkButton.SetAvailable(false);
 					NameOkButton.SetInteractable(false);
 					ErrorText.SetActive(true);
-					ErrorText.SetText(Localizer.GetLocalizedText(LocalizedTextType.name_in_use_message));
+					ErrorText.SetText(Localizer.GetLocalizedText(LocalizedTextType.ProfileMenuErrorNameExist));
 					ErrorFrame.SetActive(true);
 					break;
 

@@ -47,7 +47,7 @@ namespace MainMenuStateLib
 		public void RefreshLocalization()
 		{
 			// Text fitted to the button width; the 40 is passed through to SetTextFitWidth.
-			MoreGamesButton.SetTextFitWidth(Localizer.GetLocalizedText(LocalizedTextType.more_games_button), 40);
+			MoreGamesButton.SetTextFitWidth(Localizer.GetLocalizedText(LocalizedTextType.MoreGamesMoreGames), 40);
 		}
 
 		public void OnUpdate(float elapse)

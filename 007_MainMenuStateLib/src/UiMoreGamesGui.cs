@@ -2,6 +2,7 @@ using CategoryTheoryLib;
 using DataBaseLib;
 using GuiLib;
 using InterfacesLib;
+using StateMachineDataLib;
 using UnityEngine;
 using UnityEngine.Events;
 using UtilsLib;

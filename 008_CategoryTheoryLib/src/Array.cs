@@ -208,7 +208,7 @@ namespace CategoryTheoryLib
         /// <summary>
         /// Four orthogonal neighbours, with no range check; results may fall outside the grid.
         /// </summary>
-        public static IEnumerable<Index2<T>> TraverseNear<T>(Index2<T> index) {
+        public static IEnumerable<Index2<T>> TraverseNear<T>(this Index2<T> index) {
             return TraverseNearDelta<T>().Select(index.Plus);
         }
 
@@ -230,7 +230,7 @@ namespace CategoryTheoryLib
             yield return new IndexDelta2<T>(0, 1);
         }
 
-        public static bool IsNear<T>(Index2<T> position1, Index2<T> position2) where T : SetInfo2<T> {
+        public static bool IsNear<T>(this Index2<T> position1, Index2<T> position2) where T : SetInfo2<T> {
             // Diagonal cells are not counted.
             return TraverseNear(position1).Any(p => p.IsEqual(position2));
         }

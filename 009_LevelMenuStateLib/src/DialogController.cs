@@ -136,7 +136,7 @@ namespace LevelMenuStateLib {
                     break;
                 case AfterDialogActionType.LoadNextEpisodeAutoPlay:
                     moveResult.AddAfterLast(new DialogEndFxProcess(false));
-                    moveResult.AddAfterLast(new LoadEpisodeFxProcess(CurrentEpisodeIndex.Plus(1), LevelMenuOption.AutoPlay));
+                    moveResult.AddAfterLast(new LoadEpisodeFxProcess(CurrentEpisodeIndex.Plus(1), LevelMenuOption.None));
                     break;
                 case AfterDialogActionType.LoadFirstLevel:
                     moveResult.AddAfterLast(new DialogEndFxProcess(false));
@@ -149,7 +149,7 @@ namespace LevelMenuStateLib {
                     break;
                 case AfterDialogActionType.LoadThisEpisodeAutoPlayEnd:
                     moveResult.AddAfterLast(new DialogEndFxProcess(false));
-                    moveResult.AddAfterLast(new LoadEpisodeFxProcess(CurrentEpisodeIndex, LevelMenuOption.AutoPlayEnd));
+                    moveResult.AddAfterLast(new LoadEpisodeFxProcess(CurrentEpisodeIndex, LevelMenuOption.PlayDialogEnd));
                     break;
                 default:
                     // Reached only for an AfterDialogActionType value not listed above.
@@ -197,17 +197,17 @@ namespace LevelMenuStateLib {
                     // Hides the current phrase before the wait so the pause runs on an empty
                     // stage.
                     HideLast(moveResult);
-                    moveResult.AddAfterLast(new TimeoutFxProcess(pauseDialogAction.Seconds, FxProcess.GroupType.Complete));
+                    moveResult.AddAfterLast(new TimeoutFxProcess(pauseDialogAction.Seconds, FxProcess.GroupType.LevelMenu));
                     return false;
                 }
                 case PlaySoundDialogAction playSoundDialogAction: {
-                    AudioClip audioClip = StateMachineAbm.Load<AudioClip>(AssetBundleManager.AssetType.sound, playSoundDialogAction.File);
+                    AudioClip audioClip = StateMachineAbm.Load<AudioClip>(AssetBundleManager.AssetType.Dialog, playSoundDialogAction.File);
                     AudioClipList.Add(audioClip);
                     moveResult.AddAfterLast(new PlaySoundFxProcess(audioClip));
                     return false;
                 }
                 case PlayMusicDialogAction playMusicDialogAction: {
-                    AudioClip audioClip = StateMachineAbm.Load<AudioClip>(AssetBundleManager.AssetType.sound, playMusicDialogAction.File);
+                    AudioClip audioClip = StateMachineAbm.Load<AudioClip>(AssetBundleManager.AssetType.Dialog, playMusicDialogAction.File);
                     moveResult.AddAfterLast(new DialogPlayMusicClipFxProcess(audioClip));
                     return false;
                 }
@@ -228,7 +228,7 @@ namespace LevelMenuStateLib {
         /// using the separate centred portrait.
         /// </summary>
         private void Show(MoveResult moveResult, PhraseDialogAction phraseDialogAction) {
-            if (phraseDialogAction.Pers == DialogPersType.STORY) {
+            if (phraseDialogAction.Pers == DialogPersType.Scroll) {
                 moveResult.AddAfterLast(new DialogShowScrollFxProcess(phraseDialogAction.TranslateText));
                 LastPhraseDialogAction = phraseDialogAction;
             }
@@ -252,7 +252,7 @@ namespace LevelMenuStateLib {
         /// </summary>
         private void HideLast(MoveResult moveResult) {
             if(LastPhraseDialogAction != null) {
-                if (LastPhraseDialogAction.Pers == DialogPersType.STORY) {
+                if (LastPhraseDialogAction.Pers == DialogPersType.Scroll) {
                     moveResult.AddAfterLast(new DialogHideScrollFxProcess());
                 } else if (LastPhraseDialogAction.Direction == DialogDirectionType.Center) {
                     moveResult.AddAfterLast(new DialogHidePersCenterAndBaloonFxProcess());

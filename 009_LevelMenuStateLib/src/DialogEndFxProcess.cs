@@ -7,7 +7,7 @@ namespace LevelMenuStateLib {
     public class DialogEndFxProcess : FxProcess {
         public readonly bool ShowMenu;
 
-        public DialogEndFxProcess(bool showMenu): base(GroupType.Complete) {
+        public DialogEndFxProcess(bool showMenu): base(GroupType.LevelMenu) {
             ShowMenu = showMenu;
         }
     }

@@ -5,7 +5,7 @@ namespace LevelMenuStateLib {
     /// Effect for hiding a side portrait with its balloon.
     /// </summary>
     public class DialogHidePersAndBaloonFxProcess : FxProcess {
-        public DialogHidePersAndBaloonFxProcess() : base(GroupType.Complete) {
+        public DialogHidePersAndBaloonFxProcess() : base(GroupType.LevelMenu) {
         }
     }
 }

@@ -5,7 +5,7 @@ namespace LevelMenuStateLib {
     /// Effect for hiding the centred portrait with its balloon.
     /// </summary>
     public class DialogHidePersCenterAndBaloonFxProcess : FxProcess {
-        public DialogHidePersCenterAndBaloonFxProcess() : base(GroupType.Complete) {
+        public DialogHidePersCenterAndBaloonFxProcess() : base(GroupType.LevelMenu) {
         }
     }
 }

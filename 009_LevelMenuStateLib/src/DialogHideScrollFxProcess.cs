@@ -5,7 +5,7 @@ namespace LevelMenuStateLib {
     /// Effect for hiding the story scroll.
     /// </summary>
     public class DialogHideScrollFxProcess : FxProcess {
-        public DialogHideScrollFxProcess() : base(GroupType.Complete) {
+        public DialogHideScrollFxProcess() : base(GroupType.LevelMenu) {
         }
     }
 }

@@ -5,7 +5,7 @@ namespace LevelMenuStateLib {
     /// Effect for hiding only the balloon text, used when the same character speaks again.
     /// </summary>
     public class DialogHideTextFxProcess : FxProcess {
-        public DialogHideTextFxProcess() : base(GroupType.Complete) {
+        public DialogHideTextFxProcess() : base(GroupType.LevelMenu) {
         }
     }
 }

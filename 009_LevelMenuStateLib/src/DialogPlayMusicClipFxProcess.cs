@@ -8,7 +8,7 @@ namespace LevelMenuStateLib {
     public class DialogPlayMusicClipFxProcess : FxProcess {
         public readonly AudioClip AudioClip;
 
-        public DialogPlayMusicClipFxProcess(AudioClip audioClip) : base(GroupType.Complete) {
+        public DialogPlayMusicClipFxProcess(AudioClip audioClip) : base(GroupType.LevelMenu) {
             AudioClip = audioClip;
         }
     }

@@ -64,7 +64,7 @@ namespace LevelMenuStateLib {
             BottomText = stateMachineGf.CreateTextGui(BottomPanel.GetChild("BottomText"));
 
             // The hint text is set once here; later calls only show and hide its panel.
-            BottomText.SetText(stateMachineLoc.GetLocalizedText(LocalizedTextType.LEVELMENU_DIALOG_BOTTOM_TEXT));
+            BottomText.SetText(stateMachineLoc.GetLocalizedText(LocalizedTextType.DialogClickToContinue));
         }
 
         public void OnUpdate(float elapse) {
@@ -156,20 +156,20 @@ namespace LevelMenuStateLib {
         /// </summary>
         public static Sprite GetCharacterSprite(DialogPersType dialogPersType, IStateMachineAbm stateMachineAbm) {
             switch (dialogPersType) {
-                case DialogPersType.DWARF: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.png_mobile, "00_character_dialog_dwarf");
-                case DialogPersType.DWARF_CENTER: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.png_mobile, "00_character_dialog_dwarf_center");
-                case DialogPersType.WIZARD: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.png_mobile, "00_character_dialog_wizard");
-                case DialogPersType.FAIRY: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.png_mobile, "00_character_dialog_fairy");
-                case DialogPersType.FAIRY_CENTER: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.png_mobile, "00_character_dialog_fairy_center");
-                case DialogPersType.CAT: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.png_mobile, "00_character_dialog_cat_no_glasses");
-                case DialogPersType.CAT_GLASSES: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.png_mobile, "00_character_dialog_cat_glasses");
-                case DialogPersType.DWARF_HYPNO: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.png_mobile, "00_character_dialog_dwarf_hypno");
-                case DialogPersType.FAIRY_HYPNO: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.png_mobile, "00_character_dialog_fairy_hypno");
-                case DialogPersType.WIZARD_HYPNO: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.png_mobile, "00_character_dialog_wizard_hypno");
-                case DialogPersType.SLOTH: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.png_mobile, "00_character_dialog_sloth");
-                case DialogPersType.PANTHER: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.png_mobile, "00_character_dialog_panther");
-                case DialogPersType.HARE: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.png_mobile, "00_character_dialog_hare");
-                case DialogPersType.SQUIRREL: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.png_mobile, "00_character_dialog_squirrel");
+                case DialogPersType.Dwarf: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.Dialog, "00_character_dialog_dwarf");
+                case DialogPersType.DwarfCenter: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.Dialog, "00_character_dialog_dwarf_center");
+                case DialogPersType.Wizard: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.Dialog, "00_character_dialog_wizard");
+                case DialogPersType.Fairy: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.Dialog, "00_character_dialog_fairy");
+                case DialogPersType.FairyCenter: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.Dialog, "00_character_dialog_fairy_center");
+                case DialogPersType.CatNoGlasses: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.Dialog, "00_character_dialog_cat_no_glasses");
+                case DialogPersType.CatGlasses: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.Dialog, "00_character_dialog_cat_glasses");
+                case DialogPersType.DwarfHypno: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.Dialog, "00_character_dialog_dwarf_hypno");
+                case DialogPersType.FairyHypno: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.Dialog, "00_character_dialog_fairy_hypno");
+                case DialogPersType.WizardHypno: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.Dialog, "00_character_dialog_wizard_hypno");
+                case DialogPersType.Sloth: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.Dialog, "00_character_dialog_sloth");
+                case DialogPersType.Panther: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.Dialog, "00_character_dialog_panther");
+                case DialogPersType.Hare: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.Dialog, "00_character_dialog_hare");
+                case DialogPersType.Squirrel: return stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.Dialog, "00_character_dialog_squirrel");
 
                 default:
                     throw new ImpossibleCaseException();

@@ -9,7 +9,7 @@ namespace LevelMenuStateLib {
         public readonly DialogDirectionType DialogDirectionType;
         public readonly string Text;
 
-        public DialogShowCloudFxProcess(DialogDirectionType dialogDirectionType, string text) : base(GroupType.Complete) {
+        public DialogShowCloudFxProcess(DialogDirectionType dialogDirectionType, string text) : base(GroupType.LevelMenu) {
             DialogDirectionType = dialogDirectionType;
             Text = text;
         }

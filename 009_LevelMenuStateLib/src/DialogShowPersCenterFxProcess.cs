@@ -14,7 +14,7 @@ namespace LevelMenuStateLib
         /// </summary>
         public DialogShowPersCenterFxProcess(DialogPersType dialogPersType)
         :
-        base(GroupType.Create)
+        base(GroupType.LevelMenu)
         {
             DialogPersType = dialogPersType;
         }

@@ -15,7 +15,7 @@ namespace LevelMenuStateLib
 
         public DialogShowPersFxProcess(DialogPersType dialogPersType, DialogDirectionType dialogDirectionType)
         :
-        base(GroupType.Create)
+        base(GroupType.LevelMenu)
         {
             DialogPersType = dialogPersType;
             DialogDirectionType = dialogDirectionType;

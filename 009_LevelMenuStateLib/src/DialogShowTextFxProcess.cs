@@ -12,7 +12,7 @@ namespace LevelMenuStateLib
 
         public DialogShowTextFxProcess(string text)
         :
-        base(GroupType.Create)
+        base(GroupType.LevelMenu)
         {
             Text = text;
         }

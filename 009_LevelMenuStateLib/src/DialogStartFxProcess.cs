@@ -10,7 +10,7 @@ namespace LevelMenuStateLib
     {
         public DialogStartFxProcess()
         :
-        base(GroupType.Create)
+        base(GroupType.LevelMenu)
         {
         }
     }

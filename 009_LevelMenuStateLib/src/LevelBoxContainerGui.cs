@@ -56,7 +56,7 @@ namespace LevelMenuStateLib
             CaptionFrame = stateMachineGf.CreateGameObjectGui(BrownFrame.GetChild("CaptionFrame"));
             Caption = stateMachineGf.CreateTextGui(CaptionFrame.GetChild("Caption"));
             BackButton = stateMachineGf.CreateButtonGui(BrownFrame.GetChild("BackButton"));
-            FilmButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.DialogLevelMenu, BrownFrame.GetChild("FilmButton"));
+            FilmButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.TooltipLevelMenuFilm, BrownFrame.GetChild("FilmButton"));
 
             LevelBoxGuiArray = new Array1<SublevelSet, LevelBoxGui>(SetInfoHelper.SublevelSet);
             // The boxes are created in reverse index order, so the last sublevel's box is parented

@@ -53,7 +53,7 @@ namespace LevelMenuStateLib
             GameObject gameObject)
         {
              // The tooltip starts as the empty-box text, and Set replaces it later.
-             BaseTooltipAnimButtonGui = stateMachineGf.CreateTooltipAnimButtonGui(LocalizedTextType.LevelBoxGuiEmptyTooltip, gameObject);
+             BaseTooltipAnimButtonGui = stateMachineGf.CreateTooltipAnimButtonGui(LocalizedTextType.TooltipLevelMenuPlay, gameObject);
              this.StateMachineAbm = stateMachineAbm;
              this.StateMachineGf = stateMachineGf;
              this.StateMachineRrm = stateMachineRrm;
@@ -134,16 +134,16 @@ namespace LevelMenuStateLib
             
             var isPuzzle = levelNumber.Sublevel == SetInfoHelper.SublevelSet.MaxIndex;
             SetStateType(stateType, isPuzzle);
-            // The mosaic name is shown only for Colored sublevels, and otherwise the caption is
+            // The mosaic name is shown only for Completed sublevels, and otherwise the caption is
             // emptied. The text is fitted to a height of 45.
-            Caption.SetTextFitHeight(stateType == SublevelStateType.Colored ? mosaicName : string.Empty, 45);
+            Caption.SetTextFitHeight(stateType == SublevelStateType.Completed ? mosaicName : string.Empty, 45);
             // Each star lights when starCount reaches its rank, so 0 shows none and any value of 3
             // or more shows all three.
             StarIcon1.SetActive(starCount >= 1);
             StarIcon2.SetActive(starCount >= 2);
             StarIcon3.SetActive(starCount >= 3);
-            MosaicUncompled.SetActive(stateType != SublevelStateType.Colored);
-            PictureCenter.SetActive(stateType == SublevelStateType.Colored);
+            MosaicUncompled.SetActive(stateType != SublevelStateType.Completed);
+            PictureCenter.SetActive(stateType == SublevelStateType.Completed);
 
             var text = Localizer.GetLocalizedText(LocalizedTextType.LevelBoxGuiUnlockedMosaicTooltip);
             // Replaces the {level_number} placeholder in the localized text with the total
@@ -151,11 +151,11 @@ namespace LevelMenuStateLib
             text = text.Replace("{level_number}", levelNumberString);
             BaseTooltipAnimButtonGui.SetTooltipText(text);
 
-            PictureCenter.SetActive(stateType == SublevelStateType.Colored);
+            PictureCenter.SetActive(stateType == SublevelStateType.Completed);
             
-            // The puzzle picture is loaded only for a Colored puzzle box. Otherwise it is left as
+            // The puzzle picture is loaded only for a Completed puzzle box. Otherwise it is left as
             // it was.
-            if (isPuzzle && stateType == SublevelStateType.Colored)
+            if (isPuzzle && stateType == SublevelStateType.Completed)
             {
                 SetPuzzleImage();
             }
@@ -165,7 +165,7 @@ namespace LevelMenuStateLib
         {
             // The sprite name is built from the episode of the LevelNumber set in Set, so Set must
             // assign LevelNumber before this runs.
-            var sprite = StateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.Sprite, $"puzzle_{LevelNumber.Episode.Value.Digit2()}_small");
+            var sprite = StateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.BackgroundsAssets, $"puzzle_{LevelNumber.Episode.Value.Digit2()}_small");
             PuzzleImage.SetSprite(sprite);
             PuzzleImage.SetActive(true);
         }
@@ -176,18 +176,18 @@ namespace LevelMenuStateLib
         }
 
         /// <summary>
-        /// For any state, exactly one of the four frames is active. Only an Uncompled box is
+        /// For any state, exactly one of the four frames is active. Only a Locked box is
         /// unavailable, and clicks on it go to the fail action.
         /// </summary>
         public void SetStateType(SublevelStateType stateType, bool isPuzzle)
         {
-            UnlockedMosaicFrame.SetActive(stateType != SublevelStateType.Uncompled && !isPuzzle);
-            UnlockedPuzzleFrame.SetActive(stateType != SublevelStateType.Uncompled && isPuzzle);
-            LockedMosaicFrame.SetActive(stateType == SublevelStateType.Uncompled && !isPuzzle);
-            LockedPuzzleFrame.SetActive(stateType == SublevelStateType.Uncompled && isPuzzle);
-            // The puzzle's "uncompleted" overlay appears only in the Partial state.
-            PuzzleUncompled.SetActive(stateType == SublevelStateType.Partial && isPuzzle);
-            BaseTooltipAnimButtonGui.SetAvailable(stateType != SublevelStateType.Uncompled);
+            UnlockedMosaicFrame.SetActive(stateType != SublevelStateType.Locked && !isPuzzle);
+            UnlockedPuzzleFrame.SetActive(stateType != SublevelStateType.Locked && isPuzzle);
+            LockedMosaicFrame.SetActive(stateType == SublevelStateType.Locked && !isPuzzle);
+            LockedPuzzleFrame.SetActive(stateType == SublevelStateType.Locked && isPuzzle);
+            // The puzzle's "uncompleted" overlay appears only in the Unlocked state.
+            PuzzleUncompled.SetActive(stateType == SublevelStateType.Unlocked && isPuzzle);
+            BaseTooltipAnimButtonGui.SetAvailable(stateType != SublevelStateType.Locked);
         }
 
         /// <summary>

@@ -86,14 +86,14 @@ namespace LevelMenuStateLib
         {
             // This value is never read.
             MoveResult off = new MoveResult();
-            if ((LevelMenuOption == LevelMenuOption.DialogShowed)
-                || (StateMachinePm.GetDialogStartState(EpisodeIndex) == DialogStateType.Showed))
+            if ((LevelMenuOption == LevelMenuOption.PlayDialogStart)
+                || (StateMachinePm.GetDialogStartState(EpisodeIndex) == DialogStateType.NeedShow))
             {
                 StartDialogStart(GetActionDialogStart());
             }
             if (
-                (LevelMenuOption == LevelMenuOption.FirstShowMenu) 
-                || (StateMachinePm.GetDialogEndState(EpisodeIndex) == DialogStateType.Showed)
+                (LevelMenuOption == LevelMenuOption.PlayDialogEnd) 
+                || (StateMachinePm.GetDialogEndState(EpisodeIndex) == DialogStateType.NeedShow)
                 )
             {
                 StartDialogEnd(GetActionDialogEnd());
@@ -109,12 +109,12 @@ namespace LevelMenuStateLib
         {
             bool isDialogWithAutoPlayEnd = 
                 (EpisodeIndex == SetInfoHelper.EpisodeSet.MaxIndex) 
-                &&  (StateMachinePm.GetSublevelStateTypeLogic(new LevelNumber(SetInfoHelper.EpisodeSet.MaxIndex, SetInfoHelper.SublevelSet.MaxIndex)) == SublevelStateType.Complete);
+                &&  (StateMachinePm.GetSublevelStateTypeLogic(new LevelNumber(SetInfoHelper.EpisodeSet.MaxIndex, SetInfoHelper.SublevelSet.MaxIndex)) == SublevelStateType.Completed);
             if (isDialogWithAutoPlayEnd)
             {
                 return DialogController.AfterDialogActionType.LoadThisEpisodeAutoPlayEnd;
             }
-            if (LevelMenuOption == LevelMenuOption.DialogShowed)
+            if (LevelMenuOption == LevelMenuOption.PlayDialogStart)
             {
                 return DialogController.AfterDialogActionType.None;
             }
@@ -125,7 +125,7 @@ namespace LevelMenuStateLib
         /// <summary>
         /// Only the last episode returns to the main menu. The main episode ends with no follow-up
         /// while the bonus episode is open. Otherwise the next episode loads, playing automatically
-        /// when the menu came up with FirstShowMenu.
+        /// when the menu came up with PlayDialogEnd.
         /// </summary>
         private DialogController.AfterDialogActionType GetActionDialogEnd()
         {
@@ -135,12 +135,12 @@ namespace LevelMenuStateLib
             }
             if (
                 (EpisodeIndex == GameplayHelper.MainEpisodeIndex) 
-                && (StateMachinePm.GetEpisodeStateLogic(GameplayHelper.BonusEpisodeIndex) == EpisodeStateType.Open)
+                && (StateMachinePm.GetEpisodeStateLogic(GameplayHelper.BonusEpisodeIndex) == EpisodeStateType.EpisodeUnlocked)
                 )
             {
                 return DialogController.AfterDialogActionType.None;
             }
-            if (LevelMenuOption == LevelMenuOption.FirstShowMenu)
+            if (LevelMenuOption == LevelMenuOption.PlayDialogEnd)
             {
                 return DialogController.AfterDialogActionType.LoadNextEpisodeAutoPlay;
             }
@@ -168,7 +168,7 @@ namespace LevelMenuStateLib
         #region Interface
         public void OnLevelButtonClickInactive(Index1<SublevelSet> index)
         {
-            StateMachineSdp.ShowMessagePanel(StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.NoOpenLevel), MessagePanelSize.Small);
+            StateMachineSdp.ShowMessagePanel(StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.MessagePanelLockedMosaic), MessagePanelSize.Small);
         }
 
         public void OnUpdate(float elapse)
@@ -207,7 +207,7 @@ namespace LevelMenuStateLib
             foreach (Index1<SublevelSet> sublevelIndex in SetInfoHelper.SublevelSet)
             {
                 LevelNumber levelNumber = new LevelNumber(EpisodeIndex, sublevelIndex);
-                if (StateMachinePm.GetSublevelStateTypeLogic(levelNumber) == SublevelStateType.Complete)
+                if (StateMachinePm.GetSublevelStateTypeLogic(levelNumber) == SublevelStateType.Completed)
                 {
                     LevelBoxContainerGui.LevelBoxGuiArray[sublevelIndex].SetLevelData(StateMachineDb.GetLevelDataPair(levelNumber).LevelData);
                 }
@@ -224,7 +224,7 @@ namespace LevelMenuStateLib
                 LevelNumber levelNumber = new LevelNumber(EpisodeIndex, levelBoxGuiSublevelIndex);
                 levelBoxGui.LevelNumber = levelNumber;
                 SublevelStateType levelStateType = StateMachinePm.GetSublevelStateTypeLogic(levelNumber);
-                int levelStar = StateMachinePm.GetSublevelStar(levelNumber);
+                int levelStar = StateMachinePm.GetSublevelGem(levelNumber);
                 string mosaicName = StateMachineDb.GetMosaicName(levelNumber);
                 levelBoxGui.Set(mosaicName, levelStateType, levelStar, levelNumber);
             }
@@ -249,7 +249,7 @@ namespace LevelMenuStateLib
                 {
                     StateMachinePm.CompleteSublevel(new LevelNumber(EpisodeIndex, sublevelIndex), 3);
                 }
-                StateMachineSwitcher.SetLevelMenuState(EpisodeIndex, LevelMenuOption.FirstShowLevels);
+                StateMachineSwitcher.SetLevelMenuState(EpisodeIndex, LevelMenuOption.None);
             }
             if (GUILayout.Button("Complete level 1-9", GetLayoutSIze))
             {
@@ -261,7 +261,7 @@ namespace LevelMenuStateLib
                         StateMachinePm.CompleteSublevel(new LevelNumber(EpisodeIndex, sublevelIndex), 3);
                     }
                 }
-                StateMachineSwitcher.SetLevelMenuState(EpisodeIndex, LevelMenuOption.FirstShowLevels);
+                StateMachineSwitcher.SetLevelMenuState(EpisodeIndex, LevelMenuOption.None);
             }
             if (GUILayout.Button("Complete episode 1-9", GetLayoutSIze))
             {
@@ -280,7 +280,7 @@ namespace LevelMenuStateLib
                         StateMachinePm.SetDialogStartShowed(episodeIndex);
                     }
                 }
-                StateMachineSwitcher.SetLevelMenuState(EpisodeIndex, LevelMenuOption.FirstShowLevels);
+                StateMachineSwitcher.SetLevelMenuState(EpisodeIndex, LevelMenuOption.None);
             }
             if (GUILayout.Button("Complete episode 1-13", GetLayoutSIze))
             {
@@ -298,7 +298,7 @@ namespace LevelMenuStateLib
                         StateMachinePm.SetDialogStartShowed(episodeIndex);
                     }
                 }
-                StateMachineSwitcher.SetLevelMenuState(EpisodeIndex, LevelMenuOption.FirstShowLevels);
+                StateMachineSwitcher.SetLevelMenuState(EpisodeIndex, LevelMenuOption.None);
             }
 
             if (GUILayout.Button("Play Start Dialog", GetLayoutSIze))
@@ -319,14 +319,14 @@ namespace LevelMenuStateLib
             LevelNumber levelNumber = new LevelNumber(EpisodeIndex, sublevelIndex);
             SublevelStateType sublevelStateType = StateMachinePm.GetSublevelStateTypeLogic(levelNumber);
             // Only unlocked sublevels that still lack 3 stars get a button.
-            bool isButtonVisible = sublevelStateType != SublevelStateType.Inactive && StateMachinePm.GetSublevelStar(levelNumber) != 3;
+            bool isButtonVisible = sublevelStateType != SublevelStateType.Locked && StateMachinePm.GetSublevelGem(levelNumber) != 3;
 
             if (isButtonVisible){
                 if (GUILayout.Button("Complete  " + GameplayHelper.GetSublevelTotalNumber(levelNumber), GetLayoutSIze))
                 {
                     close = true;
                     StateMachinePm.CompleteSublevel(levelNumber, 3);
-                    StateMachineSwitcher.SetLevelMenuState(EpisodeIndex, LevelMenuOption.FirstShowLevels );
+                    StateMachineSwitcher.SetLevelMenuState(EpisodeIndex, LevelMenuOption.None );
                 }
                 GUILayout.Space(10);
             }
@@ -342,7 +342,7 @@ namespace LevelMenuStateLib
         public void OnFilmButtonClick()
         {
             // On the first episode the film button replays this episode's start dialog; on any
-            // later episode it loads the previous episode with FirstShowMenu, which makes Sync
+            // later episode it loads the previous episode with PlayDialogEnd, which makes Sync
             // play that episode's end dialog.
             if (EpisodeIndex == SetInfoHelper.EpisodeSet.MinIndex)
             {
@@ -351,7 +351,7 @@ namespace LevelMenuStateLib
             else
             {
                 Index1<EpisodeSet> playIndex = EpisodeIndex.Plus(-1);
-                StateMachineSwitcher.SetLevelMenuState(playIndex, LevelMenuOption.FirstShowMenu);
+                StateMachineSwitcher.SetLevelMenuState(playIndex, LevelMenuOption.PlayDialogEnd);
             }
         }
         #endregion

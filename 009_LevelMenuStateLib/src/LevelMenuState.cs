@@ -89,10 +89,9 @@ namespace LevelMenuStateLib
         public readonly Index1<EpisodeSet> EpisodeIndex;
         public readonly LevelMenuOption LevelMenuOption;
         /// <summary>
-        /// Load, sound, music and activation steps use the DialogAndFx group. Level-box and message
-        /// steps use FxAndGui.
+        /// Load, sound, music, activation, level-box and message steps all use the LevelMenu group.
         /// </summary>
-        public LoadEpisodeFxProcess(Index1<EpisodeSet> episodeIndex, LevelMenuOption levelMenuOption) : base(GroupType.DialogAndFx)
+        public LoadEpisodeFxProcess(Index1<EpisodeSet> episodeIndex, LevelMenuOption levelMenuOption) : base(GroupType.LevelMenu)
         {
             EpisodeIndex = episodeIndex;
             LevelMenuOption = levelMenuOption;
@@ -130,7 +129,7 @@ namespace LevelMenuStateLib
 
     public class LoadMainMenuFxProcess : FxProcess
     {
-        public LoadMainMenuFxProcess() : base(GroupType.DialogAndFx)
+        public LoadMainMenuFxProcess() : base(GroupType.LevelMenu)
         {
         }
     }
@@ -166,7 +165,7 @@ namespace LevelMenuStateLib
     public class LoadMosaicFxProcess : FxProcess
     {
         public readonly LevelNumber LevelNumber;
-        public LoadMosaicFxProcess(LevelNumber levelNumber) : base(GroupType.DialogAndFx)
+        public LoadMosaicFxProcess(LevelNumber levelNumber) : base(GroupType.LevelMenu)
         {
             LevelNumber = levelNumber;
         }
@@ -345,7 +344,7 @@ namespace LevelMenuStateLib
     public class PlaySoundFxProcess : FxProcess
     {
         public readonly AudioClip Clip;
-        public PlaySoundFxProcess(AudioClip clip) : base(GroupType.DialogAndFx)
+        public PlaySoundFxProcess(AudioClip clip) : base(GroupType.LevelMenu)
         {
             Clip = clip;
         }
@@ -368,7 +367,7 @@ namespace LevelMenuStateLib
         /// </summary>
         public override void OnStartProcess()
         {
-            FxController.StateMachineSm.PlaySound(PlaySoundFxProcess.Clip);
+            FxController.StateMachineSm.PlaySound(PlaySoundFxProcess.Clip, false);
             SetNeedDestroy();
         }
 
@@ -385,7 +384,7 @@ namespace LevelMenuStateLib
     {
         public readonly string GameObjectPath;
         public readonly bool Active;
-        public SetActiveFxProcess(string gameObjectPath, bool active) : base(GroupType.DialogAndFx)
+        public SetActiveFxProcess(string gameObjectPath, bool active) : base(GroupType.LevelMenu)
         {
             GameObjectPath = gameObjectPath;
             Active = active;
@@ -425,7 +424,7 @@ namespace LevelMenuStateLib
     public class SetMusicVolumeFxProcess : FxProcess
     {
         public readonly float Volume;
-        public SetMusicVolumeFxProcess(float volume) : base(GroupType.DialogAndFx)
+        public SetMusicVolumeFxProcess(float volume) : base(GroupType.LevelMenu)
         {
             Volume = volume;
         }
@@ -452,7 +451,7 @@ namespace LevelMenuStateLib
             }
             else
             {
-                FxController.StateMachineSm.SetMusicVolume(SetMusicVolumeFxProcess.Volume);
+                FxController.StateMachineSm.SetMusicVolume(SetMusicVolumeFxProcess.Volume, false);
             }
             SetNeedDestroy();
         }
@@ -471,10 +470,9 @@ namespace LevelMenuStateLib
         public readonly LevelNumber LevelNumber;
         public readonly SublevelStateType StateType;
         /// <summary>
-        /// This step belongs to FxAndGui, the group that updates level boxes, not the DialogAndFx
-        /// group.
+        /// This step belongs to the LevelMenu group, like the dialogue steps.
         /// </summary>
-        public SetSublevelStateFxProcess(LevelNumber levelNumber, SublevelStateType stateType) : base(FxProcess.GroupType.FxAndGui)
+        public SetSublevelStateFxProcess(LevelNumber levelNumber, SublevelStateType stateType) : base(FxProcess.GroupType.LevelMenu)
         {
             LevelNumber = levelNumber;
             StateType = stateType;
@@ -496,7 +494,7 @@ namespace LevelMenuStateLib
             // The sublevel number is used directly as an index into LevelBoxGuiArray, so it must
             // lie within that array's bounds.
             LevelBoxGui levelBoxGui = LevelMenuFxController.LevelBoxContainerGui.LevelBoxGuiArray[SetSublevelStateStateFxProcess.LevelNumber.Sublevel];
-            levelBoxGui.SetStateType(SetSublevelStateStateFxProcess.StateType);
+            levelBoxGui.SetStateType(SetSublevelStateStateFxProcess.StateType, SetSublevelStateStateFxProcess.LevelNumber.Sublevel == SetInfoHelper.SublevelSet.MaxIndex);
             throw new System.Exception();
         }
         public override void OnUpdateProcess(float elapse)
@@ -533,7 +531,7 @@ namespace LevelMenuStateLib
         /// Both the old and new star counts are stored, so the effect can tell which stars are
         /// newly earned.
         /// </summary>
-        public ShowLentaFxProcess(LevelNumber levelNumber, int starOldCount, int starNewCount) : base(FxProcess.GroupType.FxAndGui)
+        public ShowLentaFxProcess(LevelNumber levelNumber, int starOldCount, int starNewCount) : base(FxProcess.GroupType.LevelMenu)
         {
             LevelNumber = levelNumber;
             StarOldCount = starOldCount;
@@ -614,7 +612,7 @@ namespace LevelMenuStateLib
 
     public class ShowMainLevelsCompleteFxProcess : FxProcess
     {
-        public ShowMainLevelsCompleteFxProcess() : base(FxProcess.GroupType.FxAndGui)
+        public ShowMainLevelsCompleteFxProcess() : base(FxProcess.GroupType.LevelMenu)
         {
         }
     }
@@ -633,7 +631,7 @@ namespace LevelMenuStateLib
         /// </summary>
         public override void OnStartProcess()
         {
-            LevelMenuFxController.ShowMessage(LocalizedTextType.AllEpisodesComplete, MessagePanelSize.Full32);
+            LevelMenuFxController.ShowMessage(LocalizedTextType.MessageMainLevelsComplete, MessagePanelSize.Full32);
             SetNeedDestroy();
         }
 
@@ -648,7 +646,7 @@ namespace LevelMenuStateLib
     public class StopSoundFxProcess : FxProcess
     {
         public readonly List<AudioClip> AudioClipList;
-        public StopSoundFxProcess(List<AudioClip> audioClipList) : base(GroupType.DialogAndFx)
+        public StopSoundFxProcess(List<AudioClip> audioClipList) : base(GroupType.LevelMenu)
         {
             AudioClipList = audioClipList;
         }
@@ -688,7 +686,7 @@ namespace LevelMenuStateLib
 
     public class UnlockRightArrowFxProcess : FxProcess
     {
-        public UnlockRightArrowFxProcess() : base(FxProcess.GroupType.FxAndGui)
+        public UnlockRightArrowFxProcess() : base(FxProcess.GroupType.LevelMenu)
         {
         }
     }

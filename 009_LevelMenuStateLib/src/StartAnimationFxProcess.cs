@@ -13,7 +13,7 @@ namespace LevelMenuStateLib
 
         public StartAnimationFxProcess(
             string gameObject, string trigger)
-            : base(GroupType.kNpcDialog)
+            : base(GroupType.LevelMenu)
         {
             this.GameObject = gameObject;
             this.Trigger = trigger;

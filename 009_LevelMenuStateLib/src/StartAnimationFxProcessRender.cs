@@ -30,7 +30,7 @@ namespace LevelMenuStateLib
             // scene at that moment.
             GameObject gameobject = RenderHelper.FindByPath(StartAnimationFxProcess.GameObject);
             Animator animator = AnimatorHelper.GetAnimator(gameobject);
-            AnimatorHelper.SetTrigger(animator, StartAnimationFxProcess.Trigger);
+            animator.SetTrigger(StartAnimationFxProcess.Trigger);
             // The trigger is fire-and-forget, so the step is marked for destruction at once and
             // never waits for the animation.
             SetNeedDestroy();

@@ -5,7 +5,7 @@ using StateMachineDataLib;
 namespace MosaicStateLib
 {
 	/// <summary>
-	/// Request to spawn an explosion effect at one grid cell, in group Grid1.
+	/// Request to spawn an explosion effect at one grid cell, in group Blast.
 	/// </summary>
 	public class AddExplosionFxProcess : FxProcess
 	{
@@ -13,7 +13,7 @@ namespace MosaicStateLib
 		public readonly ExplosionType ExplosionType;
 
 		public AddExplosionFxProcess(Index2<LevelGrid> coord, ExplosionType explosionType)
-			: base(GroupType.Grid1)
+			: base(GroupType.Blast)
 		{
 			Coord = coord;
 			ExplosionType = explosionType;

@@ -3,12 +3,12 @@ using StateMachineDataLib;
 namespace MosaicStateLib
 {
 	/// <summary>
-	/// Request for a single grid shake, in group Grid1.
+	/// Request for a single grid shake, in group GridShake.
 	/// </summary>
 	public class AddGridShakeFxProcess : FxProcess
 	{
 		public AddGridShakeFxProcess()
-			: base(GroupType.Grid1)
+			: base(GroupType.GridShake)
 		{
 		}
 	}

@@ -5,7 +5,7 @@ namespace MosaicStateLib
 {
 	/// <summary>
 	/// Request for a wave from one cell with the given amplitude and position modifier, in group
-	/// Grid0.
+	/// Wave.
 	/// </summary>
 	public class AddWaveFxProcess : FxProcess
 	{
@@ -14,7 +14,7 @@ namespace MosaicStateLib
 		public readonly PositionModificatorType PositionModificatorType;
 
 		public AddWaveFxProcess(Index2<LevelGrid> cellCoord, float amplitude, PositionModificatorType positionModificatorType)
-			: base(GroupType.Grid0)
+			: base(GroupType.Wave)
 		{
 			CellCoord = cellCoord;
 			Amplitude = amplitude;

@@ -27,7 +27,7 @@ namespace MosaicStateLib {
 				case BonusType.Area:   return "Gameplay/BonusAreaPref";
 				case BonusType.Eye:    return "Gameplay/BonusEyePref";
 				case BonusType.Life:   return "Gameplay/BonusLifePref";
-				case BonusType.Money:  return "Gameplay/BonusMoneyPref";
+				case BonusType.Star:   return "Gameplay/BonusMoneyPref";
 				// Any bonus type without a prefab path here throws, so a new type needs a case
 				// added.
 				default:               throw new InvalidOperationException();

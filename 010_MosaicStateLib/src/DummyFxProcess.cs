@@ -3,12 +3,12 @@ using StateMachineDataLib;
 namespace MosaicStateLib
 {
 	/// <summary>
-	/// No-op process in the Dummy group.
+	/// No-op process in the Fake group.
 	/// </summary>
 	public class DummyFxProcess : FxProcess
 	{
 		public DummyFxProcess()
-			: base(GroupType.Dummy)
+			: base(GroupType.Fake)
 		{
 		}
 

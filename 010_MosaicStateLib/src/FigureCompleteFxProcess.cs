@@ -16,7 +16,7 @@ namespace MosaicStateLib
 		public readonly bool Completion;
 
 		public FigureCompleteFxProcess(FigureProgress аigureProgress, bool completion)
-			: base(GroupType.Group)
+			: base(GroupType.CompleteGroup)
 		{
 			FigureProgress = аigureProgress;
 			Completion = completion;

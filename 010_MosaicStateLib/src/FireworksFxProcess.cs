@@ -7,12 +7,12 @@ using UtilsLib;
 namespace MosaicStateLib
 {
 	/// <summary>
-	/// Continuous fireworks in FireworksGroup; it runs until something else destroys it.
+	/// Continuous fireworks in FinishGame; it runs until something else destroys it.
 	/// </summary>
 	public class FireworksFxProcess : FxProcess
 	{
 		public FireworksFxProcess()
-			: base(GroupType.FireworksGroup)
+			: base(GroupType.FinishGame)
 		{
 		}
 	}

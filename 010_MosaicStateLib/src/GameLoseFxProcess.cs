@@ -3,12 +3,12 @@ using StateMachineDataLib;
 namespace MosaicStateLib
 {
 	/// <summary>
-	/// Shows the lose screen; shares FireworksGroup with the win and fireworks processes.
+	/// Shows the lose screen; shares FinishGame with the win and fireworks processes.
 	/// </summary>
 	public class GameLoseFxProcess : FxProcess
 	{
 		public GameLoseFxProcess()
-			: base(GroupType.FireworksGroup)
+			: base(GroupType.FinishGame)
 		{
 		}
 	}

@@ -13,7 +13,7 @@ namespace MosaicStateLib
 		public readonly int ErrorCount;
 
 		public GameWinFxProcess(int star, TimeSpan timeSpan, int errorCount)
-			: base(GroupType.FireworksGroup)
+			: base(GroupType.FinishGame)
 		{
 			Star = star;
 			TimeSpan = timeSpan;

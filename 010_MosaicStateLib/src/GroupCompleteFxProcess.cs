@@ -11,7 +11,7 @@ namespace MosaicStateLib
 		public readonly bool Completion;
 
 		public GroupCompleteFxProcess(GroupProgress groupProgress, bool completion)
-			: base(GroupType.Group)
+			: base(GroupType.CompleteGroup)
 		{
 			GroupProgress = groupProgress;
 			Completion = completion;

@@ -37,7 +37,7 @@ namespace MosaicStateLib
 			this.MosaicEyeController = mosaicEyeController;
 
 
-			this.ModeButtonState = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.ModeButtonShareSettingsTooltip, this.Base.GetChild("ModeButtonState"));
+			this.ModeButtonState = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.TooltipMosaicMode, this.Base.GetChild("ModeButtonState"));
 
 			this.Mode1 = stateMachineGf.CreateGameObjectGui(this.ModeButtonState.GetChild("Mode1"));
 			this.Mode2 = stateMachineGf.CreateGameObjectGui(this.ModeButtonState.GetChild("Mode2"));

@@ -67,17 +67,17 @@ namespace MosaicStateLib
         public StateType State;
         
         /// <summary>
-        /// The mode starts as NoneGameplayMode and the requested mode is stored as pending. This
+        /// The mode starts as Unsellected and the requested mode is stored as pending. This
         /// makes the first Clear see a change, build the filter and generate the groups. For that
-        /// reason NoneGameplayMode itself is rejected.
+        /// reason Unsellected itself is rejected.
         /// </summary>
         public LevelProgress(LevelData levelData, LevelNumber levelNumber, bool init, GameplayMode gameplayMode, IStateMachinePmComplete stateMachinePm, DataBase dataBase)
         {
-            if ((gameplayMode == GameplayMode.NoneGameplayMode))
+            if ((gameplayMode == GameplayMode.Unsellected))
             {
                 throw new System.Exception();
             }
-            GameplayMode = GameplayMode.NoneGameplayMode;
+            GameplayMode = GameplayMode.Unsellected;
             GameplayModeAfterRestart = gameplayMode;
             DataBase = dataBase;
             StateMachinePm = stateMachinePm;
@@ -269,12 +269,12 @@ namespace MosaicStateLib
                 // the short start text.
                 if (((LevelNumber.Episode == SetInfoHelper.EpisodeSet.MinIndex) && (LevelNumber.Sublevel == SetInfoHelper.SublevelSet.MinIndex)))
                 {
-                    ShowMessageFxProcess showMessageFxProcess = moveResult.Add<ShowMessageFxProcess>(new ShowMessageFxProcess(ShowMessageFxProcess.MessageType.MessageBox, LocalizedTextType.Instruction));
+                    ShowMessageFxProcess showMessageFxProcess = moveResult.Add<ShowMessageFxProcess>(new ShowMessageFxProcess(ShowMessageFxProcess.MessageType.MessageBox, LocalizedTextType.MosaicFirstLevelMessage));
                     showMessageFxProcess.StartAfter(moveResult.TraverseFxProcess());
                 }
                 else
                 {
-                    ShowMessageFxProcess showMessageFxProcess = moveResult.Add<ShowMessageFxProcess>(new ShowMessageFxProcess(ShowMessageFxProcess.MessageType.Text, LocalizedTextType.StartMatching));
+                    ShowMessageFxProcess showMessageFxProcess = moveResult.Add<ShowMessageFxProcess>(new ShowMessageFxProcess(ShowMessageFxProcess.MessageType.Text, LocalizedTextType.MosaicGo));
                     showMessageFxProcess.StartAfter(moveResult.TraverseFxProcess());
                 }
             }
@@ -394,7 +394,7 @@ namespace MosaicStateLib
             else
             {
                 MoveResult moveResult = null;
-                moveResult = MakeMove(botMove.CellCoord.ToEnumerable<Index2<LevelGrid>>(), botMove.ClickAction);
+                moveResult = MakeMove(botMove.CellCoord.Singleton(), botMove.ClickAction);
                 if ((moveResult.MistakeCount > 0))
                 {
                     throw new System.Exception("BOT MISTAKE !");
@@ -454,7 +454,7 @@ namespace MosaicStateLib
         {
             SelectedColorIndex = colorIndex;
             MoveResult moveResult = new MoveResult();
-            moveResult.Add<SwitchColorFxProcess>(new SwitchColorFxProcess(colorIndex, false, false, FxProcess.GroupType.RefreshPanelBeforeSwitchColorFxProcess));
+            moveResult.Add<SwitchColorFxProcess>(new SwitchColorFxProcess(colorIndex, false, false, FxProcess.GroupType.SwitchColor));
             CheckColorButtonFlash(moveResult);
             return moveResult;
         }
@@ -507,7 +507,7 @@ namespace MosaicStateLib
                     LevelChangeset setColorLevelChangeset = LevelChangeset.SetColor(cellCoord);
                     setColorLevelChangeset.Apply(this);
                     UseEyeBonusFxProcess useBonusEyeFxProcess = moveResult.Add<UseEyeBonusFxProcess>(new UseEyeBonusFxProcess(cellCoord));
-                    RefreshCellFxProcess refreshCellFxProcess = moveResult.Add<RefreshCellFxProcess>(new RefreshCellFxProcess(cellCoord, true, true, FxProcess.GroupType.UseBonusFxProcess));
+                    RefreshCellFxProcess refreshCellFxProcess = moveResult.Add<RefreshCellFxProcess>(new RefreshCellFxProcess(cellCoord, true, true, FxProcess.GroupType.BonusCellOpen));
                     AddWaveFxProcess addWaveFxProcess = moveResult.Add<AddWaveFxProcess>(new AddWaveFxProcess(cellCoord, 0.4f, PositionModificatorType.Impact));
                     AddExplosionFxProcess addExplosionFxProcess = moveResult.Add<AddExplosionFxProcess>(new AddExplosionFxProcess(cellCoord, ExplosionType.PuzzleWaveRed));
                     refreshCellFxProcess.StartAfter(useBonusEyeFxProcess);
@@ -550,7 +550,7 @@ namespace MosaicStateLib
                     Index1<LevelColorSlot> colorIndex = LevelDataFilter.GetColorLogic(cellCoord);
                     LevelChangeset levelChangeset = colorIndex.IsEqual<Index1<LevelColorSlot>, Index1<LevelColorSlot>>(SelectedColorIndex) ? LevelChangeset.SetColor(cellCoord) : LevelChangeset.SetDot(cellCoord, SelectedColorIndex);
                     levelChangeset.Apply(this);
-                    RefreshCellFxProcess refreshCellFxProcess = moveResult.Add<RefreshCellFxProcess>(new RefreshCellFxProcess(cellCoord, true, true, FxProcess.GroupType.UseBonusFxProcess));
+                    RefreshCellFxProcess refreshCellFxProcess = moveResult.Add<RefreshCellFxProcess>(new RefreshCellFxProcess(cellCoord, true, true, FxProcess.GroupType.BonusCellOpen));
                     AddRefreshFxProcess(cellCoord, moveResult, timeoutFxProcess);
                     CheckCompleteCell(levelChangeset, moveResult, timeoutFxProcess);
                 }
@@ -667,7 +667,7 @@ namespace MosaicStateLib
         
         public MoveResult MakeMove(IEnumerable<Index2<LevelGrid>> cellCoordList, ClickAction clickAction)
         {
-            if (GameplayMode == GameplayMode.ZenGameplayMode)
+            if (GameplayMode == GameplayMode.Zen)
             {
                 switch (clickAction)
                 {
@@ -828,7 +828,7 @@ namespace MosaicStateLib
                     botMoveList.Count(move => move.ClickAction == ClickAction.SetColor),
                     botMoveList.Count(move => move.ClickAction == ClickAction.SetDot));
             }
-            if (GameplayMode == GameplayMode.ExpertGameplayMode)
+            if (GameplayMode == GameplayMode.Expert)
             {
                 moveResult.Add<SetColorButtonFlashFxProcess>(new SetColorButtonFlashFxProcess(Maybe<Index1<LevelColorSlot>>.Nothing()));
                 return;
@@ -986,7 +986,7 @@ namespace MosaicStateLib
             Mistake++;
             Helper.LimitDown(ref Life, -1);
             result.MistakeCount++;
-            RefreshPanelFxProcess refreshPanelFxProcess = result.Add<RefreshPanelFxProcess>(new RefreshPanelFxProcess(BonusType.Life, Life, false, FxProcess.GroupType.MakeMistake));
+            RefreshPanelFxProcess refreshPanelFxProcess = result.Add<RefreshPanelFxProcess>(new RefreshPanelFxProcess(BonusType.Life, Life, false, FxProcess.GroupType.Mistake));
             AddExplosionFxProcess addExplosionFxProcess = result.Add<AddExplosionFxProcess>(new AddExplosionFxProcess(cellCoord, ExplosionType.Sparcle));
             refreshPanelFxProcess.StartAfter(fxProcess);
             addExplosionFxProcess.StartAfter(fxProcess);
@@ -1062,13 +1062,14 @@ namespace MosaicStateLib
 
         /// <summary>
         /// Re-checks the row and column through the changed cell. Only the changeset's colour is
-        /// checked, unless the changeset is in Full mode. The game-end check follows.
+        /// checked, unless the changeset opens the cell (SetColor), which checks every colour. The
+        /// game-end check follows.
         /// </summary>
         private void CheckCompleteCell(LevelChangeset levelChangeset, MoveResult moveResult, FxProcess fxProcess)
         {
             foreach (Index1<LevelColorSlot> indexN in SetInfoHelper.LevelColorSlot)
             {
-                if (levelChangeset.ClickMode == ClickMode.Full || indexN == levelChangeset.ColorIndex)
+                if (levelChangeset.ClickMode == ClickMode.SetColor || indexN == levelChangeset.ColorIndex)
                 {
                     ColorProgress colorProgress = ColorProgressList.Get(indexN);
                     CheckRowComplete(colorProgress, levelChangeset.CellCoord, moveResult, fxProcess, indexN.IsEqual<Index1<LevelColorSlot>, Index1<LevelColorSlot>>(SelectedColorIndex), false);
@@ -1108,7 +1109,7 @@ namespace MosaicStateLib
             ColorProgress colorProgress = ColorProgressList.Get(colorIndex);
             CheckColorProgressComplete(colorProgress, moveResult);
             // Figures are tracked only in the monochrome and multicolour modes.
-            if (GameplayMode == GameplayMode.Monochrome || GameplayMode == GameplayMode.Multicolor)
+            if (GameplayMode == GameplayMode.Easy || GameplayMode == GameplayMode.Normal)
             {
                 CheckFigureProgressComplete(colorProgress, moveResult, fxProcess);
             }
@@ -1155,7 +1156,7 @@ namespace MosaicStateLib
                         EpisodeStateType bonusEnisodeStateAfterCompletedLevel = StateMachinePm.GetEpisodeStateLogic(GameplayHelper.BonusEpisodeIndex);
                         // CompleteLevel must run between the two reads, or the message check
                         // compares equal states.
-                        bool locNeedBonusMessage = (((bonusEnisodeStateBeforeCompletedLevel == EpisodeStateType.LockedEpisode) && (bonusEnisodeStateAfterCompletedLevel == EpisodeStateType.FinishedEpisode)));
+                        bool locNeedBonusMessage = (((bonusEnisodeStateBeforeCompletedLevel == EpisodeStateType.EpisodeLocked) && (bonusEnisodeStateAfterCompletedLevel == EpisodeStateType.EpisodeUnlocked)));
                         State = StateType.Win;
                         MosaicSetStateFxProcess mosaicSetStateFxProcess = moveResult.Add<MosaicSetStateFxProcess>(new MosaicSetStateFxProcess(StateType.Win));
                         mosaicSetStateFxProcess.StartAfter(moveResult.TraverseFxProcess());
@@ -1209,7 +1210,7 @@ namespace MosaicStateLib
                                     if (!CellOpened[locCellCoord])
                                     {
                                         colorProgress.CellDot.Set(locCellCoord, true);
-                                        RefreshCellFxProcess refreshMosaicFxprocess = moveResult.Add<RefreshCellFxProcess>(new RefreshCellFxProcess(locCellCoord, true, true, FxProcess.GroupType.FigureComplete));
+                                        RefreshCellFxProcess refreshMosaicFxprocess = moveResult.Add<RefreshCellFxProcess>(new RefreshCellFxProcess(locCellCoord, true, true, FxProcess.GroupType.CompleteGroup));
                                         refreshMosaicFxprocess.StartAfter(fxProcess);
                                     }
                                 }
@@ -1246,13 +1247,13 @@ namespace MosaicStateLib
             colorProgress.Completed = true;
             if ((colorProgress.ColorIndex != SelectedColorIndex))
             {
-                ColorCompleteFxProcess colorCompleteFxProcess = moveResult.Add<ColorCompleteFxProcess>(new ColorCompleteFxProcess(colorProgress.ColorIndex, FxProcess.GroupType.ColorComplete));
+                ColorCompleteFxProcess colorCompleteFxProcess = moveResult.Add<ColorCompleteFxProcess>(new ColorCompleteFxProcess(colorProgress.ColorIndex, FxProcess.GroupType.CompleteColor));
                 colorCompleteFxProcess.StartAfter(moveResult.TraverseFxProcess(FxProcess.GroupType.AfterStartMosaicFxProcess));
                 colorCompleteFxProcess.StartAfter(moveResult.TraverseFxProcess(FxProcess.GroupType.MosaicFxProcess));
             }
             else
             {
-                ColorCompleteFxProcess colorCompleteFxProcess = moveResult.Add<ColorCompleteFxProcess>(new ColorCompleteFxProcess(colorProgress.ColorIndex, FxProcess.GroupType.ColorComplete));
+                ColorCompleteFxProcess colorCompleteFxProcess = moveResult.Add<ColorCompleteFxProcess>(new ColorCompleteFxProcess(colorProgress.ColorIndex, FxProcess.GroupType.CompleteColor));
                 colorCompleteFxProcess.StartAfter(moveResult.TraverseFxProcess(FxProcess.GroupType.MosaicFxProcess));
                 int iterationCount = 0;
                 List<FxProcess> allTimeoutFxProcess = new List<FxProcess>();
@@ -1260,14 +1261,14 @@ namespace MosaicStateLib
                 {
                     // In free play, every cell neither dotted nor painted is dotted. In the other
                     // modes, only closed, undotted cells of other colours are dotted.
-                    bool condition = (GameplayMode == GameplayMode.ZenGameplayMode)
+                    bool condition = (GameplayMode == GameplayMode.Zen)
                         ? (!colorProgress.ZenCellDot.Get(indexCellN) && !ZenCellOpened.Get(indexCellN))
                         : (LevelDataFilter.GetColorLogic(indexCellN).NotEqual<Index1<LevelColorSlot>, Index1<LevelColorSlot>>(colorProgress.ColorIndex) && !colorProgress.CellDot.Get(indexCellN) && !CellOpened.Get(indexCellN));
                     if (condition)
                     {
                         colorProgress.CellDot.Set(indexCellN, true);
                         TimeoutFxProcess timeoutProcess = moveResult.Add<TimeoutFxProcess>(new TimeoutFxProcess(iterationCount * MoveTimeout, FxProcess.GroupType.MakeMoveRequest));
-                        RefreshCellFxProcess refreshCellFxProcess = moveResult.Add<RefreshCellFxProcess>(new RefreshCellFxProcess(indexCellN, true, true, FxProcess.GroupType.ColorComplete));
+                        RefreshCellFxProcess refreshCellFxProcess = moveResult.Add<RefreshCellFxProcess>(new RefreshCellFxProcess(indexCellN, true, true, FxProcess.GroupType.CompleteColor));
                         timeoutProcess.StartAfter(colorCompleteFxProcess);
                         refreshCellFxProcess.StartAfter(timeoutProcess);
                         allTimeoutFxProcess.Add(refreshCellFxProcess);
@@ -1277,9 +1278,9 @@ namespace MosaicStateLib
                 ColorProgress unitedLevelColor = ColorProgressList.FirstOrDefault((ColorProgress cp) => !cp.Completed);
                 if ((unitedLevelColor != null))
                 {
-                    TimeoutFxProcess timeoutSwitchToSelectedColorFxProcess = moveResult.Add<TimeoutFxProcess>(new TimeoutFxProcess(0.5f, FxProcess.GroupType.RefreshPanelBeforeSwitchColorFxProcess));
+                    TimeoutFxProcess timeoutSwitchToSelectedColorFxProcess = moveResult.Add<TimeoutFxProcess>(new TimeoutFxProcess(0.5f, FxProcess.GroupType.SwitchColor));
                     Index1<LevelColorSlot> switchColorIndex = unitedLevelColor.ColorIndex;
-                    SwitchColorFxProcess switchColorFxProcess = moveResult.Add<SwitchColorFxProcess>(new SwitchColorFxProcess(switchColorIndex, false, ((GameplayMode == GameplayMode.ZenGameplayMode) || (GameplayMode == GameplayMode.ExpertGameplayMode)), FxProcess.GroupType.RefreshPanelBeforeSwitchColorFxProcess));
+                    SwitchColorFxProcess switchColorFxProcess = moveResult.Add<SwitchColorFxProcess>(new SwitchColorFxProcess(switchColorIndex, false, ((GameplayMode == GameplayMode.Zen) || (GameplayMode == GameplayMode.Expert)), FxProcess.GroupType.SwitchColor));
                     timeoutSwitchToSelectedColorFxProcess.StartAfter(allTimeoutFxProcess);
                     timeoutSwitchToSelectedColorFxProcess.StartAfter(colorCompleteFxProcess);
                     switchColorFxProcess.StartAfter(timeoutSwitchToSelectedColorFxProcess);
@@ -1355,7 +1356,7 @@ namespace MosaicStateLib
         {
             // In expert mode group completion is all-or-nothing: no single group is marked until
             // all groups in the line are fully opened.
-            if (GameplayMode == GameplayMode.ExpertGameplayMode)
+            if (GameplayMode == GameplayMode.Expert)
             {
                 CheckAllGroupProgressCompleteExpert(lineProgress, moveResult, lineCellInfo, fxProcess);
             }
@@ -1385,7 +1386,7 @@ namespace MosaicStateLib
                         // In expert mode auto-dotting can finish other lines, so each new dot is
                         // checked again, recursively. During init this is skipped to avoid
                         // cascading checks on a fresh board.
-                        if (GameplayMode == GameplayMode.ExpertGameplayMode && !init)
+                        if (GameplayMode == GameplayMode.Expert && !init)
                         {
                             CheckCompleteCell(cellChangeset, moveResult, fxProcess);
                         }
@@ -1735,22 +1736,22 @@ namespace MosaicStateLib
                 GameplayMode = GameplayModeAfterRestart;
                 switch (GameplayMode)
                 {
-                    case GameplayMode.Monochrome:
+                    case GameplayMode.Easy:
                         {
                             LevelDataFilter = new MonochromeLevelDataFilter(LevelData);
                             break;
                         }
-                    case GameplayMode.Multicolor:
+                    case GameplayMode.Normal:
                         {
                             LevelDataFilter = new MulticolorLevelDataFilter(LevelData);
                             break;
                         }
-                    case GameplayMode.ExpertGameplayMode:
+                    case GameplayMode.Expert:
                         {
                             LevelDataFilter = new MulticolorLevelDataFilter(LevelData);
                             break;
                         }
-                    case GameplayMode.ZenGameplayMode:
+                    case GameplayMode.Zen:
                         {
                             LevelDataFilter = new MulticolorLevelDataFilter(LevelData);
                             break;
@@ -1770,7 +1771,7 @@ namespace MosaicStateLib
         
         public bool IsMonochrome()
         {
-            return GameplayMode == GameplayMode.Monochrome;
+            return GameplayMode == GameplayMode.Easy;
         }
 
         public enum StateType

@@ -33,7 +33,7 @@ namespace MosaicStateLib
         public void RefreshLocalization()
         {
             // Call this again after a language switch so the text follows the new language.
-            Text.SetText(Localizer.GetLocalizedText(LocalizedTextType.POPUP_SUBLEVEL_LOST));
+            Text.SetText(Localizer.GetLocalizedText(LocalizedTextType.MosaicLoseShort));
         }
 
         /// <summary>

@@ -20,7 +20,8 @@ namespace MosaicStateLib
         LoseResultPanelGui.IListener, 
         WinResultPanelGui.IListener, 
         LeftTopContainer.IListener,
-        SettingsPanelGui.IListener
+        SettingsPanelGui.IListener,
+        SettingsPanelGui.IListener2
     {
         readonly MosaicSceneHierarchy MosaicSceneHierarchy;
         readonly MosaicEyeController MosaicEyeController;
@@ -338,7 +339,7 @@ namespace MosaicStateLib
             // the next mosaic.
             if(LevelNumber.Sublevel == GameplayHelper.PuzzleSublevelIndex)
             {
-                StateSwitcher.SetLevelMenuState(LevelNumber.Episode, LevelMenuOption.Default);
+                StateSwitcher.SetLevelMenuState(LevelNumber.Episode, LevelMenuOption.None);
             }
             else
             {
@@ -375,7 +376,7 @@ namespace MosaicStateLib
         {
             if(MosaicEyeController.LevelProgressState == LevelProgress.StateType.Gameplay)
             {
-                SettingsPanelGui.ShowSettings();
+                SettingsPanelGui.SetVisible(true);
                 ZtmlPanelGui.SetVisible(true, false);
                 var fxList = LevelProgress.OpenSettingsPanel();
                 FxController.Execute(fxList);
@@ -388,7 +389,7 @@ namespace MosaicStateLib
             if(!FxController.InProcess())
             {
                 StateMachineSdp.ShowDialoguePanel(
-                    StateMachineData.DataBase.GetLocalizedText(LocalizedTextType.POPUP_SUBLEVEL_REPLAY), 
+                    StateMachineData.DataBase.GetLocalizedText(LocalizedTextType.DialoguePanelRestartMosaic), 
                     delegate
                     {
                         var fxList = LevelProgress.Restart();
@@ -495,7 +496,32 @@ namespace MosaicStateLib
 
         public void OnSettingsMainMenuButtonClick()
         {
-            StateSwitcher.SetLevelMenuState(LevelNumber.Episode, LevelMenuOption.Default);
+            StateSwitcher.SetLevelMenuState(LevelNumber.Episode, LevelMenuOption.None);
+        }
+
+        /// <summary>
+        /// Back is the mosaic's way out of the settings window; the OK button is hidden here.
+        /// </summary>
+        public void OnSettingsBackButtonClick()
+        {
+            SettingsPanelGui.SetVisible(false);
+            OnSettingsOkButtonClick();
+        }
+
+        /// <summary>
+        /// The mosaic screen has no theme, difficulty or help panel of its own, so these settings
+        /// buttons leave the settings window as it is.
+        /// </summary>
+        public void OnSettingsThemeButtonClick()
+        {
+        }
+
+        public void OnSettingsDifficultyButtonClick()
+        {
+        }
+
+        public void OnSettingsInstructionButtonClick()
+        {
         }
 
         public void OnDifficultyOkClick(GameplayMode gameplayMode)
@@ -513,7 +539,7 @@ namespace MosaicStateLib
                 StateMachineData.ProfileManager.SetGameplayMode(gameplayMode);
                 LevelProgress.SetGameplayMode(gameplayMode);
                 StateMachineSdp.ShowDialoguePanel(
-                    StateMachineData.DataBase.GetLocalizedText(LocalizedTextType.POPUP_SUBLEVEL_REPLAY), 
+                    StateMachineData.DataBase.GetLocalizedText(LocalizedTextType.DialoguePanelRestartMosaic), 
                     OnConfirmDifficulty, 
                     OnRejectDifficulty
                 );
@@ -571,7 +597,7 @@ namespace MosaicStateLib
             if(!FxController.InProcess())
             {
                 ZtmlPanelGui.SetVisible(true, false);
-                SettingsPanelGui.ShowPalette();
+                SettingsPanelGui.SetVisible(true);
                 var fxList = LevelProgress.OpenSettingsPanel();
                 FxController.Execute(fxList);
             }
@@ -579,7 +605,7 @@ namespace MosaicStateLib
 
         public void OnWinResultMenuButtonClick()
         {
-            StateSwitcher.SetLevelMenuState(LevelNumber.Episode, LevelMenuOption.Default);
+            StateSwitcher.SetLevelMenuState(LevelNumber.Episode, LevelMenuOption.None);
         }
 
         public void RefreshMusicEnabled(bool enabled)

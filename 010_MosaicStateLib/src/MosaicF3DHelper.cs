@@ -4,17 +4,6 @@ using UtilsLib;
 using StateMachineDataLib;
 using MosaicStateLib;
 
-namespace MosaicStateLib
-{
-    public enum ExplosionType
-    {
-        Explosion1,
-        PuzzleWaveRed,
-        PuzzleWaveRed2,
-        Sparcle
-    }
-}
-
 public static class MosaicF3DHelper
 {
     public static F3DFxObject CreateExplosion(ExplosionType explosionType, Vector3 localPosition, Transform parent)

@@ -81,7 +81,7 @@ namespace MosaicStateLib
 
         public void MoveScale(Vector2 scale, float speed, Func<float, float> func)
         {
-            Scale.MoveWithConstTime(new Vector3(scale.x, scale.y, 1), speed, func);
+            Scale.MoveWithConstTime(new Vector3(scale.x, scale.y, 1), speed, func, false);
         }
 
         /// <summary>

@@ -9,11 +9,6 @@ using DataBaseLib;
 
 namespace MosaicStateLib
 {
-    public interface IMosaicFxController
-    {
-        IStateMachineSm StateMachineSm { get; }
-    }
-    
     /// <summary>
     /// Maps each effect process to its renderer and gives those renderers the operations they call
     /// on panels, grid and particles.
@@ -89,6 +84,11 @@ namespace MosaicStateLib
         }
 
         GuiLib.IStateMachineSm IMosaicFxController.StateMachineSm { get { return StateMachineSm; } }
+
+        public override void Execute(FxProcess fxProcess)
+        {
+            throw new System.NotSupportedException();
+        }
 
         /// <summary>
         /// Type checks run in order, so a subclass must be tested before its base. Any type not
@@ -362,8 +362,8 @@ namespace MosaicStateLib
             }
             else
             {
-                // Bomb shows Message101. Every other bonus shows Message102.
-                var localizedTextType = selectedBonusType == BonusType.Bomb ? LocalizedTextType.Message101 : LocalizedTextType.Message102;
+                // Area shows Message101. Every other bonus shows Message102.
+                var localizedTextType = selectedBonusType == BonusType.Area ? LocalizedTextType.MosaicTopMessageSelectEmptyCell : LocalizedTextType.MosaicTopMessageSelectColoredSquare;
                 MosaicTopPanelGui.Show(localizedTextType);
             }
             

@@ -14,7 +14,7 @@ namespace MosaicStateLib
   /// reported through IListener.
   /// </summary>
   public class MosaicGridCanvas
-    : Canvas
+    : GuiLib.Canvas
     , IOverListener
   {
     private readonly MosaicEyeController MosaicEyeController;
@@ -37,7 +37,7 @@ namespace MosaicStateLib
       this.MosaicEyeController = mosaicEyeController;
       
       this.Root = stateMachineGf.CreateGameObjectGui (GetChild ("Root"));
-      this.ModeButtonState = stateMachineGf.CreateTooltipButtonGui (LocalizedTextType.ClickMode, this.Root.GetChild ("ModeButtonState"));
+      this.ModeButtonState = stateMachineGf.CreateTooltipButtonGui (LocalizedTextType.TooltipMosaicMode, this.Root.GetChild ("ModeButtonState"));
       this.Mode1 = stateMachineGf.CreateGameObjectGui (this.ModeButtonState.GetChild ("Mode1"));
       this.Mode2 = stateMachineGf.CreateGameObjectGui (this.ModeButtonState.GetChild ("Mode2"));
       this.EyeButton = stateMachineGf.CreateButtonGui (this.Root.GetChild ("EyeButton"));

@@ -179,7 +179,7 @@ namespace MosaicStateLib {
           border.transform.localPosition = GridHelper.ToVector3Local(i - 0.5f, this.LevelData.LevelGrid.ColumnCount - 0.4f, 1.5f);
           border.transform.localScale = RenderHelper.FloatToScale(1f);
           var borderSpriteRenderer = border.GetComponent<SpriteRenderer>();
-          borderSpriteRenderer.size = GridHelper.GetSizeByColumn(4.8f + this.LevelData.LevelGrid.ColumnCount, 11f);
+          borderSpriteRenderer.size = GridHelper.GetSizeByColumn(4.8f + this.LevelData.LevelGrid.ColumnCount, 11);
           this.BorderSpriteRendererList.Add(border.GetComponent<SpriteRenderer>());
         }
       }
@@ -192,7 +192,7 @@ namespace MosaicStateLib {
           var borderSpriteRenderer = border.GetComponent<SpriteRenderer>();
           // The vertical length has a slightly larger margin for 10-row grids than for any other
           // size.
-          borderSpriteRenderer.size = GridHelper.GetSizeByRow(12f, (this.LevelData.LevelGrid.RowCount == 10 ? 3.7f : 3.3f) + this.LevelData.LevelGrid.RowCount);
+          borderSpriteRenderer.size = GridHelper.GetSizeByRow(12, (this.LevelData.LevelGrid.RowCount == 10 ? 3.7f : 3.3f) + this.LevelData.LevelGrid.RowCount);
           border.transform.localScale = RenderHelper.FloatToScale(1f);
           this.BorderSpriteRendererList.Add(border.GetComponent<SpriteRenderer>());
         }
@@ -358,11 +358,11 @@ namespace MosaicStateLib {
 
 
     /// <summary>
-    /// Monochrome mode shows no selected colour. Other modes tint with the selected slot's palette
+    /// Easy (monochrome) mode shows no selected colour. Other modes tint with the selected slot's palette
     /// colour.
     /// </summary>
     private void RefreshColor() {
-      if (this.LevelProgress.GameplayMode == GameplayMode.Monochrome) {
+      if (this.LevelProgress.GameplayMode == GameplayMode.Easy) {
         this.MosaicEyeController.SetMonochrome();
       } else {
         var paletteSlot = this.LevelData.ColorCrystalArray.Get(this.LevelProgress.SelectedColorIndex);
@@ -383,11 +383,11 @@ namespace MosaicStateLib {
     }
 
     /// <summary>
-    /// Complicated mode draws only cells opened in the zen layer, using zen colours. Other modes
+    /// Zen mode draws only cells opened in the zen layer, using zen colours. Other modes
     /// draw any cell opened in either layer, using the filtered visual colour.
     /// </summary>
     public void RefreshCrystalIndex() {
-      if (this.LevelProgress.GameplayMode == GameplayMode.Complicated) {
+      if (this.LevelProgress.GameplayMode == GameplayMode.Zen) {
         foreach (var coord in this.CellRender.TraverseIndex()) {
           if (this.LevelProgress.ZenCellOpened.Get(coord)) {
             var mosaicCellRender = this.CellRender.Get(coord);
@@ -412,11 +412,11 @@ namespace MosaicStateLib {
     }
 
     /// <summary>
-    /// Dots are drawn only on cells that are not opened. Only Complicated mode can mark a dot as
+    /// Dots are drawn only on cells that are not opened. Only Zen mode can mark a dot as
     /// fixed.
     /// </summary>
     public void RefreshDotIndex() {
-      if (this.LevelProgress.GameplayMode == GameplayMode.Complicated) {
+      if (this.LevelProgress.GameplayMode == GameplayMode.Zen) {
         foreach (var cellCoord in this.CellRender.TraverseIndex()) {
           if (this.LevelProgress.ColorProgressList[this.LevelProgress.SelectedColorIndex].ZenCellDot.Get(cellCoord)) {
             if (!this.LevelProgress.ZenCellOpened[cellCoord]) {
@@ -439,7 +439,7 @@ namespace MosaicStateLib {
     }
 
     /// <summary>
-    /// In non-Complicated mode the precedence is opened colour, then mistake, then dot, then empty.
+    /// Outside Zen mode the precedence is opened colour, then mistake, then dot, then empty.
     /// Only the selected colour's marks are shown.
     /// </summary>
     public void RefreshCell(
@@ -447,7 +447,7 @@ namespace MosaicStateLib {
       bool animation,
       bool playSound) {
       var mosaicCellRender = this.CellRender.Get(cellCoord);
-      if (this.LevelProgress.GameplayMode == GameplayMode.Complicated) {
+      if (this.LevelProgress.GameplayMode == GameplayMode.Zen) {
         // Для режима Complicated задачей отделить сгенерированное визуальное состояние, от результата пользователя.
         if (this.LevelProgress.ZenCellOpened.Get(cellCoord)) {
           var zenColorIndex = this.LevelProgress.ZenColor.Get(cellCoord);

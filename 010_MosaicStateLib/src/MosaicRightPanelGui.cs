@@ -68,8 +68,8 @@ namespace MosaicStateLib
 			MosaicEyeController       = mosaicEyeController;
 			SpriteReferenceMono       = Base.GameObject.GetComponent<SpriteReferenceMono>();
 
-			RestartButton             = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.RestartButton,    Base.GetChild("RestartButton"));
-			CloseButton               = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.CloseButton,      Base.GetChild("CloseButton"));
+			RestartButton             = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.TooltipMosaicRestart,    Base.GetChild("RestartButton"));
+			CloseButton               = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.TooltipMosaicClose,      Base.GetChild("CloseButton"));
 
 			ColorButtonContainer      = stateMachineGf.CreateGameObjectGui(Base.GetChild("ColorButtonContainer"));
 			ColorButton               = new Array1<LevelColorSlot, ColorButtonGui>(SetInfoHelper.LevelColorSlot);
@@ -77,7 +77,7 @@ namespace MosaicStateLib
 
 			foreach(var index in colorButtonIndexArray)
 			{
-				ColorButton.Set(index, new ColorButtonGui(LocalizedTextType.ColorButton,
+				ColorButton.Set(index, new ColorButtonGui(LocalizedTextType.TooltipMosaicColor,
 						stateMachineGf, ColorButtonContainer.GetChild("ColorButton_" + 
 						index)));
 			}
@@ -91,14 +91,14 @@ namespace MosaicStateLib
 			ColorButtonCenterX = (position0.x + position1.x) / 2f;
 
 			BonusContainer            = stateMachineGf.CreateGameObjectGui(Base.GetChild("BonusContainer"));
-			BonusGui.Add(BonusType.Eye,  new BonusGui(LocalizedTextType.BonusBigEye, 
+			BonusGui.Add(BonusType.Eye,  new BonusGui(LocalizedTextType.TooltipMosaicBonus, 
 				stateMachineGf, this.MosaicEyeController, BonusContainer.GetChild("BonusButton_0")));
-			BonusGui.Add(BonusType.Area, new BonusGui(LocalizedTextType.BonusBigEye, 
+			BonusGui.Add(BonusType.Area, new BonusGui(LocalizedTextType.TooltipMosaicBonus, 
 				stateMachineGf, this.MosaicEyeController, BonusContainer.GetChild("BonusButton_1")));
 			BonusLife                 = stateMachineGf.CreateGameObjectGui(Base.GetChild("BonusLife"));
 			BonusLifeCount            = stateMachineGf.CreateTextGui(BonusLife.GetChild("LifeCount"));
-			ThemeButton               = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.Theme,           BonusContainer.GetChild("ThemeButton"));
-			MusicButton               = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.BackgroundMusic, BonusContainer.GetChild("MusicButton"));
+			ThemeButton               = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.TooltipTilesAndPalette,           BonusContainer.GetChild("ThemeButton"));
+			MusicButton               = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.TooltipMusicEnabled, BonusContainer.GetChild("MusicButton"));
 			MusicMode1                = stateMachineGf.CreateGameObjectGui(MusicButton.GetChild("MusicMode1"));
 			MusicMode2                = stateMachineGf.CreateGameObjectGui(MusicButton.GetChild("MusicMode2"));
 			Pocket1                   = stateMachineGf.CreateGameObjectGui(Base.GetChild("Pocket1"));
@@ -359,7 +359,7 @@ namespace MosaicStateLib
 		}
 
 		/// <summary>
-		/// Star and HeartAdding have no bonus button of their own; they point to the progress bar
+		/// Star and Life have no bonus button of their own; they point to the progress bar
 		/// and the life counter. Any other type must be a key in BonusGui.
 		/// </summary>
 		public Vector3 GetBonusGuiWorldPosition(BonusType bonusType)
@@ -367,7 +367,7 @@ namespace MosaicStateLib
 			switch(bonusType)
 			{
 				case BonusType.Star: return ProgressBarGui.GetWorldPosition();
-				case BonusType.HeartAdding: return BonusLife.GetWorldPosition();
+				case BonusType.Life: return BonusLife.GetWorldPosition();
 				default: return BonusGui[bonusType].GetWorldPosition();
 			}
 		}

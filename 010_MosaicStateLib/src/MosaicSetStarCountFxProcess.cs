@@ -3,14 +3,14 @@ using StateMachineDataLib;
 namespace MosaicStateLib
 {
 	/// <summary>
-	/// Sets the displayed star count through the Dummy group, in order with the other processes.
+	/// Sets the displayed star count through the Fake group, in order with the other processes.
 	/// </summary>
 	public class MosaicSetStarCountFxProcess : FxProcess
 	{
 		public readonly int StarCount;
 
 		public MosaicSetStarCountFxProcess(int starCount)
-			: base(GroupType.Dummy)
+			: base(GroupType.Fake)
 		{
 			StarCount = starCount;
 		}

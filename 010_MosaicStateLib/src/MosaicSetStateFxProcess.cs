@@ -11,7 +11,7 @@ namespace MosaicStateLib
 		public readonly LevelProgress.StateType State;
 
 		public MosaicSetStateFxProcess(LevelProgress.StateType state)
-			: base(GroupType.Dummy)
+			: base(GroupType.Fake)
 		{
 			State = state;
 		}

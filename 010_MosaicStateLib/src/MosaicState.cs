@@ -1,6 +1,7 @@
 using System;
 using CategoryTheoryLib;
 using DataBaseLib;
+using InterfacesLib;
 using StateMachineDataLib;
 using UnityEngine;
 using Random = UnityEngine.Random;
@@ -60,8 +61,8 @@ namespace MosaicStateLib
 
 			// The settings panel is built before the right panel, which receives it as an
 			// argument.
-			SettingsPanelGui = StateMachineDataLib.SettingsPanelGui.Find(SettingsTabWindowPanelGui.StateType.MosaicNoHideLevel,
-				stateMachineData.ApplicationConfig, stateMachine, stateMachine, stateMachineData.AssetBundleManager, stateMachineData.ResourceReferenceManager,
+			SettingsPanelGui = StateMachineDataLib.SettingsPanelGui.Find(SettingsWindowPanelGui.StateType.Mosaic,
+				stateMachineData.ApplicationConfig, stateMachineData.SettingsManager, stateMachineData.Data.LateSettingsManager, stateMachineData.AssetBundleManager, stateMachineData.ResourceReferenceManager,
 				stateMachine, stateMachine);
 			MosaicRightPanelGui = MosaicStateLib.MosaicRightPanelGui.Find(stateMachine, stateMachine, stateMachine, SettingsPanelGui, MosaicEyeController,
 				stateMachineData.FocusManager, LevelData);
@@ -101,7 +102,7 @@ namespace MosaicStateLib
 			MosaicRightPanelGui.SetListener(MosaicController);
 			LoseResultPanelGui.SetListener(MosaicController);
 			WinResultPanelGui.SetListener(MosaicController);
-			SettingsPanelGui.SetListener(MosaicController);
+			SettingsPanelGui.SetListener(MosaicController, MosaicController);
 
 			// Started last, after every collaborator and listener is wired, so nothing it triggers
 			// reaches an unset field.

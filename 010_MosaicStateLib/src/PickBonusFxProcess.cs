@@ -15,7 +15,7 @@ namespace MosaicStateLib
 		public readonly BonusType BonusType;
 
 		public PickBonusFxProcess(Index2<LevelGrid> cellCoord, BonusType bonusType)
-			: base(GroupType.Bonus8)
+			: base(GroupType.BonusFly)
 		{
 			CellCoord = cellCoord;
 			BonusType = bonusType;

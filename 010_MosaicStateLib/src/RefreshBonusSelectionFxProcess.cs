@@ -4,7 +4,7 @@ using StateMachineDataLib;
 namespace MosaicStateLib
 {
     /// <summary>
-    /// Marks which bonus is selected. It uses the BonusPanel group, so it is queued with the other
+    /// Marks which bonus is selected. It uses the RefreshBonusPanel group, so it is queued with the other
     /// bonus panel effects.
     /// </summary>
     public class RefreshBonusSelectionFxProcess : FxProcess
@@ -12,7 +12,7 @@ namespace MosaicStateLib
         public readonly BonusType BonusType;
 
         public RefreshBonusSelectionFxProcess(BonusType bonusType)
-            : base(GroupType.BonusPanel)
+            : base(GroupType.RefreshBonusPanel)
         {
             BonusType = bonusType;
         }

@@ -11,7 +11,7 @@ namespace MosaicStateLib
     public class ShowCellFxProcess : FxProcess
     {
         public ShowCellFxProcess()
-            : base(GroupType.ShowCell)
+            : base(GroupType.ShowGrid)
         {
         }
 

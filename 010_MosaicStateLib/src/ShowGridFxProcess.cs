@@ -4,12 +4,12 @@ using UnityEngine;
 namespace MosaicStateLib
 {
     /// <summary>
-    /// Shares the ShowCell group with the cell reveal and never merges with another process.
+    /// Shares the ShowGrid group with the cell reveal and never merges with another process.
     /// </summary>
     public class ShowGridFxProcess : FxProcess
     {
         public ShowGridFxProcess()
-            : base(GroupType.ShowCell)
+            : base(GroupType.ShowGrid)
         {
         }
 

@@ -3,7 +3,7 @@ using StateMachineDataLib;
 namespace MosaicStateLib
 {
     /// <summary>
-    /// Shows a localized text in the ShowCell group, either as plain text or as a message box.
+    /// Shows a localized text in the ShowGrid group, either as plain text or as a message box.
     /// </summary>
     public class ShowMessageFxProcess : FxProcess
     {
@@ -17,7 +17,7 @@ namespace MosaicStateLib
         public readonly MessageType Type;
 
         public ShowMessageFxProcess(MessageType type, LocalizedTextType localizedTextType)
-            : base(GroupType.ShowCell)
+            : base(GroupType.ShowGrid)
         {
             LocalizedTextType = localizedTextType;
             Type = type;

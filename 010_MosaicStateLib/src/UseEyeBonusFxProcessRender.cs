@@ -43,7 +43,7 @@ namespace MosaicStateLib
 
         public override void OnStartProcess()
         {
-            FxObject = new BonusFxObject(BonusType.Compas);
+            FxObject = new BonusFxObject(BonusType.Eye);
             FxObject.Transform.SetParent(GridGameObjectTransform.transform);
             FxObject.Transform.localScale = RenderHelper.FloatToScale(StartScale);
             FxObject.Transform.localRotation = Quaternion.identity;

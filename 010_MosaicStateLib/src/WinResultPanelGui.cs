@@ -1,4 +1,5 @@
 using System;
+using CategoryTheoryLib;
 using DataBaseLib;
 using GuiLib;
 using UnityEngine;
@@ -85,8 +86,8 @@ namespace MosaicStateLib
                 LevelNumber uLevelNumber = new LevelNumber(
                     levelNumber.Episode,
                     sublevel);
-                bool sublevelActive = stateMachinePm.GetSublevelStateTypeLogic(uLevelNumber) == SublevelStateType.Active;
-                int sublevelStar = stateMachinePm.GetSublevelStar(uLevelNumber);
+                bool sublevelActive = stateMachinePm.GetSublevelStateTypeLogic(uLevelNumber) == SublevelStateType.Completed;
+                int sublevelStar = stateMachinePm.GetSublevelGem(uLevelNumber);
                 
                 {
                     WinLevelGui[sublevel] = new WinLevelGui(
@@ -117,10 +118,10 @@ namespace MosaicStateLib
 
         public void RefreshLocalization()
         {
-            Caption.SetText(StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.winResultCaption));
+            Caption.SetText(StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.WinResultCaption));
             MosaicName.SetText(StateMachineDb.GetMosaicName(LevelNumber));
             OkButton.SetText(StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.Ok));
-            NextLevelButton.SetTextFitWidth(StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.NextLevel), 50);
+            NextLevelButton.SetTextFitWidth(StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.WinResultNextLevel), 50);
         }
 
         public static WinResultPanelGui Find(
@@ -235,8 +236,8 @@ namespace MosaicStateLib
         /// </summary>
         public void Show(int star, TimeSpan timeSpan, int errorCount)
         {
-            TimeText.SetText(string.Format("{0} {1}", StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.winResultTimer), TimeToString(timeSpan)));
-            ErrorText.SetText(string.Format("{0} {1}", StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.CountMistakes), errorCount));
+            TimeText.SetText(string.Format("{0} {1}", StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.WinResultTime), TimeToString(timeSpan)));
+            ErrorText.SetText(string.Format("{0} {1}", StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.WinResultError), errorCount));
             VisibleValue.Set(true);
             Star = star;
             IntroAnimator.Start();

@@ -13,7 +13,7 @@ namespace MosaicStateLib
         public readonly ZenResult ZenResult;
 
         public ZenLineCompleteFxProcess(LineType lineType, int index, ZenResult zenResult)
-            : base(GroupType.ZenLineComplete)
+            : base(GroupType.CompleteGroup)
         {
             LineType = lineType;
             Index = index;

@@ -29,7 +29,7 @@ namespace UtilsLib
         /// <summary>
         /// Ease-out: f(0)=0, f(1)=1, slope 2 at the start and 0 at the end, e.g. f(0.5)=0.75.
         /// </summary>
-        public static float Slow(float a)
+        public static float Slow(this float a)
         {
             return a * (2 - a);
         }
@@ -61,7 +61,7 @@ namespace UtilsLib
         /// <summary>
         /// Cosine ease-in-out: (1-cos(πa))/2 gives 0, 0.5, 1 at a=0, 0.5, 1.
         /// </summary>
-        public static float Cos(float a)
+        public static float Cos(this float a)
         {
             return (float) ((1 - Math.Cos(Math.PI * a)) / 2);
         }
@@ -350,7 +350,7 @@ namespace UtilsLib
             return x2*alpha + x1*(1 - alpha);
         }
 
-        public static float Interpolate(double alpha, float x1, float x2)
+        public static float Interpolate(this double alpha, float x1, float x2)
         {
             return (float) (x2*alpha + x1*(1 - alpha));
         }
@@ -634,7 +634,7 @@ namespace UtilsLib
         /// <summary>
         /// Result lies in 0..y-1 for positive y, e.g. Mod(-1,5)=4 and Mod(-5,5)=0.
         /// </summary>
-        public static int Mod(int x, int y)
+        public static int Mod(this int x, int y)
         {
             if (x >= 0)
             {

@@ -205,7 +205,7 @@ namespace UtilsLib
         /// </summary>
         public ProcessDelegate MoveByInertia()
         {
-            return MoveWithDeltaConstTime(History.GetInertiaDistance(), 1.0f, Slow);
+            return MoveWithDeltaConstTime(History.GetInertiaDistance(), 1.0f, Helper.Slow);
         }
 
         public float Get()

@@ -111,7 +111,7 @@ namespace EpisodeMenuStateLib
 
             // The sprite name comes from the index as two digits, for example index 3 gives
             // "episode_03".
-            EpisodeImage.SetSprite(stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.Image, GetEpisodeImageSpriteName(episodeIndex)));
+            EpisodeImage.SetSprite(stateMachineAbm.Load<Sprite>(AssetBundleManager.AssetType.BackgroundsAssets, GetEpisodeImageSpriteName(episodeIndex)));
         }
 
         public static EpisodeBoxGui Create(string tooltip, IStateMachineAbm stateMachineAbm, IStateMachineGf stateMachineGf, IStateMachineStpSmLoc stateMachine, IGameObjectGui parent, Index1<EpisodeSet> index)
@@ -167,7 +167,7 @@ namespace EpisodeMenuStateLib
         public void Set(EpisodeStateType episodeStateType, int star, bool puzzleCompleted)
         {
             // Only NotAvaible locks the box; every other state leaves it open.
-            var isLocked = episodeStateType == EpisodeStateType.NotAvaible;
+            var isLocked = episodeStateType == EpisodeStateType.EpisodeLocked;
             ((ITooltipButtonGui)BaseTooltipAnimButtonGui).SetEnableTooltip(!isLocked);
             ((IGameObjectGui)EpisodeImage).SetActive(!isLocked);
             Lock.SetActive(isLocked);

@@ -47,7 +47,7 @@ namespace EpisodeMenuStateLib
                 var episodeIndex = episodeBoxGuiIndexPair.Index;
                 var episodeBoxGui = episodeBoxGuiIndexPair.Object;
                 var state = StateMachinePmg.GetEpisodeStateLogic(episodeIndex);
-                var star = StateMachinePmg.GetEpisodeStar(episodeIndex);
+                var star = StateMachinePmg.GetEpisodeGem(episodeIndex);
                 // The blue star means the episode's puzzle sublevel is Completed; any other
                 // sublevel state leaves it off.
                 var compleded = StateMachinePmg.GetSublevelStateTypeLogic(new LevelNumber(episodeIndex, GameplayHelper.PuzzleSublevelIndex)) == SublevelStateType.Completed;
@@ -64,7 +64,7 @@ namespace EpisodeMenuStateLib
         public void OnEpisodeButtonClick(Index1<EpisodeSet> index)
         {
             // Opens the level menu for the clicked episode at its entry option.
-            StateSwitcher.SetLevelMenuState(index, LevelMenuOption.Entry);
+            StateSwitcher.SetLevelMenuState(index, LevelMenuOption.None);
         }
 
         public void OnEpisodeButtonClickInactive(Index1<EpisodeSet> index)
@@ -72,7 +72,7 @@ namespace EpisodeMenuStateLib
             // A locked bonus episode gets its own notice, while any other locked episode asks the
             // player to open the control point first.
             if (index == GameplayHelper.BonusEpisodeIndex)
-                StateMachineSdp.ShowMessagePanel(StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.TheDeveloperIsCurrentlyCreatingThisLevel), MessagePanelSize.Small);
+                StateMachineSdp.ShowMessagePanel(StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.MessagePanelLockedBonusEpisode), MessagePanelSize.Small);
             else
                 StateMachineSdp.ShowMessagePanel(StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.UFirstOpenTheControlPoint), MessagePanelSize.Small);
         }

@@ -1,13 +1,10 @@
-using EpisodeStateLib;
 using UtilsLib;
 using CategoryTheoryLib;
-using UnityGuiCommonLib;
 using StateMachineDataLib;
 using InterfacesLib;
 using DataBaseLib;
 
 using GuiLib;
-using GeometryLib;
 using UnityEngine;
 
 namespace PuzzleStateLib

@@ -7,7 +7,7 @@ namespace PuzzleStateLib
 	/// </summary>
 	class DeselectPuzzleFxProcess: FxProcess
 	{
-		public DeselectPuzzleFxProcess(): base(GroupType.GamePuzzle)
+		public DeselectPuzzleFxProcess(): base(GroupType.PuzzleSimple)
 		{
 		}
 	}

@@ -11,7 +11,7 @@ namespace PuzzleStateLib
 		public readonly Index2<RightCoord> TileRightPosition;
 		public readonly Index2<RealCoord> TileRealPosition;
 
-		public FifteenMovePuzzleFxProcess(Index2<RightCoord> tileRightPosition, Index2<RealCoord> tileRealPosition):base(GroupType.GamePuzzle)
+		public FifteenMovePuzzleFxProcess(Index2<RightCoord> tileRightPosition, Index2<RealCoord> tileRealPosition):base(GroupType.PuzzleSimple)
 		{
 			TileRightPosition = tileRightPosition;
 			TileRealPosition = tileRealPosition;

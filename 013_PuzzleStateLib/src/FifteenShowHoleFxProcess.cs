@@ -9,7 +9,7 @@ namespace PuzzleStateLib
 	/// </summary>
 	class FifteenShowHoleFxProcess: FxProcess
 	{
-		public FifteenShowHoleFxProcess(): base(GroupType.GamePuzzle)
+		public FifteenShowHoleFxProcess(): base(GroupType.PuzzleSimple)
 		{
 		}
 	}

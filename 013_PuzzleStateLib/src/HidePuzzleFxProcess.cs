@@ -11,7 +11,7 @@ namespace PuzzleStateLib
 	{
 		public readonly List<Index2<RightCoord>> TilePositionList;
 
-		public HidePuzzleFxProcess(List<Index2<RightCoord>> tilePositionList): base(GroupType.GamePuzzle)
+		public HidePuzzleFxProcess(List<Index2<RightCoord>> tilePositionList): base(GroupType.PuzzleSimple)
 		{
 			TilePositionList = tilePositionList;
 		}

@@ -10,7 +10,7 @@ namespace PuzzleStateLib
 	{
 		public readonly Index2<RightCoord> TilePosition;
 
-		public OpenPuzzleFxProcess(Index2<RightCoord> tilePosition): base(GroupType.GamePuzzle)
+		public OpenPuzzleFxProcess(Index2<RightCoord> tilePosition): base(GroupType.PuzzleSimple)
 		{
 			TilePosition = tilePosition;
 		}

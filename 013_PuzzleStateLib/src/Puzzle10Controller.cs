@@ -45,7 +45,7 @@ namespace PuzzleStateLib
 
         protected override string GetPuzzleDesription()
         {
-            return StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.PuzzleDescription10);
+            return StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.Puzzle10Description);
         }
 
         public override void OnUpdate(float elapse)

@@ -11,7 +11,7 @@ namespace PuzzleStateLib
 		public readonly Index2<RightCoord> RightCoord;
 		public readonly Index2<RealCoord> RealCoord;
 
-		public Puzzle10DropPuzzleFxProcess(Index2<RightCoord> rightCoord, Index2<RealCoord> realCoord): base(GroupType.GamePuzzle)
+		public Puzzle10DropPuzzleFxProcess(Index2<RightCoord> rightCoord, Index2<RealCoord> realCoord): base(GroupType.PuzzleSimple)
 		{
 			this.RightCoord = rightCoord;
 			this.RealCoord = realCoord;

@@ -113,7 +113,7 @@ namespace PuzzleStateLib {
                 dummy.StartAfter(process.TraverseFxProcess());
                 var holeFxProcess = process.Add(new Puzzle10ShowHoleFxProcess());
                 holeFxProcess.StartAfter(dummy);
-                var timeout = process.Add(new TimeoutFxProcess(1f, FxProcess.GroupType.PuzzleStartAndFinish));
+                var timeout = process.Add(new TimeoutFxProcess(1f, FxProcess.GroupType.PuzzleSimple));
                 timeout.StartAfter(dummy);
             }
             return process;

@@ -7,7 +7,7 @@ namespace PuzzleStateLib
     /// </summary>
     internal class Puzzle10ShowHoleFxProcess : FxProcess
     {
-        public Puzzle10ShowHoleFxProcess() : base(GroupType.Effect)
+        public Puzzle10ShowHoleFxProcess() : base(GroupType.PuzzleSimple)
         {
         }
     }

@@ -10,7 +10,7 @@ namespace PuzzleStateLib {
         public readonly int Iteration;
 
         public Puzzle10StartSettings(int iteration, int row, int column, Index1<EpisodeSet> levelIndex)
-            : base(row, column, PuzzleType.Hole, levelIndex) {
+            : base(row, column, PuzzleType.Puzzle10SwapCenterToTop, levelIndex) {
             this.Iteration = iteration;
         }
     }

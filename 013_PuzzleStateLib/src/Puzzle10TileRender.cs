@@ -35,12 +35,12 @@ namespace PuzzleStateLib {
             this.RealCoord = realCoord;
             // Moves over a fixed 3-second time with a Square easing and no offset, used for
             // falling and dropping.
-            Position.MoveWithConstTime(PuzzleHelper.GetPositionLocal(realCoord, 0.5f), Vector3.zero, 3f, Helper.Square);
+            Position.MoveWithConstTime(PuzzleHelper.GetPositionLocal(realCoord, 0.5f), Vector3.zero, 3f, Helper.Square, false);
         }
         public void MoveImpTo(Index2<RealCoord> realCoord) {
             this.RealCoord = realCoord;
             // Same as MoveTo but with an upward offset vector and Trivial easing.
-            Position.MoveWithConstTime(PuzzleHelper.GetPositionLocal(realCoord, 0.5f), new Vector3(0, 1, 0), 3f, Helper.Trivial);
+            Position.MoveWithConstTime(PuzzleHelper.GetPositionLocal(realCoord, 0.5f), new Vector3(0, 1, 0), 3f, Helper.Trivial, false);
         }
         public void OnUpdate(float elapse) {
             Visible.OnUpdate(elapse);

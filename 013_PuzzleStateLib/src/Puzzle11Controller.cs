@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using CategoryTheoryLib;
 using StateMachineDataLib;
 using DataBaseLib;
 using GuiLib;
@@ -31,7 +32,7 @@ namespace PuzzleStateLib {
         }
         protected override string GetPuzzleDesription()
         {
-            return ((ILocalizer)StateMachineStpSmLoc).GetLocalizedText(LocalizedTextType.PuzzleSecretDescription);
+            return ((ILocalizer)StateMachineStpSmLoc).GetLocalizedText(LocalizedTextType.Puzzle11Description);
         }
         /// <summary>
         /// Each frame: a press on a tile starts the drag, and moving over a neighbour while held

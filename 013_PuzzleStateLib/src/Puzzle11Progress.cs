@@ -75,7 +75,7 @@ namespace PuzzleStateLib {
             var frontFirstMirrorRender = process.Add(new MirrorMovePuzzleFxProcess(rightCoord1, rightCoord2));
             // The short timeout is added together with the move, making each swap last at least
             // about a third of a second.
-            var timeout = process.Add(new TimeoutFxProcess(0.333f, FxProcess.GroupType.PuzzleStartAndFinish));
+            var timeout = process.Add(new TimeoutFxProcess(0.333f, FxProcess.GroupType.PuzzleSimple));
 
             return process;
         }

@@ -9,7 +9,7 @@ namespace PuzzleStateLib {
         /// </summary>
         public readonly bool Full;
 
-        public Puzzle11StartSettings(bool full, int row, int column, Index1<EpisodeSet> levelIndex) : base(row, column, PuzzleType.Mirror, levelIndex) {
+        public Puzzle11StartSettings(bool full, int row, int column, Index1<EpisodeSet> levelIndex) : base(row, column, PuzzleType.Puzzle11SwapNearUpsideDown, levelIndex) {
             this.Full = full;
         }
     }

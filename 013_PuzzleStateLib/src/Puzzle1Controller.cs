@@ -99,7 +99,7 @@ namespace PuzzleStateLib
 
         protected override string GetPuzzleDesription()
         {
-            return StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.PuzzleDescription1);
+            return StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.Puzzle1Description);
         }
 
         #endregion

@@ -107,7 +107,7 @@ namespace PuzzleStateLib
             var FxProcess1 = moveResult.Add(new SwapPuzzleFxProcess(index1, index2, this.Array.Get(index1), this.Array.Get(index2)));
             // The one-second level timeout starts after the swap, holding the level until the
             // animation has had time to play.
-            var fxProcess2 = moveResult.Add(new TimeoutFxProcess(1.0f, FxProcess.GroupType.Level));
+            var fxProcess2 = moveResult.Add(new TimeoutFxProcess(1.0f, FxProcess.GroupType.PuzzleSimple));
             fxProcess2.StartAfter(FxProcess1);
 
             return moveResult;

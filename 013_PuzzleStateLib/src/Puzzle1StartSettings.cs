@@ -16,7 +16,7 @@ namespace PuzzleStateLib
 
         public Puzzle1StartSettings(int iteration, int row, int column, Index1<EpisodeSet> levelIndex)
             :
-                base(row, column, PuzzleType.Puzzle1, levelIndex)
+                base(row, column, PuzzleType.Puzzle1Swap, levelIndex)
         {
             Iteration = iteration;
         }

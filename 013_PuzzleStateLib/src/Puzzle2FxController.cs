@@ -5,7 +5,6 @@ using InterfacesLib;
 using UtilsLib;
 using GuiLib;
 using CategoryTheoryLib;
-using GeometryLib;
 
 namespace PuzzleStateLib
 {

@@ -114,9 +114,9 @@ namespace PuzzleStateLib
                         var openPuzzle1Fx = moveResult.Add(new OpenPuzzleFxProcess(coord));
                         // Chain: show the last tile, wait 1 s, hide the group, wait 1 s, so the
                         // player sees the match before it goes.
-                        var delay = moveResult.Add(new TimeoutFxProcess(1f, FxProcess.GroupType.MatchPuzzle2));
+                        var delay = moveResult.Add(new TimeoutFxProcess(1f, FxProcess.GroupType.PuzzleSimple));
                         var hidePuzzle2 = moveResult.Add(new HidePuzzleFxProcess(finalList));
-                        var delay2 = moveResult.Add(new TimeoutFxProcess(1f, FxProcess.GroupType.MatchPuzzle2));
+                        var delay2 = moveResult.Add(new TimeoutFxProcess(1f, FxProcess.GroupType.PuzzleSimple));
                         delay.StartAfter(openPuzzle1Fx);
                         hidePuzzle2.StartAfter(delay);
                         delay2.StartAfter(hidePuzzle2);
@@ -129,7 +129,7 @@ namespace PuzzleStateLib
                         var list = new List<Index2<RightCoord>>(OpenedList) { coord };
                         OpenedList.Clear();
                         moveResult.Add(new OpenPuzzleFxProcess(coord));
-                        var delay = moveResult.Add(new TimeoutFxProcess(1f, FxProcess.GroupType.MatchPuzzle2));
+                        var delay = moveResult.Add(new TimeoutFxProcess(1f, FxProcess.GroupType.PuzzleSimple));
                         var closePuzzleFx = moveResult.Add(new ClosePuzzleFxProcess(list));
                         closePuzzleFx.StartAfter(delay);
                         break;

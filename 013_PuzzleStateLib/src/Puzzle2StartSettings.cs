@@ -14,7 +14,7 @@ namespace PuzzleStateLib
         public readonly int ImageCount;
         public readonly int MatchCount;
 
-        public Puzzle2StartSettings(int imageCount, int matchCount, int row, int column, Index1<EpisodeSet> levelIndex): base(row, column, PuzzleType.Memory, levelIndex)
+        public Puzzle2StartSettings(int imageCount, int matchCount, int row, int column, Index1<EpisodeSet> levelIndex): base(row, column, PuzzleType.Puzzle2Memory, levelIndex)
         {
             ImageCount = imageCount;
             MatchCount = matchCount;

@@ -37,7 +37,7 @@ namespace PuzzleStateLib
             GameObject.name = string.Format("TileCollider_{0}_{1}", rightCoord.Value1, rightCoord.Value2);
 
             GameObject.transform.localPosition = CurrentPosition;
-            GameObject.GetComponent<MeshRenderer>().material = assetBundleManager.Load<Material>(AssetBundleManager.AssetType.PuzzleMaterial, PuzzleHelper.GetMaterialName(imageIndex1));
+            GameObject.GetComponent<MeshRenderer>().material = assetBundleManager.Load<Material>(AssetBundleManager.AssetType.BackgroundsAssets, PuzzleHelper.GetMaterialName(imageIndex1));
             // Reading .material here gives this tile its own material instance, so fading one tile
             // leaves the others unchanged.
             Material = GameObject.GetComponent<MeshRenderer>().material;

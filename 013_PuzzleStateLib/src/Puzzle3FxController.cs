@@ -5,7 +5,6 @@ using StateMachineDataLib;
 using UtilsLib;
 using GuiLib;
 using CategoryTheoryLib;
-using GeometryLib;
 
 namespace PuzzleStateLib
 {

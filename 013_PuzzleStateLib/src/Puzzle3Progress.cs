@@ -51,7 +51,7 @@ namespace PuzzleStateLib
             RotatePuzzleFxProcess rotatePuzzleFxProcess = moveResult.Add(new RotatePuzzleFxProcess(coord, 1));
             // The short timeout runs after the rotation, so moves are paced at one turn per half
             // second.
-            TimeoutFxProcess timeoutFxProcess = moveResult.Add(new TimeoutFxProcess(0.5f, FxProcess.GroupType.MoveShow));
+            TimeoutFxProcess timeoutFxProcess = moveResult.Add(new TimeoutFxProcess(0.5f, FxProcess.GroupType.PuzzleSimple));
             timeoutFxProcess.StartAfter(rotatePuzzleFxProcess);
 
             return moveResult;

@@ -8,6 +8,6 @@ namespace PuzzleStateLib
     /// </summary>
     class Puzzle3StartSettings : StartSettings
     {
-        public Puzzle3StartSettings(int row, int column, Index1<EpisodeSet> levelIndex) : base(row, column, PuzzleType._3, levelIndex) { }
+        public Puzzle3StartSettings(int row, int column, Index1<EpisodeSet> levelIndex) : base(row, column, PuzzleType.Puzzle3Rotate, levelIndex) { }
     }
 }

@@ -16,7 +16,7 @@ namespace PuzzleStateLib
         public Puzzle3TileRender(int direction, GameObject puzzleGameObject, Index2<RightCoord> rightCoord, Index1<EpisodeSet> levelIndex, AssetBundleManager assetBundleManager) : base(puzzleGameObject, rightCoord, levelIndex, PrefabType.Simple, MaterialType.Unlit, assetBundleManager)
         {
             Direction.Set(direction);
-            SetCurrentPosition(PuzzleHelper.GetPositionLocal(rightCoord));
+            SetCurrentPosition(PuzzleHelper.GetPositionLocal(rightCoord, 0.5f));
         }
 
         public void Rotate(int change)

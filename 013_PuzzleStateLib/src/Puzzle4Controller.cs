@@ -7,6 +7,7 @@ using InterfacesLib;
 using StateMachineDataLib;
 using UnityEngine;
 using UtilsLib;
+using Random = System.Random;
 
 namespace PuzzleStateLib
 {
@@ -107,7 +108,7 @@ namespace PuzzleStateLib
 
         protected override string GetPuzzleDesription()
         {
-            return StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.Son_geno_gikare_go_wo_kore_ten_0);
+            return StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.Puzzle4Description);
         }
     }
 }

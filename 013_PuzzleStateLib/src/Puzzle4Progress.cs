@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CategoryTheoryLib;
+using MosaicStateLib;
 using StateMachineDataLib;
 using UtilsLib;
 
@@ -128,7 +129,7 @@ namespace PuzzleStateLib
             MoveResult moveResult = new MoveResult();
 
             FifteenMovePuzzleFxProcess fifteenMovePuzzleFxProcess = moveResult.Add(new FifteenMovePuzzleFxProcess(rightPosition1, realPosition2));
-            TimeoutFxProcess timeoutFxProcess = moveResult.Add(new TimeoutFxProcess(0.3f, FxProcess.GroupType.MoveShow));
+            TimeoutFxProcess timeoutFxProcess = moveResult.Add(new TimeoutFxProcess(0.3f, FxProcess.GroupType.PuzzleSimple));
             timeoutFxProcess.StartAfter(fifteenMovePuzzleFxProcess);
 
             // The grid also counts as solved when shifted one column right. In that case every
@@ -148,7 +149,7 @@ namespace PuzzleStateLib
                 FifteenShowHoleFxProcess fifteenShowHoleFxProcess = moveResult.Add(new FifteenShowHoleFxProcess());
                 fifteenShowHoleFxProcess.StartAfter(dummyFxProcess);
 
-                TimeoutFxProcess winTimeoutFxProcess= moveResult.Add(new TimeoutFxProcess(1.0f, FxProcess.GroupType.MoveShow));
+                TimeoutFxProcess winTimeoutFxProcess= moveResult.Add(new TimeoutFxProcess(1.0f, FxProcess.GroupType.PuzzleSimple));
                 // The win pause and the reveal both start after the same barrier, so they run
                 // together.
                 winTimeoutFxProcess.StartAfter(dummyFxProcess);

@@ -12,7 +12,7 @@ namespace PuzzleStateLib
         public readonly int Hole;
         public readonly int Iteration;
 
-        public Puzzle4StartSettings(int hole, int iteration, int row, int column, Index1<EpisodeSet> levelIndex) : base(row, column, PuzzleType._4, levelIndex)
+        public Puzzle4StartSettings(int hole, int iteration, int row, int column, Index1<EpisodeSet> levelIndex) : base(row, column, PuzzleType.Puzzle4Fiftteen, levelIndex)
         {
             Hole = hole;
             Iteration = iteration;

@@ -250,7 +250,7 @@ namespace PuzzleStateLib
 
         protected override string GetPuzzleDesription()
         {
-            return StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.Puzzle5_Help);
+            return StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.Puzzle5Description);
         }
 
         public override void OnUpdate(float elapse)

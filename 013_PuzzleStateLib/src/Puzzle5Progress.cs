@@ -110,7 +110,7 @@ namespace PuzzleStateLib
             var moveResult = new MoveResult();
 
             var fx = moveResult.Add(new ShiftFxProcess(moveDictionay, positionDelta, a, b));
-            var fx2 = moveResult.Add(new TimeoutFxProcess(0.5f, StateMachineDataLib.FxProcess.GroupType.Puzzle));
+            var fx2 = moveResult.Add(new TimeoutFxProcess(0.5f, StateMachineDataLib.FxProcess.GroupType.PuzzleSimple));
 
             // The half-second pause starts only after the shift animation ends.
             fx2.StartAfter(fx);

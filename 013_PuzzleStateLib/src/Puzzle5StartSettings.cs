@@ -11,7 +11,7 @@ namespace PuzzleStateLib
     {
         public readonly int Iteration;
 
-        public Puzzle5StartSettings(int iteration, int row, int column, Index1<EpisodeSet> levelIndex) : base(row, column, PuzzleType._5, levelIndex)
+        public Puzzle5StartSettings(int iteration, int row, int column, Index1<EpisodeSet> levelIndex) : base(row, column, PuzzleType.Puzzle5Shift, levelIndex)
         {
             Iteration = iteration;
         }

@@ -34,7 +34,7 @@ namespace PuzzleStateLib
         {
             RealCoord = realCoord;
             var pos = PuzzleHelper.GetPositionLocal(realCoord, 0.5f);
-            Position.MoveWithConstTime(pos, 3, Helper.Slow);
+            Position.MoveWithConstTime(pos, 3, Helper.Slow, false);
         }
 
         public void SetRightCoord(Index2<RightCoord> rightCoord)

@@ -53,7 +53,7 @@ namespace PuzzleStateLib
             // mouse on press.
             var mousePosition = GridManager.GetMousePosition(Camera, 0.5f);
             var tilePosition = mousePosition + TileDelta;
-            var delta = tilePosition - PuzzleHelper.GetPositionLocal(DragedTile.RealCoord);
+            var delta = tilePosition - PuzzleHelper.GetPositionLocal(DragedTile.RealCoord, 0.5f);
 
             switch (DragDirection)
             {
@@ -209,7 +209,7 @@ namespace PuzzleStateLib
 
         protected override string GetPuzzleDesription()
         {
-            return StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.puzzle_6);
+            return StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.Puzzle6Description);
         }
 
         public override void OnUpdate(float elapse)

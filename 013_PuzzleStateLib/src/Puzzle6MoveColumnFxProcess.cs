@@ -11,7 +11,7 @@ namespace PuzzleStateLib
     {
         public readonly Dictionary<Index1<RightColumn>, Index1<RealColumn>> List;
 
-        public Puzzle6MoveColumnFxProcess(Dictionary<Index1<RightColumn>, Index1<RealColumn>> list) : base(GroupType.Effect)
+        public Puzzle6MoveColumnFxProcess(Dictionary<Index1<RightColumn>, Index1<RealColumn>> list) : base(GroupType.PuzzleSimple)
         {
             List = list;
         }

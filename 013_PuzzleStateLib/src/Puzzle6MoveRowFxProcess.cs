@@ -11,7 +11,7 @@ namespace PuzzleStateLib
     {
         public readonly Dictionary<Index1<RightRow>, Index1<RealRow>> List;
 
-        public Puzzle6MoveRowFxProcess(Dictionary<Index1<RightRow>, Index1<RealRow>> list) : base(GroupType.Effect)
+        public Puzzle6MoveRowFxProcess(Dictionary<Index1<RightRow>, Index1<RealRow>> list) : base(GroupType.PuzzleSimple)
         {
             List = list;
         }

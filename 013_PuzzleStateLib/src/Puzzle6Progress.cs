@@ -286,7 +286,7 @@ namespace PuzzleStateLib
             fxDetach = moveResult.Add(fxProcessConstructor(indexDictionary));
 
             // A half-second idle follows the settle animation before the next step.
-            var idle = moveResult.Add(new TimeoutFxProcess(0.5f, FxProcess.GroupType.Idle));
+            var idle = moveResult.Add(new TimeoutFxProcess(0.5f, FxProcess.GroupType.PuzzleSimple));
             idle.StartAfter(fxDetach);
 
             CheckComplete();

@@ -9,7 +9,7 @@ namespace PuzzleStateLib
     class Puzzle6StartSettings : StartSettings
     {
         public Puzzle6StartSettings(int row, int column, Index1<EpisodeSet> levelIndex) 
-            : base(row, column, PuzzleType.Puzzle6, levelIndex)
+            : base(row, column, PuzzleType.Puzzle6SwapRowColumn, levelIndex)
         {
 
         }

@@ -78,7 +78,7 @@ namespace PuzzleStateLib
 
         protected override string GetPuzzleDesription()
         {
-            return StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.Puzzle7Text1);
+            return StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.Puzzle7Description);
         }
 
         public override void OnUpdate(float elapse)

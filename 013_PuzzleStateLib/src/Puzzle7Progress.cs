@@ -71,7 +71,7 @@ namespace PuzzleStateLib
             var moveResult = new MoveResult();
             var mirrorMovePuzzleFxProcess = moveResult.Add(new MirrorMovePuzzleFxProcess(index1, index2));
             // The 0.333 s timeout matches the tile flip animation length.
-            var timeoutFxProcess = moveResult.Add(new TimeoutFxProcess(0.333f, FxProcess.GroupType.Group15));
+            var timeoutFxProcess = moveResult.Add(new TimeoutFxProcess(0.333f, FxProcess.GroupType.PuzzleSimple));
             return moveResult;
         }
 

@@ -1,5 +1,6 @@
 namespace PuzzleStateLib
 {
+    using CategoryTheoryLib;
     using DataBaseLib;
     using StateMachineDataLib;
     using UtilsLib;
@@ -11,7 +12,7 @@ namespace PuzzleStateLib
     {
         public Puzzle7StartSettings(int row, int column,
                                     Index1<EpisodeSet> levelIndex)
-            : base(row, column, PuzzleType.Puzzle7, levelIndex)
+            : base(row, column, PuzzleType.Puzzle7SwapNearMirror, levelIndex)
         {
         }
     }

@@ -114,7 +114,7 @@ namespace PuzzleStateLib
 
         protected override string GetPuzzleDesription()
         {
-            return StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.Puzzle8Text1);
+            return StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.Puzzle8Description);
         }
     }
 };

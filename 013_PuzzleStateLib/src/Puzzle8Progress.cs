@@ -77,7 +77,7 @@ namespace PuzzleStateLib
 			var moveResult = new MoveResult();
 			var p1 = moveResult.Add(new SwapPuzzleFxProcess(tmp, tmp2, Array.Get(tmp), Array.Get(tmp2)));
 			// One-second pause that starts only after the swap animation ends.
-			var p2 = moveResult.Add(new TimeoutFxProcess(1f, FxProcess.GroupType.GamePuzzle));
+			var p2 = moveResult.Add(new TimeoutFxProcess(1f, FxProcess.GroupType.PuzzleSimple));
 			p2.StartAfter(p1);
 			return moveResult;
 		}

@@ -10,7 +10,7 @@ namespace PuzzleStateLib
 	{
 		public readonly int Iteration;
 
-		public Puzzle8StartSettings(int iteration, int row, int column, Index1<EpisodeSet> levelIndex): base(row, column, PuzzleType.Puzzle8, levelIndex)
+		public Puzzle8StartSettings(int iteration, int row, int column, Index1<EpisodeSet> levelIndex): base(row, column, PuzzleType.Puzzle8SwapVerticalHorizontal, levelIndex)
 		{
 			this.Iteration = iteration;
 		}

@@ -81,7 +81,7 @@ namespace PuzzleStateLib
 			// Arrays are read after the swap, so each coordinate pair gives a tile and its new
 			// cell.
 			var p = moveResult.Add(new SwapPuzzleFxProcess(rightPosition1, rightPosition2, Array[rightPosition1], Array[rightPosition2]));
-			var p1 = moveResult.Add(new TimeoutFxProcess(0.333f, FxProcess.GroupType.GamePuzzle));
+			var p1 = moveResult.Add(new TimeoutFxProcess(0.333f, FxProcess.GroupType.PuzzleSimple));
 			return moveResult;
 		}
 

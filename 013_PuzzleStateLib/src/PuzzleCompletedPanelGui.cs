@@ -19,7 +19,7 @@ namespace PuzzleStateLib
 			Base = stateMachineGf.CreateGameObjectGui(gameObject);
 
 			Message = stateMachineGf.CreateTextGui(Base.GetChild("Message"));
-			Message.SetText(stateMachineStpSmLoc.GetLocalizedText(DataBaseLib.LocalizedTextType.Pack3Completed));
+			Message.SetText(stateMachineStpSmLoc.GetLocalizedText(DataBaseLib.LocalizedTextType.PuzzleCompletedMessage));
 			// The fade takes about a third of a second.
 			Visible.SetSpeed(3f);
 			Base.SetActive(false);

@@ -4,7 +4,6 @@ using GuiLib;
 using DataBaseLib;
 using UnityEngine;
 using InterfacesLib;
-using Color = UtilsLib.Color;
 
 namespace PuzzleStateLib
 {
@@ -98,9 +97,9 @@ namespace PuzzleStateLib
         public void OnCloseButtonClick()
         {
             StateMachine.ShowDialoguePanel(
-                StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.PuzzleExitDescription), () =>
+                StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.DialoguePanelQuitPuzzle), () =>
                 {
-                    StateMachine.SetLevelMenuState(LevelNumber.Episode, LevelMenuOption.Quit);
+                    StateMachine.SetLevelMenuState(LevelNumber.Episode, LevelMenuOption.None);
                 });
         }
 
@@ -156,7 +155,7 @@ namespace PuzzleStateLib
 
         public void OnPuzzleWinOkButtonClick()
         {
-            StateMachine.SetLevelMenuState(LevelNumber.Episode, LevelMenuOption.Quit);
+            StateMachine.SetLevelMenuState(LevelNumber.Episode, LevelMenuOption.None);
         }
 
         protected abstract void OnWin();
@@ -213,12 +212,12 @@ namespace PuzzleStateLib
         public void OnSkipButtonClick()
         {
             StateMachine.ShowDialoguePanel(
-                StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.LevelSkipTitleText), () =>
+                StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.DialoguePanelSkipPuzzle), () =>
                 {
                     // Skipping saves the sublevel as finished in the same way a real win does,
                     // then leaves to the level menu.
                     CompleteLevel();
-                    StateMachine.SetLevelMenuState(LevelNumber.Episode, LevelMenuOption.Quit);
+                    StateMachine.SetLevelMenuState(LevelNumber.Episode, LevelMenuOption.None);
                 });
         }
     }

@@ -65,7 +65,7 @@ namespace PuzzleStateLib
         {
             // On mobile a tile is picked only while the touch is held; on other platforms hover
             // alone picks it.
-            if (PlatformHelper.IsMobile() && !Input.GetMouseButton(0))
+            if (!PlatformHelper.IsStandalone() && !Input.GetMouseButton(0))
             {
                 return null;
             }
@@ -120,7 +120,7 @@ namespace PuzzleStateLib
         {
             // The background uses the default coordinate, which is used only for its name.
             var puzzleTileRender = new PuzzleTileRender(PuzzleGameObject, default(Index2<RightCoord>), levelIndex, PuzzleTileRender.PrefabType.Simple, materialType, AssetBundleManager);
-            puzzleTileRender.SetCurrentPosition(PuzzleHelper.GetCenterBackgrounPositionLocal(setInfo));
+            puzzleTileRender.SetCurrentPosition(PuzzleHelper.GetCenterBackgrounPositionLocal(setInfo, 0f));
             puzzleTileRender.SetCurrentScale(PuzzleHelper.GetCenterBackgroundScaleLocal(setInfo));
             // Full texture with no offset, unlike the tile sections set by SetScaleOffset.
             puzzleTileRender.SetMaterialScale(RenderHelper.FloatToScale(1.0f), Vector2.zero);

@@ -20,7 +20,7 @@ namespace PuzzleStateLib
         private PuzzleHelpPanelGui(IStateMachineGf stateMachineGf, IStateMachineStpSmLoc stateMachineStpSmLoc, GameObject gameObject)
             : base(stateMachineGf, stateMachineStpSmLoc, gameObject)
         {
-            OkButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.button_ok, this.GetChild("OkButton"));
+            OkButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.Ok, this.GetChild("OkButton"));
             Description = stateMachineGf.CreateTextGui(this.GetChild("Description"));
 
             // The panel starts hidden and appears only through Show.

@@ -94,27 +94,27 @@ namespace PuzzleStateLib
         {
             switch (puzzleTable.PuzzleType)
             {
-                case PuzzleType.Puzzle1:
+                case PuzzleType.Puzzle1Swap:
                     return new Puzzle1StartSettings(100, puzzleTable.Row, puzzleTable.Column, episodeIndex);
-                case PuzzleType.Puzzle2:
+                case PuzzleType.Puzzle2Memory:
                     return new Puzzle2StartSettings(puzzleTable.Puzzle2ImageCount, puzzleTable.Puzzle2MatchCount, puzzleTable.Row, puzzleTable.Column, episodeIndex);
-                case PuzzleType.Puzzle3:
+                case PuzzleType.Puzzle3Rotate:
                     return new Puzzle3StartSettings(puzzleTable.Row, puzzleTable.Column, episodeIndex);
-                case PuzzleType.Puzzle4:
+                case PuzzleType.Puzzle4Fiftteen:
                     return new Puzzle4StartSettings(puzzleTable.Puzzle4HoleCount, 100, puzzleTable.Row, puzzleTable.Column, episodeIndex);
-                case PuzzleType.Puzzle5:
+                case PuzzleType.Puzzle5Shift:
                     return new Puzzle5StartSettings(5, puzzleTable.Row, puzzleTable.Column, episodeIndex);
-                case PuzzleType.Puzzle6:
+                case PuzzleType.Puzzle6SwapRowColumn:
                     return new Puzzle6StartSettings(puzzleTable.Row, puzzleTable.Column, episodeIndex);
-                case PuzzleType.Puzzle7:
+                case PuzzleType.Puzzle7SwapNearMirror:
                     return new Puzzle7StartSettings(puzzleTable.Row, puzzleTable.Column, episodeIndex);
-                case PuzzleType.Puzzle8:
+                case PuzzleType.Puzzle8SwapVerticalHorizontal:
                     return new Puzzle8StartSettings(100, puzzleTable.Row, puzzleTable.Column, episodeIndex);
-                case PuzzleType.Puzzle9:
+                case PuzzleType.Puzzle9SwapNearDiagonal:
                     return new Puzzle9StartSettings(100, puzzleTable.Row, puzzleTable.Column, episodeIndex);
-                case PuzzleType.Puzzle10:
+                case PuzzleType.Puzzle10SwapCenterToTop:
                     return new Puzzle10StartSettings(100, puzzleTable.Row, puzzleTable.Column, episodeIndex);
-                case PuzzleType.Puzzle11:
+                case PuzzleType.Puzzle11SwapNearUpsideDown:
                     return new Puzzle11StartSettings(puzzleTable.Puzzle11Full, puzzleTable.Row, puzzleTable.Column, episodeIndex);
                 default:
                     throw new ImpossibleCaseException();

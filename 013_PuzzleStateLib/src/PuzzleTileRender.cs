@@ -53,7 +53,7 @@ namespace PuzzleStateLib
                 SetMaterial(RenderHelper.LoadMaterial(GetMaterialName(materialType)));
                 if (materialType != MaterialType.Blue)
                 {
-                    SetMaterialTexture(assetBundleManager.Load<Texture>(AssetBundleManager.AssetType.Texture, PuzzleHelper.GetPuzzleBackgroundTextureName(levelIndex)));
+                    SetMaterialTexture(assetBundleManager.Load<Texture>(AssetBundleManager.AssetType.BackgroundsAssets, PuzzleHelper.GetPuzzleBackgroundTextureName(levelIndex)));
                 }
             }
             SetCurrentScale(RenderHelper.FloatToScale(1.0f));

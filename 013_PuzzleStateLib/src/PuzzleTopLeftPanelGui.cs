@@ -18,7 +18,7 @@ namespace PuzzleStateLib
         private PuzzleTopLeftPanelGui(IStateMachineGf stateMachineGf, IStateMachineStpSmLoc stateMachineStpSmLoc, GameObject gameObject)
         {
             Base = stateMachineGf.CreateGameObjectGui(gameObject);
-            InfoButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.button_info, Base.GetChild("InfoButton"));
+            InfoButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.TooltipPuzzleInstruction, Base.GetChild("InfoButton"));
         }
 
         public interface IListener

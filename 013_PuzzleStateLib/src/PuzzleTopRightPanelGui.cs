@@ -19,8 +19,8 @@ namespace PuzzleStateLib
         private PuzzleTopRightPanelGui(IStateMachineGf stateMachineGf, IStateMachineStpSmLoc stateMachineStpSmLoc, GameObject gameObject)
         {
             Base = stateMachineGf.CreateGameObjectGui(gameObject);
-            CloseButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.button_close, Base.GetChild("CloseButton"));
-            SkipButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.puzzle_skip, Base.GetChild("SkipButton"));
+            CloseButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.TooltipPuzzleClose, Base.GetChild("CloseButton"));
+            SkipButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.TooltipSettingsSkip, Base.GetChild("SkipButton"));
         }
 
         public interface IListener

@@ -19,10 +19,10 @@ namespace PuzzleStateLib
         private PuzzleWinPanelGui(IStateMachineGf stateMachineGf, IStateMachineStpSmLoc stateMachineStpSmLoc, GameObject gameObject)
             : base(stateMachineGf, stateMachineStpSmLoc, gameObject)
         {
-            OkButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.button_ok, this.GetChild("OkButton"));
+            OkButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.Ok, this.GetChild("OkButton"));
             Description = stateMachineGf.CreateTextGui(this.GetChild("Description"));
             // The caption is localized once here and Show never changes it.
-            Description.SetText(stateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.puzzle_winpanel_name));
+            Description.SetText(stateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.PuzzleWinMessage));
 
             // The panel starts hidden and appears only through Show.
             SetActive(false);

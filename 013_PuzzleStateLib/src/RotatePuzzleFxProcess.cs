@@ -11,7 +11,7 @@ namespace PuzzleStateLib
         public readonly int DirectionChange;
         public readonly Index2<RightCoord> TileCoord;
 
-        public RotatePuzzleFxProcess(Index2<RightCoord> tileCoord, int directionChange) : base(GroupType.Effect)
+        public RotatePuzzleFxProcess(Index2<RightCoord> tileCoord, int directionChange) : base(GroupType.PuzzleSimple)
         {
             TileCoord = tileCoord;
             DirectionChange = directionChange;

@@ -10,7 +10,7 @@ namespace PuzzleStateLib
     {
         public readonly Index2<RightCoord> TileCoord;
 
-        public SelectPuzzleFxProcess(Index2<RightCoord> tileCoord) : base(GroupType.Effect)
+        public SelectPuzzleFxProcess(Index2<RightCoord> tileCoord) : base(GroupType.PuzzleSimple)
         {
             TileCoord = tileCoord;
         }

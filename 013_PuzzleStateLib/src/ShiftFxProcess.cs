@@ -18,7 +18,7 @@ namespace PuzzleStateLib
         public readonly Index2<RightCoord> AdditionalRightCoord;
         public readonly Index2<RealCoord> AdditionalRealCoord;
 
-        public ShiftFxProcess(Dictionary<Index2<RightCoord>, Index2<RealCoord>> dictionary, Vector3 positionDelta, Index2<RightCoord> additionalRightCoord, Index2<RealCoord> additionalRealCoord) : base(GroupType.Effect)
+        public ShiftFxProcess(Dictionary<Index2<RightCoord>, Index2<RealCoord>> dictionary, Vector3 positionDelta, Index2<RightCoord> additionalRightCoord, Index2<RealCoord> additionalRealCoord) : base(GroupType.PuzzleSimple)
         {
             Dictionary = dictionary;
             PositionDelta = positionDelta;

@@ -14,7 +14,7 @@ namespace PuzzleStateLib
         public readonly Index2<RealCoord> RealTileCoord1;
         public readonly Index2<RealCoord> RealTileCoord2;
 
-        public SwapPuzzleFxProcess(Index2<RightCoord> rightTileCoord1, Index2<RightCoord> rightTileCoord2, Index2<RealCoord> realTileCoord1, Index2<RealCoord> realTileCoord2) : base(GroupType.Effect)
+        public SwapPuzzleFxProcess(Index2<RightCoord> rightTileCoord1, Index2<RightCoord> rightTileCoord2, Index2<RealCoord> realTileCoord1, Index2<RealCoord> realTileCoord2) : base(GroupType.PuzzleSimple)
         {
             RightTileCoord1 = rightTileCoord1;
             RightTileCoord2 = rightTileCoord2;

@@ -60,7 +60,7 @@ namespace AuthStateLib
 						StateMachineData.InitData();
 						LoadingIcon.SetActive(false);										
 
-                        (StateMachine as IStateMachineSdp).ShowMessagePanel((StateMachine as ILocalizer).GetLocalizedText(LocalizedTextType.Authorize_auth_error), MessagePanelSize.Normal, () => { Application.Quit(); });                        
+                        (StateMachine as IStateMachineSdp).ShowMessagePanel((StateMachine as ILocalizer).GetLocalizedText(LocalizedTextType.VkError), MessagePanelSize.Normal, () => { Application.Quit(); });                        
 					}
 					
 					if (VkPlatformController.IsAuthNotPaid() && StateMachineData.AssetBundleManager.Inited)

@@ -10,5 +10,7 @@ namespace DataBaseLib
 		Area = 2,
 		Life = 5,
 		Star = 6,
+		PlusMove = 7,
+		RemoveCount = 8,
 	}
 }

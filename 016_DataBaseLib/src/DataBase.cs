@@ -151,6 +151,8 @@ namespace DataBaseLib
                     return GetNumberWithSplitter(number, '.');
                 case NumberSplitterType.Space:
                     return GetNumberWithSplitter(number, ' ');
+                case NumberSplitterType.Comma:
+                    return GetNumberWithSplitter(number, ',');
                 default:
                     // An unhandled splitter type throws instead of falling back to plain digits.
                     throw new System.InvalidCastException();

@@ -6,5 +6,6 @@ namespace DataBaseLib
 	public enum GlobalConstantType
 	{		
 		DarkFonByDefault = 1,	
+		UseSnowflakes = 2,
 	}
 }

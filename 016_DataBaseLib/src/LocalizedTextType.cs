@@ -172,5 +172,11 @@ namespace DataBaseLib {
 		TmMessagePanelLockedBonusEpisode = 210,
 		TmSettingsMainMenu = 211,
 		DialoguePanelSkipPuzzle = 212,
+		Authorize_not_paid = 213,
+		Episode = 214,
+		LevelBoxGuiUnlockedMosaicTooltip = 215,
+		Ok = 216,
+		UFirstOpenTheControlPoint = 217,
+		greeting_core = 218,
 	}
 }

@@ -6,5 +6,6 @@ namespace DataBaseLib {
 		None = 0,
 		Dot = 1,
 		Space = 2,
+		Comma = 3,
 	}
 }

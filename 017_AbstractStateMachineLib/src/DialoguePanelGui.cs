@@ -27,7 +27,7 @@ namespace AbstractStateMachineLib
         {
             MainPanel = stateMachineGf.CreateGameObjectGui(base.GetChild("MainPanel"));
             OkButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.Ok, MainPanel.GetChild("OkButton"));
-            CancelButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.Cancel,
+            CancelButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.TooltipDialogNo,
                 MainPanel.GetChild("CancelButton"));
             Caption = stateMachineGf.CreateTextGui(MainPanel.GetChild("Caption"));
 

@@ -1,5 +1,4 @@
 using DataBaseLib;
-using GameIntefacesLib;
 using InterfacesLib;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,7 +10,7 @@ namespace GuiLib
     /// <summary>
     /// Unity Button wrapper that listens for hover itself and stores the state for GetOver.
     /// </summary>
-    class ButtonGui : ClickableGui, IOverListener
+    class ButtonGui : ClickableGui, IButtonGui, IOverListener
     {
         readonly Button ButtonComponent;
         protected bool Over;

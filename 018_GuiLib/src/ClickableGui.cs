@@ -1,6 +1,5 @@
 using System;
 using DataBaseLib;
-using GameIntefacesLib;
 using InterfacesLib;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,6 @@
 using CategoryTheoryLib;
 using System;
+using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -290,7 +291,7 @@ namespace GuiLib
         public XVector2<RealScreenSpace> GetPositionReal()
         {
             var vector3 = RectTransformComponent.position;
-            var canvas = GameObject.GetComponentInParent<Canvas>();
+            var canvas = GameObject.GetComponentInParent<UnityEngine.Canvas>();
             var mode = canvas.renderMode;
             switch (mode)
             {

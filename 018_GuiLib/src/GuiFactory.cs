@@ -1,6 +1,5 @@
 using UnityEngine;
 using DataBaseLib;
-using GameIntefacesLib;
 using InterfacesLib;
 
 namespace GuiLib

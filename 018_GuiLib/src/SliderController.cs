@@ -1,5 +1,6 @@
 using System;
 using CategoryTheoryLib;
+using JetBrains.Annotations;
 using UnityEngine;
 using UtilsLib;
 

@@ -44,7 +44,7 @@ namespace GuiLib
         protected virtual Vector2 GetPosition(Vector2 startPosition,
             float visible)
         {
-            // Offset is cos(1 - visible) * 100: 100 when visible is 1, and about 54 when visible
+            // Offset is Helper.Cos(1 - visible) * 100: 0 when visible is 1, and 100 when visible
             // is 0.
             return startPosition + new Vector2(0f, (1f - visible).Cos() * 100f);
         }

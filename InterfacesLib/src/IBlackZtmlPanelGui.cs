@@ -1,0 +1,12 @@
+namespace InterfacesLib
+{
+    /// <summary>
+    /// The black fade panel a state shows while the state machine switches scenes.
+    /// </summary>
+    public interface IBlackZtmlPanelGui
+    {
+        void Show();
+        bool Showed();
+        void OnUpdate(float elapse);
+    }
+}

@@ -1,0 +1,10 @@
+namespace InterfacesLib
+{
+    /// <summary>
+    /// Takes a request for the next state.
+    /// </summary>
+    public interface ISetStateRequest<in T>
+    {
+        void SetStateRequest(T stateRequest);
+    }
+}

@@ -1,0 +1,13 @@
+namespace InterfacesLib
+{
+    /// <summary>
+    /// Sizes of the message panel.
+    /// </summary>
+    public enum MessagePanelSize
+    {
+        Normal,
+        Small,
+        Bigger,
+        Full32,
+    }
+}
