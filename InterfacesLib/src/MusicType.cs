@@ -1,21 +1,22 @@
 namespace InterfacesLib
 {
     /// <summary>
-    /// Music groups; None and Null both mean no music.
+    /// Music groups. None and Null both mean no music; a name the code plays under another name
+    /// for a group the SoundManager registers is that group's alias.
     /// </summary>
     public enum MusicType
     {
         None,
         Null = None,
         BonusIsOpening,
-        GameComplete,
         Gameplay,
-        InApplication,
-        LevelComplete,
-        Main,
         Menu,
         MosaicGameWin,
-        Puzzle,
-        Victory,
+        Main = Menu,
+        InApplication = Gameplay,
+        Puzzle = Gameplay,
+        Victory = MosaicGameWin,
+        LevelComplete = MosaicGameWin,
+        GameComplete = BonusIsOpening,
     }
 }
