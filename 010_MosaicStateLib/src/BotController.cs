@@ -172,6 +172,9 @@ namespace MosaicStateLib {
 
 		public List<BotMove> CalcLine<T1>(Index1<LevelColorSlot> colorIndex, LineProgress<T1> lineProgress, LineCellInfo lineCellInfo) {
 			var botMoveList = new List<BotMove>();
+			var positionList = Enumerable.Range(0, lineProgress.Length);
+			CalcMinPosition(colorIndex, lineCellInfo, new LispList<int>(positionList), new LispList<GroupProgress>(lineProgress.GroupProgressList), new GroupPositionController(true));
+			CalcMinPosition(colorIndex, lineCellInfo, new LispList<int>(positionList.Reverse()), new LispList<GroupProgress>(Enumerable.Reverse(lineProgress.GroupProgressList)), new GroupPositionController(false));
 
 			foreach (var g in lineProgress.GroupProgressList) {
 				// Cells shared by the leftmost and rightmost placement of a group must be filled.
