@@ -136,7 +136,7 @@ namespace LevelMenuStateLib {
                     break;
                 case AfterDialogActionType.LoadNextEpisodeAutoPlay:
                     moveResult.AddAfterLast(new DialogEndFxProcess(false));
-                    moveResult.AddAfterLast(new LoadEpisodeFxProcess(CurrentEpisodeIndex.Plus(1), LevelMenuOption.None));
+                    moveResult.AddAfterLast(new LoadEpisodeFxProcess(CurrentEpisodeIndex.Plus(1), LevelMenuOption.PlayDialogStart));
                     break;
                 case AfterDialogActionType.LoadFirstLevel:
                     moveResult.AddAfterLast(new DialogEndFxProcess(false));
