@@ -1,5 +1,6 @@
 // Stand-in for Unity's assets, Resources and AssetBundle (Unity is the host and is not rebuilt): text assets come from the Assets folder, art is a blank placeholder named after its path, prefabs are not there.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 
@@ -130,11 +131,22 @@ namespace UnityEngine
     // Resources.Load reads <Assets>/Resources/<path>.* (any extension).
     public static class Resources
     {
+        private static readonly Dictionary<string, GameObject> pluginPrefabs = new Dictionary<string, GameObject>();
+
         private static string Folder => Path.Combine(Application.dataPath, "Resources");
 
         public static Object Load(string path) => AssetFiles.Load(typeof(Object), AssetFiles.Find(Folder, path), path);
 
-        public static T Load<T>(string path) where T : Object => AssetFiles.Load(typeof(T), AssetFiles.Find(Folder, path), path) as T;
+        public static T Load<T>(string path) where T : Object =>
+            (pluginPrefabs.TryGetValue(path, out GameObject prefab) ? prefab : AssetFiles.Load(typeof(T), AssetFiles.Find(Folder, path), path)) as T;
+
+        // Not Unity API: a plug-in's own prefab, which that plug-in's stand-in gives (the game's own prefabs are not
+        // there). Like a prefab asset it belongs to no scene.
+        public static void AddPluginPrefab(string path, GameObject prefab)
+        {
+            SceneManagement.SceneManager.RemoveRoot(prefab);
+            pluginPrefabs[path] = prefab;
+        }
     }
 
     // A bundle is a folder <Assets>/StreamingAssets/Bundles/<name>/ holding its files.

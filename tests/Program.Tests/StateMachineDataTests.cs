@@ -270,15 +270,24 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void VkControllerNeedsTheSdkPrefabAndItsAnswerIsReadAsNotPaid()
+        public void VkSignInEndsNotPaidUnlessTheServiceSaysPaid()
         {
+            var config = PlatformConfig("platform=WindowsVk\nvkAppId=1");
             VK.SDK.VKSDK.StandIn.Reset();
-            // The controller takes its SDK from the Resources prefab VK/VKSDK, which is engine content and not
-            // here, so it stops there, before any paid-status call.
-            Assert.ThrowsAny<Exception>(() => new VkPlatformController(new LogMessager(), PlatformConfig("platform=WindowsVk\nvkAppId=1")));
+            var noService = new VkPlatformController(new LogMessager(), config);
+            Assert.True(noService.IsAuthError());
+            Assert.Equal(5, noService.GetAuthErrorCode());
 
-            Assert.False(JsonUtility.FromJson<VkPlatformController.IsPaidResponse>("{\"response\":{\"is_paid\":false}}").response.is_paid);
-            Assert.True(JsonUtility.FromJson<VkPlatformController.IsPaidResponse>("{\"response\":{\"is_paid\":true}}").response.is_paid);
+            VK.SDK.VKSDK.StandIn.SetSignIn("token", 42);
+            var notPaid = new VkPlatformController(new LogMessager(), config);
+            Assert.True(notPaid.IsAuthNotPaid());
+            Assert.Equal(42, notPaid.UserId);
+
+            // A saved token asks the paid status at once (phase 1); only the service's own answer opens the game.
+            VK.SDK.VKSDK.StandIn.SetSavedSignIn("saved", 7);
+            VK.SDK.VKSDK.StandIn.SetPaid(true);
+            Assert.True(new VkPlatformController(new LogMessager(), config).IsAuthOk());
+            VK.SDK.VKSDK.StandIn.Reset();
         }
     }
 }
