@@ -199,7 +199,7 @@ namespace StateMachineDataLib
 		{
 			LevelNumber newLevelNumber = NameToLevelNumber (name);
 			LevelPair pair = LevelDictionary [levelNumber];
-			if (levelNumber.NotEqual(newLevelNumber) && !LevelDictionary.ContainsKey (newLevelNumber)) {
+			if (levelNumber.NotEqual(newLevelNumber) && !Exist (newLevelNumber)) {
 				pair.LevelNumber = newLevelNumber;
 				LevelDictionary.Remove (levelNumber);
 				LevelDictionary.Add (newLevelNumber, pair);

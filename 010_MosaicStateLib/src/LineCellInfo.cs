@@ -28,10 +28,10 @@ namespace MosaicStateLib {
         }
         public Index1<LevelColorSlot> CellColor(int position) {
             var cellCoord = GetCellCoord(position);
-            // Opened is checked first, so an opened cell reports its level colour even if it is
+            // Opened is checked first, so an opened cell reports its logic colour even if it is
             // also dotted.
             if (LevelProgress.CellOpened[cellCoord])
-                return LevelProgress.LevelData.CellColor[cellCoord];
+                return LevelProgress.LevelDataFilter.GetColorLogic(cellCoord);
             if (LevelProgress.ColorProgressList[ColorIndex].CellDot[cellCoord]) 
                 return LevelColorSlot.EmptyColor();
             // Reached only for unknown cells, so callers must check CellUnknown first.

@@ -11,6 +11,12 @@ namespace Program.Tests
     {
         public static readonly string StreamingAssets = TestPaths.Assets + "StreamingAssets/";
 
+        static ShippedGame()
+        {
+            // Touching TestPaths points the Unity stand-in at the shipped Assets folder.
+            UnityEngine.PlayerLoop.AssetsPath = TestPaths.Assets;
+        }
+
         public static ApplicationConfig Config()
         {
             return new ApplicationConfig(new SystemResourceLoader(StreamingAssets).ReadAllText("config.txt"));
