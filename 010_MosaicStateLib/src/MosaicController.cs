@@ -21,7 +21,9 @@ namespace MosaicStateLib
         WinResultPanelGui.IListener, 
         LeftTopContainer.IListener,
         SettingsPanelGui.IListener,
-        SettingsPanelGui.IListener2
+        SettingsPanelGui.IListener2,
+        ThemePanelGui.IListener,
+        HelpTabWindowPanelGui.IListener
     {
         readonly MosaicSceneHierarchy MosaicSceneHierarchy;
         readonly MosaicEyeController MosaicEyeController;
@@ -30,6 +32,8 @@ namespace MosaicStateLib
         readonly LevelProgress LevelProgress;
         readonly ZtmlPanelGui ZtmlPanelGui;
         readonly SettingsPanelGui SettingsPanelGui;
+        readonly ThemePanelGui ThemePanelGui;
+        readonly HelpTabWindowPanelGui HelpTabWindowPanelGui;
         readonly MosaicRightPanelGui MosaicRightPanelGui;
         readonly MosaicTopPanelGui MosaicTopPanelGui;
         readonly LoseResultPanelGui LoseResultPanelGui;
@@ -65,6 +69,8 @@ namespace MosaicStateLib
             LightController lightController,
             ZtmlPanelGui ztmlPanelGui,
             SettingsPanelGui settingsPanelGui,
+            ThemePanelGui themePanelGui,
+            HelpTabWindowPanelGui helpTabWindowPanelGui,
             MosaicRightPanelGui mosaicRightPanelGui,
             MosaicTopPanelGui mosaicTopPanelGui,
             LoseResultPanelGui loseResultPanelGui,
@@ -85,6 +91,8 @@ namespace MosaicStateLib
             CounterManager = counterManager;
             ZtmlPanelGui = ztmlPanelGui;
             SettingsPanelGui = settingsPanelGui;
+            ThemePanelGui = themePanelGui;
+            HelpTabWindowPanelGui = helpTabWindowPanelGui;
             MosaicRightPanelGui = mosaicRightPanelGui;
             MosaicTopPanelGui = mosaicTopPanelGui;
             LoseResultPanelGui = loseResultPanelGui;
@@ -124,6 +132,7 @@ namespace MosaicStateLib
             MosaicEyeController.SetCrystalIndex(StateMachineData.SettingsManager.CurrentCrystalIndex);
             MosaicEyeController.SetDotIndex(StateMachineData.SettingsManager.CurrentDotIndex);
             SettingsPanelGui.RefreshAll();
+            ThemePanelGui.RefreshAll();
             RefreshDarkTheme();
         }
 
@@ -132,6 +141,8 @@ namespace MosaicStateLib
             WinResultPanelGui.RefreshLocalization();
             LoseResultPanelGui.RefreshLocalization();
             SettingsPanelGui.RefreshLocalization();
+            ThemePanelGui.RefreshLocalization();
+            HelpTabWindowPanelGui.RefreshLocalization();
         }
 
         public void OnUpdate(float elapse)
@@ -139,6 +150,8 @@ namespace MosaicStateLib
             LevelProgress.OnUpdate(elapse);
             MosaicEyeController.OnUpdate(elapse);
             SettingsPanelGui.OnUpdate(elapse);
+            ((WindowPanelGui)ThemePanelGui).OnUpdate(elapse);
+            HelpTabWindowPanelGui.OnUpdate(elapse);
             LoseResultPanelGui.OnUpdate(elapse);
             WinResultPanelGui.OnUpdate(elapse);
             MosaicMessagePanelGui.OnUpdate(elapse);
@@ -508,20 +521,33 @@ namespace MosaicStateLib
             OnSettingsOkButtonClick();
         }
 
-        /// <summary>
-        /// The mosaic screen has no theme, difficulty or help panel of its own, so these settings
-        /// buttons leave the settings window as it is.
-        /// </summary>
         public void OnSettingsThemeButtonClick()
         {
+            SettingsPanelGui.SetVisible(false);
+            ThemePanelGui.Show();
         }
 
         public void OnSettingsDifficultyButtonClick()
         {
+            SettingsPanelGui.SetVisible(false);
+            HelpTabWindowPanelGui.Show(HelpWindowTab.Difficulty);
         }
 
         public void OnSettingsInstructionButtonClick()
         {
+            SettingsPanelGui.SetVisible(false);
+            HelpTabWindowPanelGui.Show(HelpWindowTab.Instruction);
+        }
+
+        public void OnThemeOkClick()
+        {
+            ThemePanelGui.Hide();
+            OnSettingsOkButtonClick();
+        }
+
+        public void OnHelpOkButtonClick()
+        {
+            OnSettingsOkButtonClick();
         }
 
         public void OnDifficultyOkClick(GameplayMode gameplayMode)
@@ -597,7 +623,7 @@ namespace MosaicStateLib
             if(!FxController.InProcess())
             {
                 ZtmlPanelGui.SetVisible(true, false);
-                SettingsPanelGui.SetVisible(true);
+                ThemePanelGui.Show();
                 var fxList = LevelProgress.OpenSettingsPanel();
                 FxController.Execute(fxList);
             }

@@ -19,6 +19,8 @@ namespace MosaicStateLib
 		private readonly MosaicEyeController MosaicEyeController;
 		private readonly ZtmlPanelGui ZtmlPanelGui;
 		private readonly SettingsPanelGui SettingsPanelGui;
+		private readonly ThemePanelGui ThemePanelGui;
+		private readonly HelpTabWindowPanelGui HelpTabWindowPanelGui;
 		private readonly MosaicRightPanelGui MosaicRightPanelGui;
 		private readonly MosaicTopPanelGui MosaicTopPanelGui;
 		private readonly LoseResultPanelGui LoseResultPanelGui;
@@ -64,6 +66,9 @@ namespace MosaicStateLib
 			SettingsPanelGui = StateMachineDataLib.SettingsPanelGui.Find(SettingsWindowPanelGui.StateType.Mosaic,
 				stateMachineData.ApplicationConfig, stateMachineData.SettingsManager, stateMachineData.Data.LateSettingsManager, stateMachineData.AssetBundleManager, stateMachineData.ResourceReferenceManager,
 				stateMachine, stateMachine);
+			ThemePanelGui = StateMachineDataLib.ThemePanelGui.Find(stateMachineData.ResourceReferenceManager, stateMachineData.SettingsManager,
+				stateMachineData.Data.LateSettingsManager, stateMachine, stateMachine);
+			HelpTabWindowPanelGui = new HelpTabWindowPanelGui(stateMachine, stateMachine, stateMachine, GuiLib.RenderHelper.Find("HelpTabWindowPanelGui"));
 			MosaicRightPanelGui = MosaicStateLib.MosaicRightPanelGui.Find(stateMachine, stateMachine, stateMachine, SettingsPanelGui, MosaicEyeController,
 				stateMachineData.FocusManager, LevelData);
 			MosaicTopPanelGui = MosaicStateLib.MosaicTopPanelGui.Find(stateMachine, stateMachine);
@@ -94,7 +99,7 @@ namespace MosaicStateLib
 
 			CounterManager = new CounterManager(MosaicEyeController, MosaicSceneHierarchy.GridGameObjectTransform, stateMachine, stateMachine);
 			MosaicController = new MosaicController(LevelData, LevelNumber, LevelProgress, autoComplete, MosaicSceneHierarchy, MosaicEyeController, FxController, CounterManager,
-				MosaicGridManager, TargetManager, LightController, ZtmlPanelGui, SettingsPanelGui, MosaicRightPanelGui, MosaicTopPanelGui, LoseResultPanelGui, 
+				MosaicGridManager, TargetManager, LightController, ZtmlPanelGui, SettingsPanelGui, ThemePanelGui, HelpTabWindowPanelGui, MosaicRightPanelGui, MosaicTopPanelGui, LoseResultPanelGui, 
 				WinResultPanelGui, MosaicMessagePanelGui, StateMachineData, stateMachine, stateMachine, stateMachine, stateMachine, stateMachine);
 
 			// Panel listeners can only be attached once MosaicController exists, since each panel
@@ -103,6 +108,8 @@ namespace MosaicStateLib
 			LoseResultPanelGui.SetListener(MosaicController);
 			WinResultPanelGui.SetListener(MosaicController);
 			SettingsPanelGui.SetListener(MosaicController, MosaicController);
+			ThemePanelGui.SetListener(MosaicController);
+			HelpTabWindowPanelGui.SetListener(MosaicController);
 
 			// Started last, after every collaborator and listener is wired, so nothing it triggers
 			// reaches an unset field.
