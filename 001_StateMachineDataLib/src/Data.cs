@@ -43,7 +43,7 @@ namespace StateMachineDataLib {
 
 			// One loader over the LevelDataBase bundle is shared by the palette and the level
 			// database.
-			var PaletteAssetBundleResourceLoader = new AssetBundleResourceLoader(assetBundleManager, AssetBundleManager.AssetType.LevelDataBase);
+			var PaletteAssetBundleResourceLoader = new AlternativeResourceLoader(new SystemResourceLoader(Application.persistentDataPath + "/"), new AssetBundleResourceLoader(assetBundleManager, AssetBundleManager.AssetType.LevelDataBase));
 			PaletteData = new PaletteData(PaletteAssetBundleResourceLoader, "palette.txt");
 			LevelDataBase = new LevelDataBase(PaletteAssetBundleResourceLoader, string.Empty);
 		}

@@ -205,8 +205,8 @@ namespace StateMachineDataLib
 				LevelDictionary.Add (newLevelNumber, pair);
 				int index = LevelList.IndexOf (levelNumber);
 				LevelList [index] = newLevelNumber;
+				pair.LevelName = name;
 			}
-			pair.LevelName = name;
 		}
 
 		public void Remove(LevelNumber levelNumber)

@@ -50,7 +50,7 @@ namespace StateMachineDataLib
 		public void Save()
 		{
 			StringWriter stringWriter = new StringWriter ();
-			foreach(ObjectIndexPair<Color> colorIndex in Color.TraverseWithIndex()) {
+			foreach(ObjectSetIndexPair<Index1<PaletteSlot>, Color> colorIndex in Color.TraverseWithSetIndex()) {
 				stringWriter.WriteLine ("{0}{1} {2} {3} {4}",
 					PaletteSlotToken, colorIndex.Index, colorIndex.Object.r, colorIndex.Object.g, colorIndex.Object.b);
 			}

@@ -1,8 +1,10 @@
+using System.IO;
 using System.Linq;
 using CategoryTheoryLib;
 using DataBaseLib;
 using MosaicStateLib;
 using StateMachineDataLib;
+using UnityEngine;
 using UtilsLib;
 using Xunit;
 
@@ -51,6 +53,7 @@ namespace Program.Tests
             Assert.Equal(1, CountOf(levels, Number(1, 1)));
             Assert.True(levels.Exist(Number(2, 2)));
             Assert.Same(heart, levels.Get(Number(1, 1)).LevelData);
+            Assert.Equal("level_2_2", created.LevelName);
 
             // Move: one place up or down the list, and nothing past either end.
             LevelNumber first = levels.LevelList[0];
@@ -67,6 +70,26 @@ namespace Program.Tests
             levels.Remove(created.LevelNumber);
             Assert.Equal(count, levels.LevelList.Count);
             Assert.False(levels.Exist(Number(2, 2)));
+        }
+
+        [Fact]
+        public void SaveAllAndPaletteSetWriteFilesTheNextStartReads()
+        {
+            string folder = TestPaths.FreshPersistentData();
+            AssetBundleManager bundles = ShippedGame.Bundles(ShippedGame.Config());
+            LevelDataBase levels = ShippedGame.Levels(bundles);
+            LevelData heart = levels.Get(Number(1, 1)).LevelData;
+            heart.Resize(heart.LevelGrid.RowCount, heart.LevelGrid.ColumnCount + 1);
+            levels.Save();
+            Index1<PaletteSlot> slot = new Index1<PaletteSlot>(20);
+            ShippedGame.Palette(bundles).SetColor(slot, new Color(0.25f, 0.5f, 0.75f, 1f));
+
+            Assert.True(File.Exists(Path.Combine(folder, "level_1_1.txt")));
+            LevelDataBase reloaded = ShippedGame.Levels(bundles);
+            Assert.Equal(heart.LevelGrid.ColumnCount, reloaded.Get(Number(1, 1)).LevelData.LevelGrid.ColumnCount);
+            Assert.Equal(0.75f, ShippedGame.Palette(bundles).GetColor(slot).b);
+            // Later tests read the shipped levels again.
+            TestPaths.FreshPersistentData();
         }
 
         [Fact]

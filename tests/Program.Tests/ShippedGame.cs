@@ -41,14 +41,24 @@ namespace Program.Tests
             return new DataBase("DataBase/", new UnityResourceLoader(string.Empty, new LogMessager()), true);
         }
 
+        /// <summary>
+        /// The level and palette loader as Data builds it: saved files in the persistent data
+        /// folder first, then the bundle.
+        /// </summary>
+        static IResourceLoader LevelLoader(AssetBundleManager assetBundleManager)
+        {
+            return new AlternativeResourceLoader(new SystemResourceLoader(UnityEngine.Application.persistentDataPath + "/"),
+                new AssetBundleResourceLoader(assetBundleManager, AssetBundleManager.AssetType.LevelDataBase));
+        }
+
         public static LevelDataBase Levels(AssetBundleManager assetBundleManager)
         {
-            return new LevelDataBase(new AssetBundleResourceLoader(assetBundleManager, AssetBundleManager.AssetType.LevelDataBase), string.Empty);
+            return new LevelDataBase(LevelLoader(assetBundleManager), string.Empty);
         }
 
         public static PaletteData Palette(AssetBundleManager assetBundleManager)
         {
-            return new PaletteData(new AssetBundleResourceLoader(assetBundleManager, AssetBundleManager.AssetType.LevelDataBase), "palette.txt");
+            return new PaletteData(LevelLoader(assetBundleManager), "palette.txt");
         }
     }
 }
