@@ -193,6 +193,10 @@ namespace LevelMenuStateLib {
                     moveResult.AddAfterLast(new SetActiveFxProcess(setActiveDialogAction.GameObject, setActiveDialogAction.Active));
                     return false;
                 }
+                case StartAnimationDialogAction startAnimationDialogAction: {
+                    moveResult.AddAfterLast(new StartAnimationFxProcess(startAnimationDialogAction.GameObject, startAnimationDialogAction.Trigger));
+                    return false;
+                }
                 case PauseDialogAction pauseDialogAction: {
                     // Hides the current phrase before the wait so the pause runs on an empty
                     // stage.

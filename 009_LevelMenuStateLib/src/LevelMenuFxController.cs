@@ -162,6 +162,10 @@ namespace LevelMenuStateLib
             {
                 return new SetActiveFxProcessRender(this, (SetActiveFxProcess)fxProcess);
             }
+            if (fxProcess is StartAnimationFxProcess)
+            {
+                return new StartAnimationFxProcessRender(this, (StartAnimationFxProcess)fxProcess);
+            }
             if (fxProcess is PlaySoundFxProcess)
             {
                 return new PlaySoundFxProcessRender(this, (PlaySoundFxProcess)fxProcess);

@@ -52,6 +52,13 @@ namespace DataBaseLib
                         DialogActionList.Add(dialogAction);
                         continue;
                     }
+                    if (tag == "StartAnimation")
+                    {
+                        var dialogAction = new StartAnimationDialogAction();
+                        dialogAction.Read(tagResult);
+                        DialogActionList.Add(dialogAction);
+                        continue;
+                    }
                     if (tag == "Pause")
                     {
                         var dialogAction = new PauseDialogAction();

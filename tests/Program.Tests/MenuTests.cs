@@ -191,6 +191,21 @@ namespace Program.Tests
             Assert.Equal(0.5f, ((SetMusicVolumeFxProcess)batch[3]).Volume);
             Assert.Equal("cat_laugh", Assert.Single(((StopSoundFxProcess)batch[4]).AudioClipList).name);
 
+            // A StartAnimation step fires its trigger on the named object's animator, and the
+            // dialogue goes on to its next step in the same click.
+            DataBase animated = ShippedGame.DataBase();
+            XmlHelper.LoadFromXmlNode(animated.DialogTable,
+                "<d><r id='3' Type='2'><StartAnimation gameObject='Gnome' trigger='jump'/><Phrase Pers='dwarf' Direction='left' TranslateText='Hop!'/></r></d>");
+            new DialogController(machine, machine, machine, EpisodeOne, fx).StartDialog(animated.DialogTable[3], DialogController.AfterDialogActionType.None);
+            batch = fx.Queued.ToList();
+            Assert.Equal(new[] { typeof(DialogStartFxProcess), typeof(StartAnimationFxProcess), typeof(DialogShowPersFxProcess), typeof(DialogShowCloudFxProcess) }, fx.Take());
+            Animator gnome = new GameObject("Gnome").AddComponent<Animator>();
+            FxProcessRender render = fx.GetFxProcessRender(batch[1]);
+            render.OnStartProcess();
+            Assert.True(((Dictionary<int, bool>)typeof(Animator).GetField("parameters", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gnome))[Animator.StringToHash("jump")]);
+            Assert.Equal(FxProcessRender.StateType.NeedDestroy, render.State);
+            UnityEngine.Object.Destroy(gnome.gameObject);
+
             // Every character of the shipped dialogues has its portrait in the dialog bundle.
             foreach (PhraseDialogAction phrase in dataBase.DialogTable.Values.Where(table => table.DialogActionList != null).SelectMany(table => table.DialogActionList).OfType<PhraseDialogAction>().Where(phrase => phrase.Pers != DialogPersType.Scroll))
             {
