@@ -29,7 +29,7 @@ namespace StateMachineDataLib {
 
 		public static Index1<EpisodeSet> MainEpisodeIndex = new Index1<EpisodeSet>(10);
 		public static Index1<EpisodeSet> BonusEpisodeIndex = new Index1<EpisodeSet>(11);
-		public static Index1<SublevelSet> PuzzleSublevelIndex = new Index1<SublevelSet>(10);
+		public static Index1<SublevelSet> PuzzleSublevelIndex = SetInfoHelper.SublevelSet.MaxIndex;
 
 
 

@@ -122,21 +122,21 @@ namespace StateMachineDataLib
             Localizer = stateMachineStpSmLoc;
             ResourceReferenceManager = resourceReferenceManager;
 
-            SettingsOkButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.Ok, GetChild(SettingsWindowTab.Settings, "SettingsOkButton"));
+            SettingsOkButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.Button_OK_Tooltip, GetChild(SettingsWindowTab.Settings, "SettingsOkButton"));
 
-            SoundSliderGui = stateMachineGf.CreateSliderGui(SliderMinValue, SliderMaxValue, SliderControllerType.Horisontal, GetChild(SettingsWindowTab.Settings, "SoundSlider"));
-            MusicSliderGui = stateMachineGf.CreateSliderGui(SliderMinValue, SliderMaxValue, SliderControllerType.Horisontal, GetChild(SettingsWindowTab.Settings, "MusicSlider"));
+            SoundSliderGui = stateMachineGf.CreateSliderGui(SliderMinValue, SliderMaxValue, SliderControllerType.Horizontal, GetChild(SettingsWindowTab.Settings, "SoundSlider"));
+            MusicSliderGui = stateMachineGf.CreateSliderGui(SliderMinValue, SliderMaxValue, SliderControllerType.Horizontal, GetChild(SettingsWindowTab.Settings, "MusicSlider"));
             SoundCaption = stateMachineGf.CreateTextGui(GetChild(SettingsWindowTab.Settings, "SoundCaption"));
             MusicCaption = stateMachineGf.CreateTextGui(GetChild(SettingsWindowTab.Settings, "MusicCaption"));
 
 
-            FullscreenCheckbox = stateMachineGf.CreateCheckboxGui(LocalizedTextType.SettingsMenuFullscreen, GetChild(SettingsWindowTab.Settings, "FullscreenCheckbox"));
-            CustomCursorCheckbox = stateMachineGf.CreateCheckboxGui(LocalizedTextType.SettingsMenuCustomCursor, GetChild(SettingsWindowTab.Settings, "CustomCursorCheckbox"));
+            FullscreenCheckbox = stateMachineGf.CreateCheckboxGui(LocalizedTextType.Settings_FullscreenCaption, GetChild(SettingsWindowTab.Settings, "FullscreenCheckbox"));
+            CustomCursorCheckbox = stateMachineGf.CreateCheckboxGui(LocalizedTextType.Settings_CustomCursorCaption, GetChild(SettingsWindowTab.Settings, "CustomCursorCheckbox"));
 
-            DifficultyButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.TooltipDifficulty, GetChild(SettingsWindowTab.Settings, "DifficultyButton"));
-            InstructionButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.TooltipHelpButton, GetChild(SettingsWindowTab.Settings, "InstructionButton"));
-            SkipButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.TooltipSettingsSkip, GetChild(SettingsWindowTab.Settings, "SkipButton"));
-            MainMenuButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.TooltipMainMenu, GetChild(SettingsWindowTab.Settings, "MainMenuButton"));
+            DifficultyButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.Button_Difficulty_Tooltip, GetChild(SettingsWindowTab.Settings, "DifficultyButton"));
+            InstructionButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.Button_Instruction_Tooltip, GetChild(SettingsWindowTab.Settings, "InstructionButton"));
+            SkipButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.Button_Skip_Tooltip, GetChild(SettingsWindowTab.Settings, "SkipButton"));
+            MainMenuButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.Button_MainMenu_Tooltip, GetChild(SettingsWindowTab.Settings, "MainMenuButton"));
 
 
             LanguageCaption = stateMachineGf.CreateTextGui(GetChild(SettingsWindowTab.Language, "LanguageCaption"));
@@ -216,9 +216,9 @@ namespace StateMachineDataLib
                                                        CellConner.GetChild(string.Format("Cell_{0}_{1}", cellIndex.Value1, cellIndex.Value2)));
             }
 
-            DarkThemeCheckbox = stateMachineGf.CreateCheckboxGui(LocalizedTextType.SettingsDarkTheme, GetChild(SettingsWindowTab.Palette, "DarkThemeCheckbox"));
+            DarkThemeCheckbox = stateMachineGf.CreateCheckboxGui(LocalizedTextType.Theme_DarkTheme, GetChild(SettingsWindowTab.Palette, "DarkThemeCheckbox"));
 
-            PaletteOkButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.Ok, GetChild(SettingsWindowTab.Palette, "PaletteOkButton"));
+            PaletteOkButton = stateMachineGf.CreateTooltipButtonGui(LocalizedTextType.Button_OK_Tooltip, GetChild(SettingsWindowTab.Palette, "PaletteOkButton"));
 
             // These run after every button and cell exists, because each one indexes those arrays.
             // The initial highlight and preview are drawn from stored state.
@@ -271,23 +271,23 @@ namespace StateMachineDataLib
         {
             RefreshLocalizationTab();
 
-            DifficultyButton.SetText(Localizer.GetLocalizedText(LocalizedTextType.SettingsDifficulty));
-            InstructionButton.SetText(Localizer.GetLocalizedText(LocalizedTextType.SettingsInstruction));
-            SkipButton.SetText(Localizer.GetLocalizedText(LocalizedTextType.SettingsSkip));
+            DifficultyButton.SetText(Localizer.GetLocalizedText(LocalizedTextType.Button_Difficulty));
+            InstructionButton.SetText(Localizer.GetLocalizedText(LocalizedTextType.Button_Instruction));
+            SkipButton.SetText(Localizer.GetLocalizedText(LocalizedTextType.Button_Skip));
             // Main Menu text is shrunk to fit width 50, and the audio captions to height 70. This
             // lets long translations stay inside their frames.
-            MainMenuButton.SetTextFitWidth(Localizer.GetLocalizedText(LocalizedTextType.SettingsMainMenu), 50);
+            MainMenuButton.SetTextFitWidth(Localizer.GetLocalizedText(LocalizedTextType.Button_MainMenu), 50);
 
-            SoundCaption.SetTextFitHeight(Localizer.GetLocalizedText(LocalizedTextType.SettingsMenuSoundVolume), 70);
-            MusicCaption.SetTextFitHeight(Localizer.GetLocalizedText(LocalizedTextType.SettingsMenuMusicVolume), 70);
+            SoundCaption.SetTextFitHeight(Localizer.GetLocalizedText(LocalizedTextType.SoundName), 70);
+            MusicCaption.SetTextFitHeight(Localizer.GetLocalizedText(LocalizedTextType.MusicName), 70);
 
             FullscreenCheckbox.RefreshLocalization();
             CustomCursorCheckbox.RefreshLocalization();
             DarkThemeCheckbox.RefreshLocalization();
 
-            LanguageCaption.SetText(Localizer.GetLocalizedText(LocalizedTextType.SettingsSelectLanguage));
-            CrystalText.SetText(Localizer.GetLocalizedText(LocalizedTextType.PaletteCryslal));
-            DotText.SetText(Localizer.GetLocalizedText(LocalizedTextType.PaletteDot));
+            LanguageCaption.SetText(Localizer.GetLocalizedText(LocalizedTextType.LanguageName));
+            CrystalText.SetText(Localizer.GetLocalizedText(LocalizedTextType.CrystalPalette));
+            DotText.SetText(Localizer.GetLocalizedText(LocalizedTextType.DotPalette));
         }
 
         public void RefreshButtonState()
@@ -564,11 +564,11 @@ namespace StateMachineDataLib
             switch (tab)
             {
                 case SettingsWindowTab.Settings:
-                    return LocalizedTextType.SettingsMenuCaption;
+                    return LocalizedTextType.Settings_Caption;
                 case SettingsWindowTab.Palette:
-                    return LocalizedTextType.PaletteTab;
+                    return LocalizedTextType.PaletteCaption;
                 case SettingsWindowTab.Language:
-                    return LocalizedTextType.LanguageTab;
+                    return LocalizedTextType.LanguageCaption;
             }
 
             // Reached only for a tab value not listed above.

@@ -120,7 +120,7 @@ namespace MainMenuStateLib
 			if(NameMaybe.IsJust)
 			{
 				GreetingText.SetActive(true);
-				var text = StateMachine.GetLocalizedText(DataBaseLib.LocalizedTextType.greeting_core).Replace("{name}", NameMaybe.Value);
+				var text = StateMachine.GetLocalizedText(DataBaseLib.LocalizedTextType.MainMenuGreeting).Replace("{name}", NameMaybe.Value);
 				GreetingText.SetText(text);
 			}
 			else

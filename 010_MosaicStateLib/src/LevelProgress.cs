@@ -535,7 +535,7 @@ namespace MosaicStateLib
         {
             var bonusState = BonusState[BonusType.Area];
             MoveResult moveResult = new MoveResult();
-            TimeoutFxProcess timeoutFxProcess = moveResult.Add<TimeoutFxProcess>(new TimeoutFxProcess(0, FxProcess.GroupType.MakeMoveRequest));
+            TimeoutFxProcess timeoutFxProcess = moveResult.Add<TimeoutFxProcess>(new TimeoutFxProcess(0, FxProcess.GroupType.CellOpenTimeout));
             // The timeout is added before this check, so an Unable result still carries it.
             if (!GameplayHelper.GetAreaCellList().Select((deltaCellCoord => centerCellCoord.Plus(deltaCellCoord))).Any(this.CanOpenAreaCell))
             {
@@ -867,7 +867,7 @@ namespace MosaicStateLib
             {
                 return null;
             }
-            TimeoutFxProcess timeoutFxProcess = moveResult.Add<TimeoutFxProcess>(new TimeoutFxProcess(timeout, FxProcess.GroupType.MakeMoveRequest));
+            TimeoutFxProcess timeoutFxProcess = moveResult.Add<TimeoutFxProcess>(new TimeoutFxProcess(timeout, FxProcess.GroupType.CellOpenTimeout));
             ZenCellOpened.Set(cellCoord, true);
             ZenColor.Set(cellCoord, colorIndex);
             ColorProgressList.Get(colorIndex).ZenCellDot.Set(cellCoord, false);
@@ -892,7 +892,7 @@ namespace MosaicStateLib
             {
                 return null;
             }
-            TimeoutFxProcess timeoutFxProcess = moveResult.Add<TimeoutFxProcess>(new TimeoutFxProcess(timeout, FxProcess.GroupType.MakeMoveRequest));
+            TimeoutFxProcess timeoutFxProcess = moveResult.Add<TimeoutFxProcess>(new TimeoutFxProcess(timeout, FxProcess.GroupType.CellOpenTimeout));
             Index1<LevelColorSlot> logicCellColorIndex = LevelDataFilter.GetColorLogic(cellCoord);
             if (logicCellColorIndex.IsEqual<Index1<LevelColorSlot>, Index1<LevelColorSlot>>(colorIndex))
             {
@@ -930,7 +930,7 @@ namespace MosaicStateLib
             {
                 return null;
             }
-            TimeoutFxProcess timeoutFxProcess = moveResult.Add<TimeoutFxProcess>(new TimeoutFxProcess(timeout, FxProcess.GroupType.MakeMoveRequest));
+            TimeoutFxProcess timeoutFxProcess = moveResult.Add<TimeoutFxProcess>(new TimeoutFxProcess(timeout, FxProcess.GroupType.CellOpenTimeout));
             if ((ColorProgressList.Get(colorIndex).ZenCellDot.Get(cellCoord) || ZenCellOpened.Get(cellCoord)))
             {
                 ZenCellOpened.Set(cellCoord, false);
@@ -961,7 +961,7 @@ namespace MosaicStateLib
             {
                 return null;
             }
-            TimeoutFxProcess timeoutFxProcess = moveResult.Add<TimeoutFxProcess>(new TimeoutFxProcess(timeout, FxProcess.GroupType.MakeMoveRequest));
+            TimeoutFxProcess timeoutFxProcess = moveResult.Add<TimeoutFxProcess>(new TimeoutFxProcess(timeout, FxProcess.GroupType.CellOpenTimeout));
             Index1<LevelColorSlot> logicCellColorIndex = LevelDataFilter.GetColorLogic(cellCoord);
             if (logicCellColorIndex.NotEqual<Index1<LevelColorSlot>, Index1<LevelColorSlot>>(colorIndex))
             {
@@ -1009,14 +1009,14 @@ namespace MosaicStateLib
                         {
                             Life++;
                             pickFxProcess = new PickBonusFxProcess(cellCoord, bonusType);
-                            refreshFxProcess = new RefreshPanelFxProcess(bonusType, Life, true, FxProcess.GroupType.StandardFxProcess);
+                            refreshFxProcess = new RefreshPanelFxProcess(bonusType, Life, true, FxProcess.GroupType.AfterBonusFly);
                             break;
                         }
                     case BonusType.Star:
                         {
                             StarPicked++;
                             pickFxProcess = new PickBonusFxProcess(cellCoord, bonusType);
-                            refreshFxProcess = new RefreshPanelFxProcess(bonusType, StarPicked, true, FxProcess.GroupType.StandardFxProcess);
+                            refreshFxProcess = new RefreshPanelFxProcess(bonusType, StarPicked, true, FxProcess.GroupType.AfterBonusFly);
                             break;
                         }
                     default:
@@ -1024,7 +1024,7 @@ namespace MosaicStateLib
                             BonusState bonusState = BonusState[bonusType].CloneAdd(0.34f);
                             BonusState[bonusType] = bonusState;
                             pickFxProcess = new PickBonusFxProcess(cellCoord, bonusType);
-                            refreshFxProcess = new RefreshBonusFxProcess(bonusType, bonusState, true, FxProcess.GroupType.StandardFxProcess);
+                            refreshFxProcess = new RefreshBonusFxProcess(bonusType, bonusState, true, FxProcess.GroupType.AfterBonusFly);
                             break;
                         }
                 }
@@ -1044,7 +1044,7 @@ namespace MosaicStateLib
 
         private void AddRefreshFxProcess(Index2<LevelGrid> cellCoord, MoveResult moveResult, FxProcess fxProcess)
         {
-            RefreshCellFxProcess refreshCellFxProcess = moveResult.Add<RefreshCellFxProcess>(new RefreshCellFxProcess(cellCoord, true, true, FxProcess.GroupType.MosaicFxProcess));
+            RefreshCellFxProcess refreshCellFxProcess = moveResult.Add<RefreshCellFxProcess>(new RefreshCellFxProcess(cellCoord, true, true, FxProcess.GroupType.CellOpen));
             refreshCellFxProcess.StartAfter(fxProcess);
         }
 
@@ -1249,12 +1249,12 @@ namespace MosaicStateLib
             {
                 ColorCompleteFxProcess colorCompleteFxProcess = moveResult.Add<ColorCompleteFxProcess>(new ColorCompleteFxProcess(colorProgress.ColorIndex, FxProcess.GroupType.CompleteColor));
                 colorCompleteFxProcess.StartAfter(moveResult.TraverseFxProcess(FxProcess.GroupType.AfterStartMosaicFxProcess));
-                colorCompleteFxProcess.StartAfter(moveResult.TraverseFxProcess(FxProcess.GroupType.MosaicFxProcess));
+                colorCompleteFxProcess.StartAfter(moveResult.TraverseFxProcess(FxProcess.GroupType.CellOpen));
             }
             else
             {
                 ColorCompleteFxProcess colorCompleteFxProcess = moveResult.Add<ColorCompleteFxProcess>(new ColorCompleteFxProcess(colorProgress.ColorIndex, FxProcess.GroupType.CompleteColor));
-                colorCompleteFxProcess.StartAfter(moveResult.TraverseFxProcess(FxProcess.GroupType.MosaicFxProcess));
+                colorCompleteFxProcess.StartAfter(moveResult.TraverseFxProcess(FxProcess.GroupType.CellOpen));
                 int iterationCount = 0;
                 List<FxProcess> allTimeoutFxProcess = new List<FxProcess>();
                 foreach (Index2<LevelGrid> indexCellN in LevelData.LevelGrid)
@@ -1267,7 +1267,7 @@ namespace MosaicStateLib
                     if (condition)
                     {
                         colorProgress.CellDot.Set(indexCellN, true);
-                        TimeoutFxProcess timeoutProcess = moveResult.Add<TimeoutFxProcess>(new TimeoutFxProcess(iterationCount * MoveTimeout, FxProcess.GroupType.MakeMoveRequest));
+                        TimeoutFxProcess timeoutProcess = moveResult.Add<TimeoutFxProcess>(new TimeoutFxProcess(iterationCount * MoveTimeout, FxProcess.GroupType.CellOpenTimeout));
                         RefreshCellFxProcess refreshCellFxProcess = moveResult.Add<RefreshCellFxProcess>(new RefreshCellFxProcess(indexCellN, true, true, FxProcess.GroupType.CompleteColor));
                         timeoutProcess.StartAfter(colorCompleteFxProcess);
                         refreshCellFxProcess.StartAfter(timeoutProcess);
@@ -1378,8 +1378,8 @@ namespace MosaicStateLib
                         cellChangeset.Apply(this);
                         if (enableFxProcess)
                         {
-                            TimeoutFxProcess timeoutFxProcess = moveResult.Add<TimeoutFxProcess>(new TimeoutFxProcess(MoveTimeout * i, FxProcess.GroupType.MakeMoveRequest));
-                            RefreshCellFxProcess refreshCellFxProcess = moveResult.Add<RefreshCellFxProcess>(new RefreshCellFxProcess(cellChangeset.CellCoord, true, (!init), FxProcess.GroupType.MosaicFxProcess));
+                            TimeoutFxProcess timeoutFxProcess = moveResult.Add<TimeoutFxProcess>(new TimeoutFxProcess(MoveTimeout * i, FxProcess.GroupType.CellOpenTimeout));
+                            RefreshCellFxProcess refreshCellFxProcess = moveResult.Add<RefreshCellFxProcess>(new RefreshCellFxProcess(cellChangeset.CellCoord, true, (!init), FxProcess.GroupType.CellOpen));
                             timeoutFxProcess.StartAfter(fxProcess);
                             refreshCellFxProcess.StartAfter(timeoutFxProcess);
                         }
@@ -1429,8 +1429,8 @@ namespace MosaicStateLib
                         cellChangeset.SetZenFixed(this);
                         if (enableFxProcess)
                         {
-                            TimeoutFxProcess timeoutFxProcess = moveResult.Add<TimeoutFxProcess>(new TimeoutFxProcess(MoveTimeout * i, FxProcess.GroupType.MakeMoveRequest));
-                            RefreshCellFxProcess refreshCellFxProcess = moveResult.Add<RefreshCellFxProcess>(new RefreshCellFxProcess(cellChangeset.CellCoord, true, false, FxProcess.GroupType.MosaicFxProcess));
+                            TimeoutFxProcess timeoutFxProcess = moveResult.Add<TimeoutFxProcess>(new TimeoutFxProcess(MoveTimeout * i, FxProcess.GroupType.CellOpenTimeout));
+                            RefreshCellFxProcess refreshCellFxProcess = moveResult.Add<RefreshCellFxProcess>(new RefreshCellFxProcess(cellChangeset.CellCoord, true, false, FxProcess.GroupType.CellOpen));
                             timeoutFxProcess.StartAfter(fxProcess);
                             refreshCellFxProcess.StartAfter(timeoutFxProcess);
                         }
@@ -1681,7 +1681,7 @@ namespace MosaicStateLib
                         cp.CellMistake.Set(indexN, false);
                         if ((SelectedColorIndex == cp.ColorIndex))
                         {
-                            RefreshCellFxProcess refreshCellFxProcess = moveResult.Add<RefreshCellFxProcess>(new RefreshCellFxProcess(indexN, true, false, FxProcess.GroupType.MosaicFxProcess));
+                            RefreshCellFxProcess refreshCellFxProcess = moveResult.Add<RefreshCellFxProcess>(new RefreshCellFxProcess(indexN, true, false, FxProcess.GroupType.CellOpen));
                             refreshCellFxProcess.StartAfter(fxProcess);
                         }
                     }

@@ -448,7 +448,7 @@ namespace MosaicStateLib {
       bool playSound) {
       var mosaicCellRender = this.CellRender.Get(cellCoord);
       if (this.LevelProgress.GameplayMode == GameplayMode.Zen) {
-        // Для режима Complicated задачей отделить сгенерированное визуальное состояние, от результата пользователя.
+        // Для режима Zen задачей отделить сгенерированное визуальное состояние, от результата пользователя.
         if (this.LevelProgress.ZenCellOpened.Get(cellCoord)) {
           var zenColorIndex = this.LevelProgress.ZenColor.Get(cellCoord);
           var paletteSlot = this.LevelData.ColorCrystalArray.Get(zenColorIndex);

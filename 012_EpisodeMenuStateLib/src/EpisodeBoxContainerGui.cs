@@ -166,7 +166,7 @@ namespace EpisodeMenuStateLib
         /// </summary>
         public void Set(EpisodeStateType episodeStateType, int star, bool puzzleCompleted)
         {
-            // Only NotAvaible locks the box; every other state leaves it open.
+            // Only EpisodeLocked locks the box; every other state leaves it open.
             var isLocked = episodeStateType == EpisodeStateType.EpisodeLocked;
             ((ITooltipButtonGui)BaseTooltipAnimButtonGui).SetEnableTooltip(!isLocked);
             ((IGameObjectGui)EpisodeImage).SetActive(!isLocked);

@@ -177,6 +177,5 @@ namespace DataBaseLib {
 		LevelBoxGuiUnlockedMosaicTooltip = 215,
 		Ok = 216,
 		UFirstOpenTheControlPoint = 217,
-		greeting_core = 218,
 	}
 }

@@ -31,29 +31,29 @@ namespace Program.Tests
             LevelDataBase levels = ShippedGame.Levels(ShippedGame.Bundles(ShippedGame.Config()));
             int count = levels.LevelList.Count;
 
-            // Create: an empty 15x20 level, unsaved, at the end of the list.
-            LevelPair created = levels.Create(Number(2, 1));
+            // Create: an empty 15x20 level, unsaved, at the end of the list (episode 15 is not shipped).
+            LevelPair created = levels.Create(Number(15, 1));
             Assert.Equal(count + 1, levels.LevelList.Count);
             Assert.Same(created.LevelNumber, levels.LevelList.Last());
-            Assert.Equal("level_2_1", created.LevelName);
+            Assert.Equal("level_15_1", created.LevelName);
             Assert.Equal(15, created.LevelData.LevelGrid.RowCount);
             Assert.Equal(20, created.LevelData.LevelGrid.ColumnCount);
             Assert.True(created.LevelData.ExistChanges);
-            Assert.Same(created, levels.Get(Number(2, 1)));
+            Assert.Same(created, levels.Get(Number(15, 1)));
 
             // Rename: the name gives the new number, and the level keeps its place.
-            levels.Rename(created.LevelNumber, "level_2_2");
-            Assert.False(levels.Exist(Number(2, 1)));
-            Assert.Same(created, levels.Get(Number(2, 2)));
-            Assert.Equal("level_2_2", created.LevelName);
+            levels.Rename(created.LevelNumber, "level_15_2");
+            Assert.False(levels.Exist(Number(15, 1)));
+            Assert.Same(created, levels.Get(Number(15, 2)));
+            Assert.Equal("level_15_2", created.LevelName);
             Assert.Same(created.LevelNumber, levels.LevelList.Last());
             // A name whose number is taken keeps the level's number, so no number is used twice.
             LevelData heart = levels.Get(Number(1, 1)).LevelData;
             levels.Rename(created.LevelNumber, "level_1_1");
             Assert.Equal(1, CountOf(levels, Number(1, 1)));
-            Assert.True(levels.Exist(Number(2, 2)));
+            Assert.True(levels.Exist(Number(15, 2)));
             Assert.Same(heart, levels.Get(Number(1, 1)).LevelData);
-            Assert.Equal("level_2_2", created.LevelName);
+            Assert.Equal("level_15_2", created.LevelName);
 
             // Move: one place up or down the list, and nothing past either end.
             LevelNumber first = levels.LevelList[0];
@@ -69,7 +69,7 @@ namespace Program.Tests
             // Remove: gone from the list and the database.
             levels.Remove(created.LevelNumber);
             Assert.Equal(count, levels.LevelList.Count);
-            Assert.False(levels.Exist(Number(2, 2)));
+            Assert.False(levels.Exist(Number(15, 2)));
         }
 
         [Fact]

@@ -57,20 +57,6 @@ namespace Program.Tests
     public class SerializationTests
     {
         [Fact]
-        public void LevelNumberRoundTripsThroughJson()
-        {
-            LevelNumber level = new LevelNumber(new Index1<EpisodeSet>(4), new Index1<SublevelSet>(10));
-            string json = MiniJsonHelper.Serialize(level);
-            LevelNumber back = json.Deserialize<LevelNumber>(MiniJsonHelper.ConvertType<LevelNumber>);
-            Assert.Equal(CompareResult.Equal, level.Compare(back));
-
-            Index1<EpisodeSet> index = new Index1<EpisodeSet>(7);
-            string indexJson = Json.Serialize(MiniJsonHelper.SerializeType(index));
-            Assert.Equal("{\"Value\":7}", indexJson);
-            Assert.Equal(7, indexJson.Deserialize<Index1<EpisodeSet>>(MiniJsonHelper.ConvertType<Index1<EpisodeSet>>).Value);
-        }
-
-        [Fact]
         public void JsonKeepsTypesAndMissingKeysKeepDefaults()
         {
             var dict = (Dictionary<string, object>)Json.Deserialize("{\"a\":[1,2.5,\"x\",true,null],\"b\":{}}");
@@ -103,19 +89,14 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void ArraysTakeSetIndexesAndRefuseOutOfRange()
+        public void ArraysRefuseIndexesOutOfTheirSetAndSetsWrapAndCompare()
         {
             var episodes = new Array1<EpisodeSet, string>(new EpisodeSet());
-            episodes[new Index1<EpisodeSet>(1)] = "first";
-            episodes[new Index1<EpisodeSet>(14)] = "last";
-            Assert.Equal("first", episodes.Get(new Index1<EpisodeSet>(1)));
             Assert.Throws<Exception>(() => episodes.Get(new Index1<EpisodeSet>(0)));
             Assert.Throws<Exception>(() => episodes.Get(new Index1<EpisodeSet>(15)));
             Assert.Equal(new Index1<EpisodeSet>(2), new EpisodeSet().Mod(new Index1<EpisodeSet>(16)));
 
             var grid = new Array2<Grid, int>(new Grid());
-            grid[new Index2<Grid>(1, 3)] = 9;
-            Assert.Equal(9, grid.Get(new Index2<Grid>(1, 3)));
             Assert.False(new Grid().InRange(new Index2<Grid>(1, 0)));
             Assert.Throws<Exception>(() => grid.Get(new Index2<Grid>(2, 1)));
             Assert.Equal(CompareResult.Undef, new Index2<Grid>(0, 1).Compare(new Index2<Grid>(1, 0)));

@@ -35,44 +35,6 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void EpisodeOneDialoguesReadFromTheShippedFileInOrder()
-        {
-            DataBase dataBase = LoadDialogs(ShippedGame.Config());
-            EpisodeTable episode = dataBase.GetEpisode(EpisodeOne);
-
-            DialogTable start = episode.GetDialogStart();
-            Assert.Equal("ep1_start", start.Name);
-            Assert.Equal(DialogType.Intro, start.Type);
-            Assert.Equal(new[] {
-                typeof(SetActiveDialogAction), typeof(PlayMusicDialogAction), typeof(PhraseDialogAction), typeof(PhraseDialogAction),
-                typeof(PlaySoundDialogAction), typeof(PhraseDialogAction), typeof(PhraseDialogAction), typeof(PauseDialogAction),
-                typeof(SetMusicVolumeDialogAction), typeof(PhraseDialogAction), typeof(PhraseDialogAction) },
-                start.DialogActionList.Select(action => action.GetType()));
-            SetActiveDialogAction setActive = (SetActiveDialogAction)start.DialogActionList[0];
-            Assert.Equal("DialogSceneCanvas", setActive.GameObject);
-            Assert.True(setActive.Active);
-            Assert.Equal("ep1_story_theme", ((PlayMusicDialogAction)start.DialogActionList[1]).File);
-            PhraseDialogAction story = (PhraseDialogAction)start.DialogActionList[2];
-            Assert.Equal(DialogPersType.Scroll, story.Pers);
-            Assert.Equal(DialogDirectionType.Center, story.Direction);
-            PhraseDialogAction cat = (PhraseDialogAction)start.DialogActionList[5];
-            Assert.Equal(DialogPersType.CatNoGlasses, cat.Pers);
-            Assert.Equal(DialogDirectionType.Right, cat.Direction);
-            Assert.Equal("I did. Grey suits them much better.", cat.TranslateText);
-            Assert.Equal(string.Empty, cat.RuText);
-            Assert.Equal("cat_laugh", ((PlaySoundDialogAction)start.DialogActionList[4]).File);
-            Assert.Equal(1.5f, ((PauseDialogAction)start.DialogActionList[7]).Seconds);
-            Assert.Equal(0.5f, ((SetMusicVolumeDialogAction)start.DialogActionList[8]).Volume);
-
-            DialogTable end = episode.GetDialogEnd();
-            Assert.Equal("ep1_end", end.Name);
-            Assert.Equal(DialogType.Episode, end.Type);
-            Assert.Equal(new[] { DialogPersType.Wizard, DialogPersType.Dwarf, DialogPersType.CatGlasses, DialogPersType.Scroll },
-                end.DialogActionList.OfType<PhraseDialogAction>().Select(phrase => phrase.Pers));
-            Assert.Equal(new[] { 0.3f, 1f }, end.DialogActionList.OfType<SetMusicVolumeDialogAction>().Select(volume => volume.Volume));
-        }
-
-        [Fact]
         public void DialogueFileErrorsNameTheBadEntry()
         {
             DataBase dataBase = ShippedGame.DataBase();

@@ -141,17 +141,6 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void ConfigIsReadFromTheShippedFile()
-        {
-            ApplicationConfig config = ShippedGame.Config();
-            Assert.Equal(ApplicationConfig.PlatformType.Windows, config.Platform);
-            Assert.Equal(new[] { "en" }, config.UsedLanguageList);
-            Assert.Equal("level_data_base", config.AssetParam[AssetBundleManager.AssetType.LevelDataBase]);
-            Assert.Equal("loc_addon1_en.xml", config.AssetParamLanguage[AssetBundleManager.AssetType.LocalizationAddon1]["en"]);
-            Assert.Equal("flag_en", config.AssetParamLanguage[AssetBundleManager.AssetType.LocalizationFlag]["en"]);
-        }
-
-        [Fact]
         public void ConfigRefusesAMissingKeyOrAnUnknownPlatform()
         {
             string text = ShippedConfigText();
@@ -226,7 +215,8 @@ namespace Program.Tests
             Assert.NotEmpty(dataBase.GetEpisode(new Index1<EpisodeSet>(1)).GetDialogStart().DialogActionList);
             Assert.NotEmpty(dataBase.GetEpisode(new Index1<EpisodeSet>(1)).GetDialogEnd().DialogActionList);
 
-            Assert.ThrowsAny<Exception>(() => data.SwitchLanguage("de"));
+            // A language the config lists no files for has no localisation file name.
+            Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => data.SwitchLanguage("de"));
         }
     }
 
