@@ -1,16 +1,12 @@
-// Stand-in for the Steamworks.NET callbacks: the Steam client is not on this machine, so a registered callback is kept but never raised.
+// Stand-in for the Steamworks.NET callbacks: the Steam client is not on this machine, so a registered callback is never raised.
 namespace Steamworks {
     public sealed class Callback<T> {
         public delegate void DispatchDelegate(T param);
 
-        private readonly DispatchDelegate m_Func;
-
-        private Callback(DispatchDelegate func) {
-            m_Func = func;
-        }
+        private Callback() {}
 
         public static Callback<T> Create(DispatchDelegate func) {
-            return new Callback<T>(func);
+            return new Callback<T>();
         }
     }
 

@@ -1,11 +1,7 @@
-// Stand-in for the Steamworks.NET id types: the Steam client is not on this machine, so they only carry their value.
+// Stand-in for the Steamworks.NET id types: the Steam client is not on this machine, so nothing reads them.
 namespace Steamworks {
     public struct AppId_t {
-        private readonly uint m_AppId;
-
-        public AppId_t(uint value) {
-            m_AppId = value;
-        }
+        public AppId_t(uint value) {}
     }
 
     /// <summary>

@@ -3,6 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using StbImageSharp;
+using StbImageWriteSharp;
 
 namespace UnityEngine
 {
@@ -17,7 +19,6 @@ namespace UnityEngine
         }
 
         public string text => new StreamReader(new MemoryStream(data), true).ReadToEnd();
-        public byte[] bytes => data;
     }
 
     public class Texture : Object
@@ -36,11 +37,12 @@ namespace UnityEngine
         Clamp
     }
 
-    // Images are not decoded here. LoadImage keeps the file and takes its size from the PNG or JPEG header; EncodeToPNG hands a
-    // loaded file back, and encodes a texture never loaded as a blank (transparent) PNG of its size. Nothing is drawn into pixels.
+    // LoadImage decodes the image file (StbImageSharp) and takes its size; EncodeToPNG encodes the pixels (StbImageWriteSharp),
+    // transparent black for a texture never loaded. ReadPixels draws nothing.
     public class Texture2D : Texture
     {
-        private byte[] encoded;
+        // RGBA, 4 bytes a pixel.
+        private byte[] pixels;
 
         public Texture2D(int width, int height, TextureFormat format, bool mipChain)
         {
@@ -54,20 +56,24 @@ namespace UnityEngine
 
         public bool LoadImage(byte[] data)
         {
-            (int, int)? size = ImageFile.Size(data);
-            if (size == null)
+            if (ImageInfo.FromStream(new MemoryStream(data)) == null)
             {
                 return false;
             }
-            (width, height) = size.Value;
-            encoded = data;
+            ImageResult image = ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha);
+            (width, height, pixels) = (image.Width, image.Height, image.Data);
             return true;
         }
 
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void Apply() { }
 
-        public byte[] EncodeToPNG() => encoded ?? ImageFile.BlankPng(width, height);
+        public byte[] EncodeToPNG()
+        {
+            var png = new MemoryStream();
+            new ImageWriter().WritePng(pixels ?? new byte[width * height * 4], width, height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, png);
+            return png.ToArray();
+        }
     }
 
     public class Sprite : Object

@@ -1,5 +1,7 @@
 // Stand-in for Unity's renderer, material, animation, audio, camera, canvas and physics parts (Unity is the host and is not rebuilt): nothing is drawn, played or simulated; each holds what is set on it.
 using System.Collections.Generic;
+using System.IO.Hashing;
+using System.Text;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -52,7 +54,7 @@ namespace UnityEngine
 
     public static class Shader
     {
-        public static int PropertyToID(string name) => Hash.Of(name);
+        public static int PropertyToID(string name) => (int)Crc32.HashToUInt32(Encoding.UTF8.GetBytes(name));
     }
 
     // Without a controller there are no states: parameters set are kept, and no state is ever current.
@@ -60,7 +62,7 @@ namespace UnityEngine
     {
         private readonly Dictionary<int, bool> parameters = new Dictionary<int, bool>();
 
-        public static int StringToHash(string name) => Hash.Of(name);
+        public static int StringToHash(string name) => (int)Crc32.HashToUInt32(Encoding.UTF8.GetBytes(name));
 
         public void SetTrigger(int id) => parameters[id] = true;
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
@@ -95,7 +97,7 @@ namespace UnityEngine
     // An orthographic camera looking along its forward axis at the whole screen; it renders nothing.
     public class Camera : Behaviour
     {
-        // Tags are not kept here, so the main camera is the first enabled camera of an active object.
+        // Tags are not kept here, so the main camera is the first camera of an active object.
         public static Camera main
         {
             get
@@ -103,7 +105,7 @@ namespace UnityEngine
                 foreach (GameObject gameObject in SceneManager.AllActiveGameObjects())
                 {
                     Camera camera = gameObject.GetComponent<Camera>();
-                    if (camera != null && camera.enabled)
+                    if (camera != null)
                     {
                         return camera;
                     }
@@ -127,7 +129,7 @@ namespace UnityEngine
                 (position.x / pixelWidth * 2 - 1) * orthographicSize * aspect,
                 (position.y / pixelHeight * 2 - 1) * orthographicSize,
                 0);
-            return new Ray(transform.position + transform.rotation * offset, transform.rotation * Vector3.forward);
+            return new Ray { origin = transform.position + transform.rotation * offset };
         }
 
         // Screen pixels in x and y, distance in front of the camera in z.

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public enum FontStyle
     {
-        Normal
     }
 
     public sealed class GUILayoutOption

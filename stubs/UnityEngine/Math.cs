@@ -18,19 +18,19 @@ namespace UnityEngine
 
     public struct Quaternion
     {
-        public float x;
-        public float y;
-        public float z;
-        public float w;
+        internal float x;
+        internal float y;
+        internal float z;
+        internal float w;
 
-        public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+        internal Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
         // Rotation by angle degrees around axis.
         public static Quaternion AngleAxis(float angle, Vector3 axis)
         {
-            if (axis.sqrMagnitude == 0)
+            if (axis.magnitude == 0)
             {
                 return identity;
             }
@@ -63,8 +63,6 @@ namespace UnityEngine
             Vector3 t = 2 * Vector3.Cross(u, v);
             return v + q.w * t + Vector3.Cross(u, t);
         }
-
-        public override string ToString() => $"({x:F5}, {y:F5}, {z:F5}, {w:F5})";
     }
 
     // A 4x4 matrix acting on column vectors, as Unity's. Its cells are made on first write; the stand-in builds each matrix
@@ -151,20 +149,15 @@ namespace UnityEngine
 
     public struct Rect
     {
-        public float x;
-        public float y;
         public float width;
         public float height;
 
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+        public Rect(float x, float y, float width, float height) { this.width = width; this.height = height; }
     }
 
     public struct Ray
     {
         public Vector3 origin;
-        public Vector3 direction;
-
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
     }
 
     // Named by a using alias only; the game takes its random numbers from System.Random.

@@ -10,7 +10,7 @@ using UnityEngine.SceneManagement;
 namespace UnityEngine
 {
     // Each frame, as Unity runs it: scene loads asked for in the last frame take effect; Start for behaviours not yet
-    // started; Update on every enabled behaviour of active objects in the loaded scenes; coroutines step; OnGUI;
+    // started; Update on every behaviour of active objects in the loaded scenes; coroutines step; OnGUI;
     // objects passed to Destroy go. The run ends after the frames asked for or when Application.Quit is called:
     // then OnApplicationQuit is sent and every object is destroyed. An exception from a message is logged and the
     // loop goes on. Time moves a fixed 1/60 s a frame; frames are not paced to the clock, so a web request completes
@@ -107,15 +107,14 @@ namespace UnityEngine
 
         internal static void Quit() => quitRequested = true;
 
-        // Enabled behaviours on objects active in the loaded scenes.
+        // Behaviours on objects active in the loaded scenes.
         private static List<MonoBehaviour> RunningBehaviours() =>
             SceneManager.AllActiveGameObjects()
                 .SelectMany(g => g.components.OfType<MonoBehaviour>())
-                .Where(b => b.enabled)
                 .ToList();
 
         // A behaviour may be switched off or destroyed by another one earlier in the same pass.
-        private static bool IsRunning(MonoBehaviour behaviour) => behaviour != null && behaviour.enabled && behaviour.gameObject.activeInHierarchy;
+        private static bool IsRunning(MonoBehaviour behaviour) => behaviour != null && behaviour.gameObject.activeInHierarchy;
 
         private static void SendToStarted(string message)
         {

@@ -31,11 +31,6 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() => new Scene(Active);
 
-        // The loaded scenes, in load order (DontDestroyOnLoad is not counted, as in Unity).
-        public static int sceneCount => loaded.Count;
-
-        public static Scene GetSceneAt(int index) => new Scene(loaded[index]);
-
         public static void LoadScene(string sceneName, LoadSceneMode mode) => pending.Add((sceneName, mode));
 
         // Unity always has an active scene; before the host opens one it is an untitled scene.

@@ -12,7 +12,7 @@ namespace UnityEngine
 
         public Vector3 localPosition { get; set; }
         public Quaternion localRotation { get; set; } = Quaternion.identity;
-        public Vector3 localScale { get; set; } = Vector3.one;
+        public Vector3 localScale { get; set; } = new Vector3(1, 1, 1);
 
         // Setting the parent keeps the world placement, as in Unity.
         public Transform parent
@@ -66,7 +66,7 @@ namespace UnityEngine
             {
                 var inverseScale = new Vector3(Divide(1, localScale.x), Divide(1, localScale.y), Divide(1, localScale.z));
                 Matrix4x4 inverseLocal = Matrix4x4.Multiply(Matrix4x4.Scale(inverseScale),
-                    Matrix4x4.Multiply(Matrix4x4.Rotate(Quaternion.Inverse(localRotation)), Matrix4x4.Translate(-localPosition)));
+                    Matrix4x4.Multiply(Matrix4x4.Rotate(Quaternion.Inverse(localRotation)), Matrix4x4.Translate(localPosition * -1)));
                 return parentTransform == null ? inverseLocal : Matrix4x4.Multiply(inverseLocal, parentTransform.worldToLocalMatrix);
             }
         }
@@ -93,7 +93,7 @@ namespace UnityEngine
             {
                 position = worldPosition;
                 rotation = worldRotation;
-                Vector3 parentScale = newParent == null ? Vector3.one : newParent.lossyScale;
+                Vector3 parentScale = newParent == null ? new Vector3(1, 1, 1) : newParent.lossyScale;
                 localScale = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
             }
         }

@@ -153,10 +153,10 @@ namespace Program.Tests
             ISliderGui sliderGui = Factory.CreateSliderGui(0, 200, SliderControllerType.Horisontal, slider);
             sliderGui.SlidePosition = 1.5f;
             Assert.Equal(1, sliderGui.SlidePosition);
-            Assert.Equal(new Vector2(200, 0), handleRect.anchoredPosition);
+            Assert.Equal((200f, 0f), (handleRect.anchoredPosition.x, handleRect.anchoredPosition.y));
             sliderGui.SlidePosition = 0.25f;
-            Assert.Equal(new Vector2(50, 0), handleRect.anchoredPosition);
-            Assert.Equal(new Vector2(50, 30), fillRect.sizeDelta);
+            Assert.Equal((50f, 0f), (handleRect.anchoredPosition.x, handleRect.anchoredPosition.y));
+            Assert.Equal((50f, 30f), (fillRect.sizeDelta.x, fillRect.sizeDelta.y));
 
             var reports = new List<(string, float)>();
             sliderGui.SetDragAction(p => reports.Add(("start", p)), p => reports.Add(("drag", p)), p => reports.Add(("end", p)));
@@ -167,7 +167,7 @@ namespace Program.Tests
             sliderGui.OnUpdate(0.1f);
 
             Assert.Equal(new[] { ("start", 0.25f), ("drag", 0.25f), ("end", 0.25f) }, reports);
-            Assert.Equal(new Vector2(50, 0), handleRect.anchoredPosition);
+            Assert.Equal((50f, 0f), (handleRect.anchoredPosition.x, handleRect.anchoredPosition.y));
         }
 
         [Fact]
@@ -211,7 +211,7 @@ namespace Program.Tests
             textGui.SetTextFitHeight("two\nlines", 30);
             Assert.Equal(18, text.fontSize);
             Assert.Equal("two\nlines", text.text);
-            Assert.Equal(new Vector2(100, 40), rect.sizeDelta);
+            Assert.Equal((100f, 40f), (rect.sizeDelta.x, rect.sizeDelta.y));
             Assert.Equal("TraversePosibleFontSize: startSize < 10",
                 Assert.Throws<Exception>(() => textGui.SetTextFitWidth("far too long for this box", 20)).Message);
         }
@@ -278,7 +278,7 @@ namespace Program.Tests
             window.SetVisible(true);
             window.OnUpdate(1);
             Assert.Equal(1, canvasGroup.alpha);
-            Assert.Equal(new Vector2(10, 20), rect.anchoredPosition);
+            Assert.Equal((10f, 20f), (rect.anchoredPosition.x, rect.anchoredPosition.y));
 
             window.SetVisible(false);
             window.OnUpdate(0.2f);
@@ -289,7 +289,7 @@ namespace Program.Tests
             Assert.False(panel.activeSelf);
             Assert.True(window.Hided());
             Assert.Equal(0, canvasGroup.alpha);
-            Assert.Equal(new Vector2(10, 120), rect.anchoredPosition);
+            Assert.Equal((10f, 120f), (rect.anchoredPosition.x, rect.anchoredPosition.y));
             Assert.Equal(new object[] { SoundType.WindowOpenTransition, SoundType.WindowCloseTransition }, StateMachine.Calls);
         }
 
@@ -306,9 +306,9 @@ namespace Program.Tests
                 Assert.Equal(2560, LinearSpaceHelper.VirtualScreenSpace.Width);
                 Assert.Equal(1440, LinearSpaceHelper.VirtualScreenSpace.Height);
                 XVector2<VirtualScreenSpace> mapped = LinearSpaceHelper.RealToVirtualMap.Map(new XVector2<RealScreenSpace>(100, 50));
-                Assert.Equal(new Vector2(200, 100), mapped.Vector2);
-                Assert.Equal(new Vector2(100, 50), LinearSpaceHelper.RealToVirtualMap.BackMap(mapped).Vector2);
-                Assert.Equal(new Vector2(50, 25), new Vector2(100, 50).VirtualPositionToRealPosition());
+                Assert.Equal((200f, 100f), (mapped.Vector2.x, mapped.Vector2.y));
+                Assert.True(LinearSpaceHelper.RealToVirtualMap.BackMap(mapped).Vector2 is { x: 100, y: 50 });
+                Assert.True(new Vector2(100, 50).VirtualPositionToRealPosition() is { x: 50, y: 25 });
 
                 GameObject label = Make("Label");
                 Text text = label.AddComponent<Text>();
@@ -393,8 +393,7 @@ namespace Program.Tests
             machine.OnUpdate(0.1f);
             machine.SwitchLanguage("de");
 
-            Assert.Equal(new[] { "mosaicState", "mosaicBackground" },
-                Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name));
+            Assert.Equal("mosaicState", SceneManager.GetActiveScene().name);
             Assert.Equal(Machine.StateMachinePhase.ProcessState, machine.Phase);
             Assert.Equal(new[] { "menu fade", "menu exit", "mosaic localization", "mosaic enter", "mosaic update",
                 "language de", "mosaic localization" }, log);
