@@ -163,8 +163,6 @@ namespace Program.Tests
             Assert.True(bundles.Inited);
 
             LevelDataBase levels = ShippedGame.Levels(bundles);
-            Assert.Equal(Enumerable.Range(1, 10).ToArray(), levels.LevelList.Select(n => n.Sublevel.Value).ToArray());
-            Assert.All(levels.LevelList, n => Assert.Equal(1, n.Episode.Value));
             LevelData heart = levels.Get(new LevelNumber(new Index1<EpisodeSet>(1), new Index1<SublevelSet>(1))).LevelData;
             Assert.Equal("Heart", heart.Caption);
             Assert.Equal(5, heart.LevelGrid.RowCount);
@@ -172,20 +170,40 @@ namespace Program.Tests
             Assert.Equal(1, heart.CellColor.Get(new Index2<LevelGrid>(2, 2)).Value);
             Assert.True(GameplayHelper.IsEmptyColor(heart.CellColor.Get(new Index2<LevelGrid>(0, 0))));
             Assert.Equal(9, heart.ColorCrystalArray.Get(new Index1<LevelColorSlot>(1)).Value);
-            Exception absent = Assert.Throws<Exception>(() => levels.Get(new LevelNumber(new Index1<EpisodeSet>(2), new Index1<SublevelSet>(1))));
-            Assert.Contains("2 1", absent.Message);
+            Exception absent = Assert.Throws<Exception>(() => levels.Get(new LevelNumber(new Index1<EpisodeSet>(15), new Index1<SublevelSet>(1))));
+            Assert.Contains("15 1", absent.Message);
+
+            // Each episode of the table: what its level menu, mosaics and puzzle load, as Data loads them.
+            DataBase dataBase = ShippedGame.DataBase();
+            XmlHelper.LoadFromXml(dataBase.MosaicTable, File.ReadAllText(ShippedGame.StreamingAssets + "Bundles/" + bundles.GetFileNameLocalized(AssetBundleManager.AssetType.LocalizationMosaics, "en")));
+            XmlHelper.LoadFromXmlNode(dataBase.DialogTable, File.ReadAllText(ShippedGame.StreamingAssets + "Bundles/" + bundles.GetFileNameLocalized(AssetBundleManager.AssetType.LocalizationDialog, "en")));
+            Assert.Equal(dataBase.EpisodeTable.Count * 10, levels.LevelList.Count);
+            foreach (EpisodeTable episode in dataBase.EpisodeTable.Values)
+            {
+                Index1<EpisodeSet> episodeIndex = new Index1<EpisodeSet>(episode.Index);
+                foreach (Index1<SublevelSet> sublevel in SetInfoHelper.SublevelSet)
+                {
+                    LevelNumber levelNumber = new LevelNumber(episodeIndex, sublevel);
+                    LevelData levelData = levels.Get(levelNumber).LevelData;
+                    Assert.Equal(levelData.Caption, dataBase.GetMosaicTable(levelNumber).GetText());
+                    Assert.True(MosaicStateLib.BotController.CheckLevel(levelData, levelNumber, GameplayMode.Normal, out _, dataBase).Completeness, levelData.Caption);
+                }
+                Assert.NotEmpty(episode.GetDialogStart().DialogActionList);
+                Assert.NotEmpty(episode.GetDialogEnd().DialogActionList);
+                Assert.NotNull(bundles.Load<Sprite>(AssetBundleManager.AssetType.BackgroundsAssets, string.Format("puzzle_{0:00}_small", episode.Index)));
+                Assert.NotNull(bundles.Load<Texture>(AssetBundleManager.AssetType.BackgroundsAssets, PuzzleStateLib.PuzzleHelper.GetPuzzleBackgroundTextureName(episodeIndex)));
+            }
 
             PaletteData palette = ShippedGame.Palette(bundles);
             Assert.Equal(new Color(0.85f, 0.15f, 0.15f, 1f), palette.GetColor(new Index1<PaletteSlot>(1)));
             Assert.Equal(new Color(0.85f, 0.75f, 0.35f, 1f), palette.GetColor(new Index1<PaletteSlot>(20)));
 
             // What the start goes on to load by name from the other bundles, as Data and SoundManager do.
-            DataBase dataBase = ShippedGame.DataBase();
             XmlHelper.LoadFromXml(dataBase.GlobalConstantTable, bundles.Load<TextAsset>(AssetBundleManager.AssetType.Database, "global_constant_table").text);
             Assert.False(new LateSettingsManager(dataBase).DarkTheme.Value);
             Assert.NotNull(bundles.Load<AudioClip>(AssetBundleManager.AssetType.Music, "music_track_start"));
             Assert.NotNull(bundles.Load<Sprite>(AssetBundleManager.AssetType.LocalizationFlag, "en", "flag"));
-            Assert.Throws<Exception>(() => bundles.Load<TextAsset>(AssetBundleManager.AssetType.LevelDataBase, "level_2_1.txt"));
+            Assert.Throws<Exception>(() => bundles.Load<TextAsset>(AssetBundleManager.AssetType.LevelDataBase, "level_15_1.txt"));
         }
 
         [Fact]
