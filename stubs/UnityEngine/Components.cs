@@ -54,7 +54,7 @@ namespace UnityEngine
 
     public static class Shader
     {
-        public static int PropertyToID(string name) => (int)Crc32.HashToUInt32(Encoding.UTF8.GetBytes(name));
+        public static int PropertyToID(string name) => Animator.StringToHash(name);
     }
 
     // Without a controller there are no states: parameters set are kept, and no state is ever current.
