@@ -21,7 +21,7 @@ namespace StateMachineDataLib
         {
             FpsEnabled = false;
 
-            SuperCheatEnabled = true;
+            SuperCheatEnabled = false;
 
             CheatEnabled = File.Exists(Application.streamingAssetsPath + "/developers.txt");
 
