@@ -108,9 +108,15 @@ namespace StateMachineDataLib
 
 			string leveltitle = ".";
 			if (stringParser.TryReadString (CaptionToken)) {
-				leveltitle = stringParser.ReadString ();
+				List<string> captionWords = new List<string> ();
+				while (!stringParser.TryReadString (RowToken)) {
+					captionWords.Add (stringParser.ReadString ());
+				}
+				leveltitle = string.Join (" ", captionWords.ToArray ());
 			}
-			stringParser.ReadString (RowToken);
+			else {
+				stringParser.ReadString (RowToken);
+			}
 			int rowCount = stringParser.ReadInt ();
 			stringParser.ReadString (ColumnToken);
 			int columnCount = stringParser.ReadInt ();
