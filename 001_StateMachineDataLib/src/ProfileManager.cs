@@ -166,11 +166,15 @@ namespace StateMachineDataLib
             }
 
             // If the removed profile was the current one, selection falls back to the first slot.
-            // A current index above the removed one is not shifted, so after removal it points at
-            // the profile that moved into that slot.
+            // A current index above the removed one is shifted down by one, so it keeps pointing at
+            // the same profile after it moved.
             if (SettingsManager.CurrentProfileIndex == profileIndex)
             {
                 SettingsManager.CurrentProfileIndex = SetInfoHelper.ProfileSet.MinIndex;
+            }
+            else if (SettingsManager.CurrentProfileIndex.GreaterOrEqual(profileIndex))
+            {
+                SettingsManager.CurrentProfileIndex = SettingsManager.CurrentProfileIndex.Plus(-1);
             }
         }
 
