@@ -151,7 +151,7 @@ namespace StateMachineDataLib
         }
 
         /// <summary>
-        /// Only these widgets are ticked each frame. Theme2Button and Instruction2Button are not in
+        /// Only these widgets are ticked each frame. Theme2Button and Instruction2Button are in
         /// this list.
         /// </summary>
         public override void OnUpdate(float elapse)
@@ -164,8 +164,10 @@ namespace StateMachineDataLib
             this.SoundSliderGui.OnUpdate(elapse);
             this.MusicSliderGui.OnUpdate(elapse);
             this.ThemeButton.OnUpdate(elapse);
+            this.Theme2Button.OnUpdate(elapse);
             this.DifficultyButton.OnUpdate(elapse);
             this.InstructionButton.OnUpdate(elapse);
+            this.Instruction2Button.OnUpdate(elapse);
             this.SkipButton.OnUpdate(elapse);
             this.MainMenuButton.OnUpdate(elapse);
             this.BackButton.OnUpdate(elapse);
