@@ -185,6 +185,7 @@ namespace StateMachineDataLib
         public void StopMusic()
         {
             MusicController.StopMusic();
+            CurrentMusic = MusicType.None;
         }
 
         private void PlayNextMusicInGroup()
