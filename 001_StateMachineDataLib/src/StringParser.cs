@@ -30,7 +30,7 @@ namespace StateMachineDataLib
 		public float ReadFloat()
 		{
 			string text = ReadString ();
-			float floatValue = float.Parse (text);
+			float floatValue = float.Parse (text, System.Globalization.CultureInfo.InvariantCulture);
 			return floatValue;
 		}
 
