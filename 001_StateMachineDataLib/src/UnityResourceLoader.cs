@@ -21,9 +21,8 @@ namespace StateMachineDataLib
 
         public bool Exists(string file)
         {
-            // A Resources path keeps the extension here but not in ReadAllText, so the two may
-            // disagree for the same name.
-            return Resources.Load(Path + file) != null;
+            // Resources.Load expects paths without extensions, the same as in ReadAllText.
+            return Resources.Load(UtilsLib.FilePathHelper.RemoveExtension(Path + file)) != null;
         }
 
         public string ReadAllText(string file)
