@@ -43,7 +43,7 @@ namespace StateMachineDataLib
 				{
 					if(!first)
 						url+="&";
-					url+=pair.Key+"="+pair.Value;
+					url+=pair.Key+"="+Uri.EscapeDataString(pair.Value);
 					first = false;
 				}
 
