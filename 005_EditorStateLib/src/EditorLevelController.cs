@@ -195,10 +195,11 @@ namespace EditorStateLib
                 {
                     if (Input.GetMouseButton(0))
                     {
-                        // Left click with the empty colour erases the cell. Only the check result
-                        // is dropped here, and LevelProgress is kept.
+                        // Left click with the empty colour erases the cell. The check result and
+                        // LevelProgress are both dropped here.
                         if (GameplayHelper.IsEmptyColor(EditorPanelGui.SelectedColorButtonIndex) && CompareHelper.NotEqual(LevelPair.LevelData.CellColor[gameCoord], EditorPanelGui.SelectedColorButtonIndex))
                         {
+                            LevelProgress = null;
                             LevelCheck = null;
                             LevelPair.LevelData.Set(gameCoord, LevelColorSlot.EmptyColor());
                             EditorGridManager.RefreshCells();
@@ -526,6 +527,8 @@ namespace EditorStateLib
                 // and rebuilt afterwards on the new data.
                 EditorGridManager.Destroy();
                 LevelPair.LevelData.Resize(rowCount, columnCount);
+                LevelProgress = null;
+                LevelCheck = null;
                 EditorGridManager = new EditorGridManager(StateMachineGf, StateMachineData.ResourceReferenceManager, LevelPair.LevelData, EditorSceneHierarchy);
             }
 
