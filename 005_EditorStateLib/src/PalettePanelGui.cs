@@ -50,8 +50,7 @@ namespace EditorStateLib
                     index,
                     stateMachineGf.CreateButtonGui(
                         this.Base.GetChild("ColorButton_" + index.Value)));
-                // RefreshButtonColor tints SetButton rather than the slot button, so this loop
-                // leaves SetButton showing the last slot's colour.
+                // RefreshButtonColor tints each slot button with its palette colour.
                 this.RefreshButtonColor(index);
             }
 
@@ -108,11 +107,11 @@ namespace EditorStateLib
         }
 
         /// <summary>
-        /// Tints SetButton with the palette colour of the given slot.
+        /// Tints the given slot's button with that slot's palette colour.
         /// </summary>
         void RefreshButtonColor(Index1<PaletteSlot> index1)
         {
-            this.SetButton.SetImageColor(this.PaletteData.GetColor(index1));
+            this.ColorButton.Get(index1).SetImageColor(this.PaletteData.GetColor(index1));
         }
 
         /// <summary>
