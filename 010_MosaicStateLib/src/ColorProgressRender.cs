@@ -83,13 +83,21 @@ namespace MosaicStateLib
         }
 
         /// <summary>
-        /// Destroy only sets the flag. The line renders it holds are never destroyed here.
+        /// Destroy sets the flag and destroys the line renders it holds.
         /// </summary>
         public void Destroy()
         {
             if (!Destroyed)
             {
                 Destroyed = true;
+                foreach (var lineProgressRender in RowProgressRender)
+                {
+                    lineProgressRender.Destroy();
+                }
+                foreach (var lineProgressRender in ColumnProgressRender)
+                {
+                    lineProgressRender.Destroy();
+                }
             }
         }
 
