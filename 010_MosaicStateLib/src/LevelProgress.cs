@@ -116,6 +116,7 @@ namespace MosaicStateLib
             Life = 2;
             Mistake = 0;
             StarPicked = 0;
+            Completed = false;
             SelectedColorIndex = SetInfoHelper.LevelColorSlot.MinIndex;
             // With Mistake at 0 this always starts at 3 stars.
             GemCount = GetStarCount();
