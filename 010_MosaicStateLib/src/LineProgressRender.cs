@@ -97,6 +97,13 @@ namespace MosaicStateLib
         {
             if(Destroyed) return;
             Destroyed = true;
+            if(GroupProgressRender != null)
+            {
+                foreach(var groupProgressRender in GroupProgressRender)
+                {
+                    groupProgressRender.Destroy();
+                }
+            }
         }
     }
 }
