@@ -269,8 +269,8 @@ namespace MosaicStateLib
         }
 
         /// <summary>
-        /// Destroy can be called more than once, and only the first call does anything. Only the
-        /// empty and colour objects are destroyed here.
+        /// Destroy can be called more than once, and only the first call does anything. The
+        /// empty, colour, dot and mistake objects are destroyed here.
         /// </summary>
         public void Destroy()
         {
@@ -281,6 +281,8 @@ namespace MosaicStateLib
 
             RenderHelper.DestroyGameObject(this.CellEmptyGameObject);
             RenderHelper.DestroyGameObject(this.CellColorGameObject);
+            RenderHelper.DestroyGameObject(this.CellDotGameObject);
+            RenderHelper.DestroyGameObject(this.CellMistakeGameObject);
             this.Destroyed = true;
         }
 
