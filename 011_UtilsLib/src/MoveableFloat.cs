@@ -111,8 +111,8 @@ namespace UtilsLib
 
         /// <summary>
         /// speed is a rate of Alpha, so the time is 1/speed whatever the distance. skipProcess
-        /// jumps to end without clamping and without setting IsChanged, and does not cancel
-        /// IsMoving, so a move already running continues.
+        /// jumps to end without clamping and without setting IsChanged, and stops any move
+        /// already running.
         /// </summary>
         public Helper.ProcessDelegate MoveToWithConstTime(float end, float speed, Func<float, float> func, bool skipProcess = false)
         {
@@ -123,6 +123,7 @@ namespace UtilsLib
                 End = end;
                 Speed = 0;
                 Func = null;
+                IsMoving = false;
                 return elapse => true;
             }
             Begin = Current;
