@@ -76,7 +76,10 @@ namespace PuzzleStateLib {
                     GridManager.HideSelection();
                     // Input ends.
                 }
-            } 
+            } else if (Drag && !Input.GetMouseButton(0)) {
+                Drag = false;
+                GridManager.HideSelection();
+            }
         }
     }
 }
