@@ -129,6 +129,7 @@ namespace PuzzleStateLib
             MoveResult moveResult = new MoveResult();
 
             FifteenMovePuzzleFxProcess fifteenMovePuzzleFxProcess = moveResult.Add(new FifteenMovePuzzleFxProcess(rightPosition1, realPosition2));
+            moveResult.Add(new FifteenMovePuzzleFxProcess(rightPosition2, realPosition1));
             TimeoutFxProcess timeoutFxProcess = moveResult.Add(new TimeoutFxProcess(0.3f, FxProcess.GroupType.PuzzleSimple));
             timeoutFxProcess.StartAfter(fifteenMovePuzzleFxProcess);
 
