@@ -121,7 +121,7 @@ namespace DataBaseLib
         }
 
         /// <summary>
-        /// Name is not read back from the XML, so loaded records come back with a null Name.
+        /// Name is read back from the XML together with Id, type and status.
         /// </summary>
         private static XmlRecord LoadXmlRecord(XmlElement textNode, DataBase dataBase)
         {
@@ -141,6 +141,7 @@ namespace DataBaseLib
                 {
                     DataBase = dataBase,
                     Id = id,
+                    Name = textNode.GetAttribute(NameAttribute),
                     LocalizedTextType = localizedTextType
                 }
             };
