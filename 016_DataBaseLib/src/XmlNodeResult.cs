@@ -42,9 +42,9 @@ namespace DataBaseLib
 
 		public XmlNodeResult(float value)
 		{
-			// Float ToString uses the current culture, while GetValueFloat parses with invariant
-			// culture, so 1.5 may become "1,5" and fail to read back.
-			ValueString = value.ToString();
+			// Written with invariant culture, as GetValueFloat parses with invariant culture, so
+			// 1.5 stays "1.5" and reads back.
+			ValueString = value.ToString(CultureInfo.InvariantCulture);
 			ValueDict = null;
 
 			Id = 0;
