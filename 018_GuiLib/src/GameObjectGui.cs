@@ -171,8 +171,7 @@ namespace GuiLib
         }
 
         /// <summary>
-        /// This writes the horizontal size through SetSizeWithCurrentAnchors rather than the
-        /// anchored position.
+        /// This writes only the horizontal component of the anchored position.
         /// </summary>
         public void SetVirtualPositionX(float x)
         {
@@ -181,7 +180,7 @@ namespace GuiLib
 
             if (VirtualPositionXVersion.Changed)
             {
-                RectTransformComponent.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, x);
+                RectTransformComponent.anchoredPosition = new Vector2(x, RectTransformComponent.anchoredPosition.y);
             }
         }
 
@@ -192,7 +191,7 @@ namespace GuiLib
 
             if (VirtualPositionYVersion.Changed)
             {
-                RectTransformComponent.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, y);
+                RectTransformComponent.anchoredPosition = new Vector2(RectTransformComponent.anchoredPosition.x, y);
             }
         }
 
