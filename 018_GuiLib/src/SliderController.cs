@@ -131,8 +131,10 @@ namespace GuiLib
             }
 
             Button.SetVirtualPosition(newPosition);
-            // The fill width always follows x, so in vertical mode the width becomes 0.
-            SliderFill.SetSize(new XVectorDelta2<VirtualScreenSpace>(newPosition.x, FillSize.y));
+            // The fill size follows the button along the slider's axis.
+            SliderFill.SetSize(Type == SliderControllerType.Vertical
+                ? new XVectorDelta2<VirtualScreenSpace>(FillSize.x, newPosition.y)
+                : new XVectorDelta2<VirtualScreenSpace>(newPosition.x, FillSize.y));
         }
     }
 }
