@@ -49,7 +49,7 @@ namespace StateMachineDataLib
 
 		public void Save()
 		{
-			StringWriter stringWriter = new StringWriter ();
+			StringWriter stringWriter = new StringWriter (System.Globalization.CultureInfo.InvariantCulture);
 			foreach(ObjectSetIndexPair<Index1<PaletteSlot>, Color> colorIndex in Color.TraverseWithSetIndex()) {
 				stringWriter.WriteLine ("{0}{1} {2} {3} {4}",
 					PaletteSlotToken, colorIndex.Index, colorIndex.Object.r, colorIndex.Object.g, colorIndex.Object.b);
