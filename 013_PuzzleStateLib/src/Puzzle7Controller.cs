@@ -126,6 +126,11 @@ namespace PuzzleStateLib
                     GridManager.HideSelection();
                 }
             }
+            else if (Drag && !Input.GetMouseButton(0))
+            {
+                Drag = false;
+                GridManager.HideSelection();
+            }
         }
     }
 };

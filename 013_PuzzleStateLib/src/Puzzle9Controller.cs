@@ -112,12 +112,16 @@ namespace PuzzleStateLib
 					}
 					else
 					{
-						// Releasing the mouse over any tile ends the drag. A release with no tile
-						// under the cursor is not seen here.
+						// Releasing the mouse over any tile ends the drag.
 						Drag = false;
 						GridManager.HideSelection();
 					}
 				}
+			}
+			else if(Drag && !Input.GetMouseButton(0))
+			{
+				Drag = false;
+				GridManager.HideSelection();
 			}
 		}
 	}
