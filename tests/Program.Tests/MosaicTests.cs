@@ -95,6 +95,14 @@ namespace Program.Tests
             KeyValuePair<LevelNumber, int> completed = Assert.Single(profile.Completed);
             Assert.True(completed.Key.IsEqual(levelPair.LevelNumber));
             Assert.Equal(3, completed.Value);
+
+            // A restart after the win plays the level afresh: the next right move does not win it.
+            levelProgress.Restart();
+            NoPickups(levelProgress);
+            Index1<LevelColorSlot> open = SetInfoHelper.LevelColorSlot.First(c => !levelProgress.ColorProgressList[c].Completed);
+            levelProgress.SwitchColor(open);
+            levelProgress.MakeMove(CellsOf(levelPair.LevelData, open).Take(1), ClickAction.SetColor);
+            Assert.Equal(LevelProgress.StateType.Gameplay, levelProgress.State);
         }
 
         [Fact]
