@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using CategoryTheoryLib;
@@ -80,14 +81,29 @@ namespace Program.Tests
             LevelDataBase levels = ShippedGame.Levels(bundles);
             LevelData heart = levels.Get(Number(1, 1)).LevelData;
             heart.Resize(heart.LevelGrid.RowCount, heart.LevelGrid.ColumnCount + 1);
+            heart.Caption = "Red heart";
             levels.Save();
+            // The palette file is read and written the same on a machine whose decimal separator
+            // is a comma.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
             Index1<PaletteSlot> slot = new Index1<PaletteSlot>(20);
-            ShippedGame.Palette(bundles).SetColor(slot, new Color(0.25f, 0.5f, 0.75f, 1f));
+            try
+            {
+                PaletteData palette = ShippedGame.Palette(bundles);
+                Assert.Equal(0.5f, palette.GetColor(new Index1<PaletteSlot>(2)).g);
+                palette.SetColor(slot, new Color(0.25f, 0.5f, 0.75f, 1f));
+                Assert.Equal(0.75f, ShippedGame.Palette(bundles).GetColor(slot).b);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
 
             Assert.True(File.Exists(Path.Combine(folder, "level_1_1.txt")));
             LevelDataBase reloaded = ShippedGame.Levels(bundles);
             Assert.Equal(heart.LevelGrid.ColumnCount, reloaded.Get(Number(1, 1)).LevelData.LevelGrid.ColumnCount);
-            Assert.Equal(0.75f, ShippedGame.Palette(bundles).GetColor(slot).b);
+            Assert.Equal("Red heart", reloaded.Get(Number(1, 1)).LevelData.Caption);
             // Later tests read the shipped levels again.
             TestPaths.FreshPersistentData();
         }
