@@ -83,9 +83,9 @@ namespace AbstractStateMachineLib
 
             // Once the phase leaves ProcessState, updates and GUI of the old state stop, but the
             // black panel keeps updating so the fade can finish.
-            Phase = StateMachinePhase.WaitingForBlackZtm;
-            var blackZtmlPanel = State.GetBlackZtmlPanelGui();
-            blackZtmlPanel?.Show();
+            Phase = StateMachinePhase.WaitingForBlackFade;
+            var blackFadePanel = State.GetBlackFadePanelGui();
+            blackFadePanel?.Show();
             // OnExit runs at request time, before the fade completes, not when the scene actually
             // changes.
             State.OnExit();
@@ -128,8 +128,8 @@ namespace AbstractStateMachineLib
                     case StateMachinePhase.ProcessState:
                         exitFromLoop = ProcessState(elapse);
                         break;
-                    case StateMachinePhase.WaitingForBlackZtm:
-                        exitFromLoop = WaitingForBlackZtm(elapse);
+                    case StateMachinePhase.WaitingForBlackFade:
+                        exitFromLoop = WaitingForBlackFade(elapse);
                         break;
                     case StateMachinePhase.NeedLoadScene:
                         exitFromLoop = LoadScene();
@@ -165,8 +165,8 @@ namespace AbstractStateMachineLib
             State.OnEnter();
             OnEnterVirt();
             State.OnUpdate(0f);
-            var blackZtmlPanel = State.GetBlackZtmlPanelGui();
-            blackZtmlPanel?.OnUpdate(0f);
+            var blackFadePanel = State.GetBlackFadePanelGui();
+            blackFadePanel?.OnUpdate(0f);
             return false;
         }
 
@@ -193,8 +193,8 @@ namespace AbstractStateMachineLib
             if (ExecuteUpdate)
             {
                 State.OnUpdate(elapse);
-                var blackZtmlPanel = State.GetBlackZtmlPanelGui();
-                blackZtmlPanel?.OnUpdate(elapse);
+                var blackFadePanel = State.GetBlackFadePanelGui();
+                blackFadePanel?.OnUpdate(elapse);
             }
 
             return false;
@@ -220,12 +220,12 @@ namespace AbstractStateMachineLib
             return false;
         }
 
-        private bool WaitingForBlackZtm(float elapse)
+        private bool WaitingForBlackFade(float elapse)
         {
-            var blackZtmlPanel = State.GetBlackZtmlPanelGui();
-            blackZtmlPanel?.OnUpdate(elapse);
+            var blackFadePanel = State.GetBlackFadePanelGui();
+            blackFadePanel?.OnUpdate(elapse);
             // A state without a black panel skips the fade and loads at once.
-            if ((blackZtmlPanel == null) || (blackZtmlPanel.Showed()))
+            if ((blackFadePanel == null) || (blackFadePanel.Showed()))
             {
                 Phase = StateMachinePhase.NeedLoadScene;
                 return true;
@@ -317,7 +317,7 @@ namespace AbstractStateMachineLib
             NotInited = 0,
             NeedConstructAndEnterState = 1,
             ProcessState = 2,
-            WaitingForBlackZtm = 3,
+            WaitingForBlackFade = 3,
             NeedLoadScene = 4,
             WaitingForLoadScene = 5,
         }

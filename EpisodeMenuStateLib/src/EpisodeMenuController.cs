@@ -15,13 +15,13 @@ namespace EpisodeMenuStateLib
         private readonly IStateMachineStpSmLoc StateMachineStpSmLoc;
         private readonly IStateMachineSdp StateMachineSdp;
         private readonly IStateMachineSwitcher StateSwitcher;
-        private readonly ZtmlPanelGui ZtmlPanelGui;
+        private readonly FadePanelGui FadePanelGui;
         private readonly EpisodeBoxContainerGui EpisodeBoxContainerGui;
         private readonly EpisodeMenuSceneHierarchy EpisodeMenuSceneHierarchy;
 
-        public EpisodeMenuController(EpisodeMenuSceneHierarchy episodeMenuSceneHierarchy, EpisodeBoxContainerGui episodeBoxContainerGui, ZtmlPanelGui ztmlPanelGui, IStateMachinePm stateMachinePmg, IStateMachineStpSmLoc stateMachineStpSmLoc, IStateMachineSdp stateMachineSdp, IStateMachineSwitcher stateSwitcher)
+        public EpisodeMenuController(EpisodeMenuSceneHierarchy episodeMenuSceneHierarchy, EpisodeBoxContainerGui episodeBoxContainerGui, FadePanelGui fadePanelGui, IStateMachinePm stateMachinePmg, IStateMachineStpSmLoc stateMachineStpSmLoc, IStateMachineSdp stateMachineSdp, IStateMachineSwitcher stateSwitcher)
         {
-            ZtmlPanelGui = ztmlPanelGui;
+            FadePanelGui = fadePanelGui;
             StateMachineStpSmLoc = stateMachineStpSmLoc;
             StateMachineSdp = stateMachineSdp;
             StateSwitcher = stateSwitcher;
@@ -37,7 +37,7 @@ namespace EpisodeMenuStateLib
         public void OnUpdate(float elapse)
         {
             EpisodeBoxContainerGui.OnUpdate(elapse);
-            ZtmlPanelGui.OnUpdate(elapse);
+            FadePanelGui.OnUpdate(elapse);
         }
 
         private void Refresh()

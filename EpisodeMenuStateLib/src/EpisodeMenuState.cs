@@ -11,20 +11,20 @@ namespace EpisodeMenuStateLib
     {
         private readonly EpisodeMenuSceneHierarchy EpisodeMenuSceneHierarchy;
         private readonly EpisodeBoxContainerGui EpisodeBoxContainerGui;
-        private readonly BlackZtmlPanelGui BlackZtmlPanelGui;
-        private readonly ZtmlPanelGui ZtmlPanelGui;
+        private readonly BlackFadePanelGui BlackFadePanelGui;
+        private readonly FadePanelGui FadePanelGui;
         private readonly EpisodeMenuController EpisodeMenuController;
 
         public EpisodeMenuState(StateMachineData stateMachineData, IStateMachine stateMachine) : base(stateMachineData, stateMachine)
         {
             EpisodeMenuSceneHierarchy = new EpisodeMenuSceneHierarchy();
-            BlackZtmlPanelGui = BlackZtmlPanelGui.Find(stateMachine);
-            ZtmlPanelGui = ZtmlPanelGui.Find(stateMachine);
+            BlackFadePanelGui = BlackFadePanelGui.Find(stateMachine);
+            FadePanelGui = FadePanelGui.Find(stateMachine);
             // The state machine is passed once for each interface it serves.
             EpisodeBoxContainerGui = EpisodeMenuStateLib.EpisodeBoxContainerGui.Find(stateMachine, stateMachine, stateMachine, stateMachine);
             // Building the controller already fills the boxes from progress data, so the container
             // must exist before it.
-            EpisodeMenuController = new EpisodeMenuController(EpisodeMenuSceneHierarchy, EpisodeBoxContainerGui, ZtmlPanelGui, stateMachine, stateMachine, stateMachine, stateMachine);
+            EpisodeMenuController = new EpisodeMenuController(EpisodeMenuSceneHierarchy, EpisodeBoxContainerGui, FadePanelGui, stateMachine, stateMachine, stateMachine, stateMachine);
             // The listener is set after the controller is built, so no clicks are bound before the
             // controller exists.
             EpisodeBoxContainerGui.SetListener(EpisodeMenuController);
@@ -40,9 +40,9 @@ namespace EpisodeMenuStateLib
             return EpisodeMenuController.OnCheatGui();
         }
 
-        public override IBlackZtmlPanelGui GetBlackZtmlPanelGui()
+        public override IBlackFadePanelGui GetBlackFadePanelGui()
         {
-            return BlackZtmlPanelGui;
+            return BlackFadePanelGui;
         }
 
         public override MusicType GetMusicType()

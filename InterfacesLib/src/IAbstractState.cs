@@ -12,6 +12,6 @@ namespace InterfacesLib
         void OnExit();
         void OnApplicationQuit();
         void RefreshLocalization();
-        IBlackZtmlPanelGui GetBlackZtmlPanelGui();
+        IBlackFadePanelGui GetBlackFadePanelGui();
     }
 }

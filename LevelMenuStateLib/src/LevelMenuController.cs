@@ -18,7 +18,7 @@ namespace LevelMenuStateLib
 	    private readonly DialogSceneCanvas DialogueController;
 	    private readonly LevelMenuSceneHierarchy LevelMenuSceneHierarchy;
 	    private readonly LevelBoxContainerGui LevelBoxContainerGui;
-        private readonly ZtmlPanelGui ZtmlPanelGui;
+        private readonly FadePanelGui FadePanelGui;
         private readonly IStateMachinePm StateMachinePm;
         private readonly IStateMachineDb StateMachineDb;
         private readonly IStateMachineSdp StateMachineSdp;
@@ -43,7 +43,7 @@ namespace LevelMenuStateLib
             DialogSceneCanvas dialogueController,
             LevelMenuSceneHierarchy levelMenuSceneHierarchy, 
             LevelBoxContainerGui levelBoxContainerGui, 
-            ZtmlPanelGui ztmlPanelGui, 
+            FadePanelGui fadePanelGui, 
             LevelMenuFxController fxController,
             IStateMachineAbm stateMachineAbm,
             IStateMachinePm stateMachinePm,
@@ -58,7 +58,7 @@ namespace LevelMenuStateLib
             DialogueController = dialogueController;
             LevelMenuSceneHierarchy = levelMenuSceneHierarchy;
             LevelBoxContainerGui = levelBoxContainerGui;
-            ZtmlPanelGui = ztmlPanelGui;
+            FadePanelGui = fadePanelGui;
             StateMachinePm = stateMachinePm;
             StateMachineSdp = stateMachineSdp;
             StateMachineSwitcher = stateMachineSwitcher;
@@ -174,7 +174,7 @@ namespace LevelMenuStateLib
         public void OnUpdate(float elapse)
         {
             LevelBoxContainerGui.OnUpdate(elapse);
-            ZtmlPanelGui.OnUpdate(elapse);
+            FadePanelGui.OnUpdate(elapse);
             FxController.OnUpdate(elapse);
             // A click advances the dialog only while no effect is running, so a click during an
             // animation is dropped rather than queued.

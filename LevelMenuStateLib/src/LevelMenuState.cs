@@ -16,9 +16,9 @@ namespace LevelMenuStateLib
 
         readonly LevelBoxContainerGui LevelBoxContainerGui;
 
-        readonly StateMachineDataLib.ZtmlPanelGui ZtmlPanelGui;
+        readonly StateMachineDataLib.FadePanelGui FadePanelGui;
 
-        readonly BlackZtmlPanelGui BlackZtmlPanelGui;
+        readonly BlackFadePanelGui BlackFadePanelGui;
 
         readonly LevelMenuController LevelMenuController;
 
@@ -39,9 +39,9 @@ namespace LevelMenuStateLib
             // container needs.
             LevelBoxContainerGui = LevelBoxContainerGui.Find(EpisodeIndex, stateMachine, stateMachine, stateMachine, stateMachine, stateMachine);
 
-            ZtmlPanelGui = StateMachineDataLib.ZtmlPanelGui.Find(stateMachine);
+            FadePanelGui = StateMachineDataLib.FadePanelGui.Find(stateMachine);
 
-            BlackZtmlPanelGui = StateMachineDataLib.BlackZtmlPanelGui.Find(stateMachine);
+            BlackFadePanelGui = StateMachineDataLib.BlackFadePanelGui.Find(stateMachine);
 
             DialogSceneCanvas = new DialogSceneCanvas(stateMachine, stateMachine, stateMachine);
 
@@ -50,7 +50,7 @@ namespace LevelMenuStateLib
             FxController = new LevelMenuFxController(stateMachine, stateMachine, stateMachine, stateMachine, LevelBoxContainerGui, DialogSceneCanvas, LevelMenuSceneHierarchy);
 
 
-            LevelMenuController = new LevelMenuController(EpisodeIndex, LevelMenuOption, DialogSceneCanvas, LevelMenuSceneHierarchy, LevelBoxContainerGui, ZtmlPanelGui, FxController, stateMachine, stateMachine, stateMachine, stateMachine, stateMachine, stateMachine);
+            LevelMenuController = new LevelMenuController(EpisodeIndex, LevelMenuOption, DialogSceneCanvas, LevelMenuSceneHierarchy, LevelBoxContainerGui, FadePanelGui, FxController, stateMachine, stateMachine, stateMachine, stateMachine, stateMachine, stateMachine);
 
             // The listener is attached last, once the controller exists. Level box events can only
             // reach the controller from this point on.
@@ -70,9 +70,9 @@ namespace LevelMenuStateLib
             return LevelMenuController.OnCheatGui();
         }
 
-        public override IBlackZtmlPanelGui GetBlackZtmlPanelGui()
+        public override IBlackFadePanelGui GetBlackFadePanelGui()
         {
-            return BlackZtmlPanelGui;
+            return BlackFadePanelGui;
         }
 
         /// <summary>

@@ -29,7 +29,7 @@ namespace MainMenuStateLib
         private readonly SceneHierarchy SceneHierarchy;
 
         private readonly MainPanelGui MainPanelGui;
-        private readonly ZtmlPanelGui ZtmlPanelGui;
+        private readonly FadePanelGui FadePanelGui;
         private readonly HelpPanelGui HelpPanelGui;
         private readonly SettingsPanelGui SettingsPanelGui;
         private readonly DifficultyPanelGui DifficultyPanelGui;
@@ -70,7 +70,7 @@ namespace MainMenuStateLib
         
         public MainMenuController(
             MainPanelGui mainPanelGui,
-            ZtmlPanelGui ztmlPanelGui,
+            FadePanelGui fadePanelGui,
             HelpPanelGui helpPanelGui,
             SettingsPanelGui settingsPanelGui,
             DifficultyPanelGui difficultyPanelGui,
@@ -85,7 +85,7 @@ namespace MainMenuStateLib
             IStateMachineSwitcher stateSwitcher)
         {
 
-            ZtmlPanelGui = ztmlPanelGui;
+            FadePanelGui = fadePanelGui;
             MainPanelGui = mainPanelGui;
             HelpPanelGui = helpPanelGui;
             SettingsPanelGui = settingsPanelGui;
@@ -175,7 +175,7 @@ namespace MainMenuStateLib
         public void OnUpdate(float elapse)
         {
             MainPanelGui.OnUpdate(elapse);
-            ZtmlPanelGui.OnUpdate(elapse);
+            FadePanelGui.OnUpdate(elapse);
             HelpPanelGui.OnUpdate(elapse);
             SettingsPanelGui.OnUpdate(elapse);
             ((WindowPanelGui)DifficultyPanelGui).OnUpdate(elapse);
@@ -260,7 +260,7 @@ namespace MainMenuStateLib
             UiMenuLayoutGui.SetVisible(false, false);
             MainPanelGui.SetGreetingVisible(false);
             MainPanelGui.PlayAnimationHide();
-            ZtmlPanelGui.SetVisible(true);
+            FadePanelGui.SetVisible(true);
             ProfilePanelGui.SetVisible(true);
             State = StateType.Profile;
         }
@@ -271,7 +271,7 @@ namespace MainMenuStateLib
             // Easy preselected; closing that window then opens the theme panel before play.
             if (StateMachineData.ProfileManager.CurrentProfile.GameplayMode == GameplayMode.Unsellected)
             {
-                ZtmlPanelGui.SetVisible(true);
+                FadePanelGui.SetVisible(true);
                 DifficultyPanelGui.Show(GameplayMode.Easy);
                 OpenDifficultyFromSettings = false;
                 MainPanelGui.PlayAnimationHide();
@@ -288,7 +288,7 @@ namespace MainMenuStateLib
         {
             UiMenuLayoutGui.SetVisible(false, false);
             MainPanelGui.SetGreetingVisible(false);
-            ZtmlPanelGui.SetVisible(true);
+            FadePanelGui.SetVisible(true);
             OpenHelpFromSettings = false;
             HelpPanelGui.Show();
             MainPanelGui.PlayAnimationHide();
@@ -298,7 +298,7 @@ namespace MainMenuStateLib
         public void OnSettingsButtonClick()
         {
             MainPanelGui.SetGreetingVisible(false);
-            ZtmlPanelGui.SetVisible(true);
+            FadePanelGui.SetVisible(true);
             SettingsPanelGui.SetVisible(true);
             UiMenuLayoutGui.SetVisible(false, false);
             MainPanelGui.PlayAnimationHide();
@@ -319,7 +319,7 @@ namespace MainMenuStateLib
             {
                 UiMenuLayoutGui.SetVisible(true, false);
                 MainPanelGui.SetGreetingVisible(true);
-                ZtmlPanelGui.SetVisible(false);
+                FadePanelGui.SetVisible(false);
                 MainPanelGui.PlayAnimationShow();
                 HelpPanelGui.Hide();
                 State = StateType.Main;
@@ -329,7 +329,7 @@ namespace MainMenuStateLib
         public void OnSettingsOkButtonClick()
         {
             MainPanelGui.SetGreetingVisible(true);
-            ZtmlPanelGui.SetVisible(false);
+            FadePanelGui.SetVisible(false);
             SettingsPanelGui.SetVisible(false);
             UiMenuLayoutGui.SetVisible(true, false);
             MainPanelGui.PlayAnimationShow();
@@ -398,7 +398,7 @@ namespace MainMenuStateLib
             MainPanelGui.SetGreetingVisible(true);
             MainPanelGui.PlayAnimationShow();
             ProfilePanelGui.SetVisible(false);
-            ZtmlPanelGui.SetVisible(false);
+            FadePanelGui.SetVisible(false);
             State = StateType.Main;
         }
 
@@ -428,7 +428,7 @@ namespace MainMenuStateLib
         /// </summary>
         void ProfilePanelGui.IListener.OnProfileCreateButtonClick(string playerName)
         {
-            ZtmlPanelGui.SetVisible(false);
+            FadePanelGui.SetVisible(false);
             StateMachineData.ProfileManager.Create(playerName);
             RefreshProfile();
 

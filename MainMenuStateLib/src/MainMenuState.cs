@@ -14,8 +14,8 @@ namespace MainMenuStateLib
     public class MainMenuState : State
     {
         private readonly MainPanelGui MainPanelGui;
-        private readonly ZtmlPanelGui ZtmlPanelGui;
-        private readonly BlackZtmlPanelGui BlackZtmlPanelGui;
+        private readonly FadePanelGui FadePanelGui;
+        private readonly BlackFadePanelGui BlackFadePanelGui;
         private readonly HelpPanelGui HelpPanelGui;
         private readonly SettingsPanelGui SettingsPanelGui;
         private readonly DifficultyPanelGui DifficultyPanelGui;
@@ -36,7 +36,7 @@ namespace MainMenuStateLib
                 stateMachine,
                 stateMachine);
 
-            ZtmlPanelGui = ZtmlPanelGui.Find(stateMachine);
+            FadePanelGui = FadePanelGui.Find(stateMachine);
             HelpPanelGui = HelpPanelGui.Find(stateMachine, stateMachine);
             SettingsPanelGui = SettingsPanelGui.Find(SettingsWindowPanelGui.StateType.MainMenu, stateMachineData.ApplicationConfig, stateMachineData.SettingsManager, stateMachineData.Data.LateSettingsManager, stateMachineData.AssetBundleManager, stateMachineData.ResourceReferenceManager, stateMachine, stateMachine);
             DifficultyPanelGui = DifficultyPanelGui.Find(stateMachine, stateMachine);
@@ -44,13 +44,13 @@ namespace MainMenuStateLib
             ProfilePanelGui = MainMenuStateLib.ProfilePanelGui.Find(stateMachine, stateMachine);
             // The logo sprites are read through the streaming-assets loader.
             LogoPersPanelGui = new LogoPersPanelGui(stateMachine,stateMachineData.StreamingAssetsLoader,stateMachineData.AssetBundleManager);
-            BlackZtmlPanelGui = StateMachineDataLib.BlackZtmlPanelGui.Find(stateMachine);
+            BlackFadePanelGui = StateMachineDataLib.BlackFadePanelGui.Find(stateMachine);
             UiMenuLayoutGui = UiMenuLayoutGui.Find(stateMachine, stateMachine);
             UiMoreGamesGui = MainMenuStateLib.UiMoreGamesGui.Find(stateMachine, stateMachine);
             // One state machine object is passed for the three interfaces the controller needs.
             MainMenuController = new MainMenuController(
                 MainPanelGui,
-                ZtmlPanelGui,
+                FadePanelGui,
                 HelpPanelGui,
                 SettingsPanelGui,
                 DifficultyPanelGui,
@@ -139,9 +139,9 @@ namespace MainMenuStateLib
             return result;
         }
 
-        public override IBlackZtmlPanelGui GetBlackZtmlPanelGui()
+        public override IBlackFadePanelGui GetBlackFadePanelGui()
         {
-            return BlackZtmlPanelGui;
+            return BlackFadePanelGui;
         }
     }
 }

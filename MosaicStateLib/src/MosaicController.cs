@@ -30,7 +30,7 @@ namespace MosaicStateLib
         readonly LevelData LevelData;
         readonly LevelNumber LevelNumber;
         readonly LevelProgress LevelProgress;
-        readonly ZtmlPanelGui ZtmlPanelGui;
+        readonly FadePanelGui FadePanelGui;
         readonly SettingsPanelGui SettingsPanelGui;
         readonly ThemePanelGui ThemePanelGui;
         readonly HelpTabWindowPanelGui HelpTabWindowPanelGui;
@@ -67,7 +67,7 @@ namespace MosaicStateLib
             MosaicGridManager mosaicGridManager,
             TargetManager targetManager,
             LightController lightController,
-            ZtmlPanelGui ztmlPanelGui,
+            FadePanelGui fadePanelGui,
             SettingsPanelGui settingsPanelGui,
             ThemePanelGui themePanelGui,
             HelpTabWindowPanelGui helpTabWindowPanelGui,
@@ -89,7 +89,7 @@ namespace MosaicStateLib
             MosaicSceneHierarchy = mosaicSceneHierarchy;
             MosaicEyeController = mosaicEyeController;
             CounterManager = counterManager;
-            ZtmlPanelGui = ztmlPanelGui;
+            FadePanelGui = fadePanelGui;
             SettingsPanelGui = settingsPanelGui;
             ThemePanelGui = themePanelGui;
             HelpTabWindowPanelGui = helpTabWindowPanelGui;
@@ -155,7 +155,7 @@ namespace MosaicStateLib
             LoseResultPanelGui.OnUpdate(elapse);
             WinResultPanelGui.OnUpdate(elapse);
             MosaicMessagePanelGui.OnUpdate(elapse);
-            ZtmlPanelGui.OnUpdate(elapse);
+            FadePanelGui.OnUpdate(elapse);
             MosaicGridManager.OnUpdate(elapse);
             FxController.OnUpdate(elapse);
             MosaicRightPanelGui.OnUpdate(elapse);
@@ -390,7 +390,7 @@ namespace MosaicStateLib
             if(MosaicEyeController.LevelProgressState == LevelProgress.StateType.Gameplay)
             {
                 SettingsPanelGui.SetVisible(true);
-                ZtmlPanelGui.SetVisible(true, false);
+                FadePanelGui.SetVisible(true, false);
                 var fxList = LevelProgress.OpenSettingsPanel();
                 FxController.Execute(fxList);
             }
@@ -478,7 +478,7 @@ namespace MosaicStateLib
 
         public void OnSettingsOkButtonClick()
         {
-            ZtmlPanelGui.SetVisible(false, false);
+            FadePanelGui.SetVisible(false, false);
             var fxList = LevelProgress.CloseSettingsPanel();
             FxController.Execute(fxList);
         }
@@ -556,7 +556,7 @@ namespace MosaicStateLib
             // and in the level before the replay prompt is answered.
             if(StateMachineData.ProfileManager.CurrentProfile.GameplayMode == gameplayMode)
             {
-                ZtmlPanelGui.SetVisible(false, false);
+                FadePanelGui.SetVisible(false, false);
                 var fxList = LevelProgress.CloseSettingsPanel();
                 FxController.Execute(fxList);
             }
@@ -579,12 +579,12 @@ namespace MosaicStateLib
         {
             var fxList = LevelProgress.Restart();
             FxController.Execute(fxList);
-            ZtmlPanelGui.SetVisible(false, false);
+            FadePanelGui.SetVisible(false, false);
         }
 
         void OnRejectDifficulty()
         {
-            ZtmlPanelGui.SetVisible(false, false);
+            FadePanelGui.SetVisible(false, false);
             var fxList = LevelProgress.CloseSettingsPanel();
             FxController.Execute(fxList);
         }
@@ -622,7 +622,7 @@ namespace MosaicStateLib
         {
             if(!FxController.InProcess())
             {
-                ZtmlPanelGui.SetVisible(true, false);
+                FadePanelGui.SetVisible(true, false);
                 ThemePanelGui.Show();
                 var fxList = LevelProgress.OpenSettingsPanel();
                 FxController.Execute(fxList);

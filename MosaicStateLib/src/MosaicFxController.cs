@@ -35,7 +35,7 @@ namespace MosaicStateLib
         private readonly LoseResultPanelGui LoseResultPanelGui;
         private readonly WinResultPanelGui WinResultPanelGui;
         private readonly MosaicMessagePanelGui MosaicMessagePanelGui;
-        private readonly ZtmlPanelGui ZtmlPanel;
+        private readonly FadePanelGui FadePanel;
 
         public MosaicFxController(
             FxPanelGui fxPanel,
@@ -58,7 +58,7 @@ namespace MosaicStateLib
             LoseResultPanelGui loseResultPanelGui,
             WinResultPanelGui winResultPanelGui,
             MosaicMessagePanelGui mosaicMessagePanelGui,
-            ZtmlPanelGui ztmlPanel)
+            FadePanelGui fadePanel)
         {
             this.Random = random;
             this.StateMachineSm = stateMachineSm;
@@ -80,7 +80,7 @@ namespace MosaicStateLib
             this.LoseResultPanelGui = loseResultPanelGui;
             this.WinResultPanelGui = winResultPanelGui;
             this.MosaicMessagePanelGui = mosaicMessagePanelGui;
-            this.ZtmlPanel = ztmlPanel;
+            this.FadePanel = fadePanel;
         }
 
         GuiLib.IStateMachineSm IMosaicFxController.StateMachineSm { get { return StateMachineSm; } }
@@ -255,7 +255,7 @@ namespace MosaicStateLib
         public void ShowGameLose()
         {
             LoseResultPanelGui.SetVisible(true);
-            ZtmlPanel.SetVisible(true, false);
+            FadePanel.SetVisible(true, false);
         }
 
         public void ShowGridResult(int phase, bool openBonus)
@@ -328,7 +328,7 @@ namespace MosaicStateLib
             MosaicGridManager.RefreshCells();
             SwitchColor(LevelProgress.SelectedColorIndex, false);
             LoseResultPanelGui.SetVisible(false);
-            ZtmlPanel.SetVisible(false, false);
+            FadePanel.SetVisible(false, false);
         }
 
         public IFxObject Fireworks(int type)

@@ -17,7 +17,7 @@ namespace MosaicStateLib
 		#region Fields
 		private readonly MosaicSceneHierarchy MosaicSceneHierarchy;
 		private readonly MosaicEyeController MosaicEyeController;
-		private readonly ZtmlPanelGui ZtmlPanelGui;
+		private readonly FadePanelGui FadePanelGui;
 		private readonly SettingsPanelGui SettingsPanelGui;
 		private readonly ThemePanelGui ThemePanelGui;
 		private readonly HelpTabWindowPanelGui HelpTabWindowPanelGui;
@@ -26,7 +26,7 @@ namespace MosaicStateLib
 		private readonly LoseResultPanelGui LoseResultPanelGui;
 		private readonly WinResultPanelGui WinResultPanelGui;
 		private readonly MosaicMessagePanelGui MosaicMessagePanelGui;
-		private readonly BlackZtmlPanelGui BlackZtmlPanelGui;
+		private readonly BlackFadePanelGui BlackFadePanelGui;
 		private readonly MosaicGridManager MosaicGridManager;
 		private readonly TargetManager TargetManager;
 		private readonly LightController LightController;
@@ -74,12 +74,12 @@ namespace MosaicStateLib
 			MosaicTopPanelGui = MosaicStateLib.MosaicTopPanelGui.Find(stateMachine, stateMachine);
 
 			FxPanel = FxPanelGui.Find(stateMachine);
-			ZtmlPanelGui = StateMachineDataLib.ZtmlPanelGui.Find(stateMachine);
+			FadePanelGui = StateMachineDataLib.FadePanelGui.Find(stateMachine);
 			LoseResultPanelGui = MosaicStateLib.LoseResultPanelGui.Find(stateMachine, stateMachine);
 			WinResultPanelGui = MosaicStateLib.WinResultPanelGui.Find(levelPair.LevelNumber, stateMachine, stateMachine, stateMachine, stateMachine,
 				stateMachine);
 			MosaicMessagePanelGui = MosaicStateLib.MosaicMessagePanelGui.Find(stateMachine, stateMachine);
-			BlackZtmlPanelGui = StateMachineDataLib.BlackZtmlPanelGui.Find(stateMachine);
+			BlackFadePanelGui = StateMachineDataLib.BlackFadePanelGui.Find(stateMachine);
 
 			// The shared progress object is passed to the grid manager, the fx controller and
 			// MosaicController, so all three see the same level progress.
@@ -95,11 +95,11 @@ namespace MosaicStateLib
 			FxController = new MosaicFxController(FxPanel, stateMachineData.Random, stateMachine, stateMachine, stateMachineData.PaletteData, stateMachineData.DataBase,
 				stateMachineData.SettingsManager, stateMachineData.Data.LateSettingsManager, LevelData, LevelProgress, MosaicSceneHierarchy, MosaicEyeController,
 				MosaicRightPanelGui, MosaicTopPanelGui, MosaicGridManager, TargetManager, LightController, LoseResultPanelGui, WinResultPanelGui, MosaicMessagePanelGui,
-				ZtmlPanelGui);
+				FadePanelGui);
 
 			CounterManager = new CounterManager(MosaicEyeController, MosaicSceneHierarchy.GridGameObjectTransform, stateMachine, stateMachine);
 			MosaicController = new MosaicController(LevelData, LevelNumber, LevelProgress, autoComplete, MosaicSceneHierarchy, MosaicEyeController, FxController, CounterManager,
-				MosaicGridManager, TargetManager, LightController, ZtmlPanelGui, SettingsPanelGui, ThemePanelGui, HelpTabWindowPanelGui, MosaicRightPanelGui, MosaicTopPanelGui, LoseResultPanelGui, 
+				MosaicGridManager, TargetManager, LightController, FadePanelGui, SettingsPanelGui, ThemePanelGui, HelpTabWindowPanelGui, MosaicRightPanelGui, MosaicTopPanelGui, LoseResultPanelGui, 
 				WinResultPanelGui, MosaicMessagePanelGui, StateMachineData, stateMachine, stateMachine, stateMachine, stateMachine, stateMachine);
 
 			// Panel listeners can only be attached once MosaicController exists, since each panel
@@ -206,9 +206,9 @@ namespace MosaicStateLib
 			return result;
 		}
 
-		public override IBlackZtmlPanelGui GetBlackZtmlPanelGui()
+		public override IBlackFadePanelGui GetBlackFadePanelGui()
 		{
-			return BlackZtmlPanelGui;
+			return BlackFadePanelGui;
 		}
 
 		public override InterfacesLib.MusicType GetMusicType()

@@ -21,9 +21,9 @@ namespace PuzzleStateLib
                                  PuzzleTopRightPanelGui puzzleTopRightPanelGui, PuzzleTopLeftPanelGui puzzleTopLeftPanelGui, 
                                  PuzzleHelpPanelGui puzzleHelpPanelGui,
                                  PuzzleCompletedPanelGui puzzleCompletedPanelGui, PuzzleWinPanelGui puzzleWinPanelGui,
-                                 ZtmlPanelGui ztmlPanelGui, StateMachineData stateMachineData, IStateMachineStpSmLoc stateMachineStpSmLoc, IStateMachine stateMachine) :
+                                 FadePanelGui fadePanelGui, StateMachineData stateMachineData, IStateMachineStpSmLoc stateMachineStpSmLoc, IStateMachine stateMachine) :
             base(levelNumber, puzzle2StartSettings, puzzlePanelGui, puzzleTopRightPanelGui, puzzleTopLeftPanelGui, puzzleHelpPanelGui, puzzleCompletedPanelGui, puzzleWinPanelGui,
-                 ztmlPanelGui, stateMachineData, stateMachineStpSmLoc, stateMachine)
+                 fadePanelGui, stateMachineData, stateMachineStpSmLoc, stateMachine)
         {
         }
 

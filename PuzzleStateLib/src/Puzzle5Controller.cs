@@ -34,10 +34,10 @@ namespace PuzzleStateLib
 
         public Puzzle5Controller(LevelNumber levelNumber, Puzzle5StartSettings puzzle5StartSettings 
             , PuzzlePanelGui puzzlePanelGui, PuzzleTopRightPanelGui puzzleTopRightPanelGui, PuzzleTopLeftPanelGui puzzleTopLeftPanelGui
-            , PuzzleHelpPanelGui puzzleHelpPanelGui, PuzzleCompletedPanelGui puzzleCompletedPanelGui, PuzzleWinPanelGui puzzleWinPanelGui, ZtmlPanelGui ztmlPanelGui
+            , PuzzleHelpPanelGui puzzleHelpPanelGui, PuzzleCompletedPanelGui puzzleCompletedPanelGui, PuzzleWinPanelGui puzzleWinPanelGui, FadePanelGui fadePanelGui
             , StateMachineData stateMachineData, IStateMachineStpSmLoc stateMachineStpSmLoc, IStateMachine stateMachine)
             : base(levelNumber, puzzle5StartSettings, puzzlePanelGui, puzzleTopRightPanelGui, puzzleTopLeftPanelGui, puzzleHelpPanelGui
-                  , puzzleCompletedPanelGui, puzzleWinPanelGui, ztmlPanelGui
+                  , puzzleCompletedPanelGui, puzzleWinPanelGui, fadePanelGui
                   , stateMachineData, stateMachineStpSmLoc, stateMachine)
         {
         }

@@ -37,7 +37,7 @@ namespace PuzzleStateLib
                                  PuzzleHelpPanelGui puzzleHelpPanelGui,
                                  PuzzleCompletedPanelGui puzzleCompletedPanelGui,
                                  PuzzleWinPanelGui puzzleWinPanelGui,
-                                 ZtmlPanelGui ztmlPanelGui,
+                                 FadePanelGui fadePanelGui,
                                  StateMachineData stateMachineData,
                                  IStateMachineStpSmLoc stateMachineStpSmLoc,
                                  IStateMachine stateMachine)
@@ -48,7 +48,7 @@ namespace PuzzleStateLib
                    puzzleHelpPanelGui,
                    puzzleCompletedPanelGui,
                    puzzleWinPanelGui,
-                   ztmlPanelGui,
+                   fadePanelGui,
                    stateMachineData,
                    stateMachineStpSmLoc,
                    stateMachine)

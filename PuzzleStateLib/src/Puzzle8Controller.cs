@@ -27,7 +27,7 @@ namespace PuzzleStateLib
                                  PuzzleHelpPanelGui puzzleHelpPanelGui,
                                  PuzzleCompletedPanelGui puzzleCompletedPanelGui,
                                  PuzzleWinPanelGui puzzleWinPanelGui,
-                                 ZtmlPanelGui ztmlPanelGui,
+                                 FadePanelGui fadePanelGui,
                                  StateMachineData stateMachineData,
                                  IStateMachineStpSmLoc stateMachineStpSmLoc,
                                  IStateMachine stateMachine)
@@ -39,7 +39,7 @@ namespace PuzzleStateLib
                    puzzleHelpPanelGui,
                    puzzleCompletedPanelGui,
                    puzzleWinPanelGui,
-                   ztmlPanelGui,
+                   fadePanelGui,
                    stateMachineData,
                    stateMachineStpSmLoc,
                    stateMachine)

@@ -22,14 +22,14 @@ namespace PuzzleStateLib
 			PuzzleHelpPanelGui puzzleHelpPanelGui,
 			PuzzleCompletedPanelGui puzzleCompletedPanelGui,
 			PuzzleWinPanelGui puzzleWinPanelGui,
-			ZtmlPanelGui ztmlPanelGui,
+			FadePanelGui fadePanelGui,
 			StateMachineData stateMachineData,
 			IStateMachineStpSmLoc stateMachineStpSmLoc,
 			IStateMachine stateMachine
 		): base(
 			levelNumber,
 			puzzle9StartSettings,
-			puzzlePanelGui, puzzleTopRightPanelGui, puzzleTopLeftPanelGui, puzzleHelpPanelGui, puzzleCompletedPanelGui, puzzleWinPanelGui, ztmlPanelGui,
+			puzzlePanelGui, puzzleTopRightPanelGui, puzzleTopLeftPanelGui, puzzleHelpPanelGui, puzzleCompletedPanelGui, puzzleWinPanelGui, fadePanelGui,
 			stateMachineData, stateMachineStpSmLoc, stateMachine
 		)
 		{

@@ -32,7 +32,7 @@ namespace PuzzleStateLib
         private readonly PuzzleHelpPanelGui PuzzleHelpPanelGui;
         private readonly PuzzleCompletedPanelGui PuzzleCompletedPanelGui;
         private readonly PuzzleWinPanelGui PuzzleWinPanelGui;
-        private readonly ZtmlPanelGui ZtmlPanelGui;
+        private readonly FadePanelGui FadePanelGui;
 
         protected readonly StateMachineData StateMachineData;
         protected readonly IStateMachineStpSmLoc StateMachineStpSmLoc;
@@ -52,7 +52,7 @@ namespace PuzzleStateLib
         protected PuzzleController(LevelNumber levelNumber,
             TStartSettings startSettings, PuzzlePanelGui puzzlePanelGui, PuzzleTopRightPanelGui puzzleTopRightPanelGui, 
             PuzzleTopLeftPanelGui puzzleTopLeftPanelGui, PuzzleHelpPanelGui puzzleHelpPanelGui,
-            PuzzleCompletedPanelGui puzzleCompletedPanelGui, PuzzleWinPanelGui puzzleWinPanelGui, ZtmlPanelGui ztmlPanelGui,
+            PuzzleCompletedPanelGui puzzleCompletedPanelGui, PuzzleWinPanelGui puzzleWinPanelGui, FadePanelGui fadePanelGui,
             StateMachineData stateMachineData, IStateMachineStpSmLoc stateMachineStpSmLoc, IStateMachine stateMachine)
         {
             LevelNumber = levelNumber;
@@ -64,7 +64,7 @@ namespace PuzzleStateLib
             PuzzleHelpPanelGui = puzzleHelpPanelGui;
             PuzzleCompletedPanelGui = puzzleCompletedPanelGui;
             PuzzleWinPanelGui = puzzleWinPanelGui;
-            ZtmlPanelGui = ztmlPanelGui;
+            FadePanelGui = fadePanelGui;
 
             StateMachine = stateMachine;
 
@@ -105,7 +105,7 @@ namespace PuzzleStateLib
 
         public void OnInfoButtonClick()
         {
-            ZtmlPanelGui.SetVisible(true, false);
+            FadePanelGui.SetVisible(true, false);
             PuzzleHelpPanelGui.Show(GetPuzzleDesription());
             // Blocks Win while the help panel covers the board; OnPuzzleHelpOkButtonClick restores
             // it.
@@ -114,7 +114,7 @@ namespace PuzzleStateLib
 
         public virtual void OnUpdate(float elapse)
         {
-            ZtmlPanelGui.OnUpdate(elapse);
+            FadePanelGui.OnUpdate(elapse);
             PuzzleTopRightPanelGui.OnUpdate(elapse);
             PuzzleTopLeftPanelGui.OnUpdate(elapse);
             PuzzleHelpPanelGui.OnUpdate(elapse);
@@ -148,7 +148,7 @@ namespace PuzzleStateLib
         
         public void OnPuzzleHelpOkButtonClick()
         {
-            ZtmlPanelGui.SetVisible(false, false);
+            FadePanelGui.SetVisible(false, false);
             PuzzleHelpPanelGui.Hide();
             Enable = true;
         }
@@ -197,7 +197,7 @@ namespace PuzzleStateLib
             PuzzleWinPanelGui.Show();
             PuzzleTopRightPanelGui.Hide();
             PuzzleTopLeftPanelGui.Hide();
-            ZtmlPanelGui.SetVisible(true, false);
+            FadePanelGui.SetVisible(true, false);
             StateMachineStpSmLoc.PlaySound(SoundType.Win);
 
             FxController.Execute(Progress.OnCompletePanelClick());

@@ -19,8 +19,8 @@ namespace PuzzleStateLib
         private readonly PuzzleHelpPanelGui PuzzleHelpPanelGui;
         private readonly PuzzleCompletedPanelGui PuzzleCompletedPanelGui;
         private readonly PuzzleWinPanelGui PuzzleWinPanelGui;
-        private readonly ZtmlPanelGui ZtmlPanelGui;
-        private readonly BlackZtmlPanelGui BlackZtmlPanelGui;
+        private readonly FadePanelGui FadePanelGui;
+        private readonly BlackFadePanelGui BlackFadePanelGui;
         private readonly IPuzzleController PuzzleController;
         private readonly StartSettings StartSettings;
         private readonly LevelNumber LevelNumber;
@@ -44,8 +44,8 @@ namespace PuzzleStateLib
             PuzzleHelpPanelGui = PuzzleHelpPanelGui.Find(stateMachine, stateMachine);
             PuzzleCompletedPanelGui = PuzzleCompletedPanelGui.Find(stateMachine, stateMachine);
             PuzzleWinPanelGui = PuzzleWinPanelGui.Find(stateMachine, stateMachine);
-            ZtmlPanelGui = ZtmlPanelGui.Find(stateMachine);
-            BlackZtmlPanelGui = BlackZtmlPanelGui.Find(stateMachine);
+            FadePanelGui = FadePanelGui.Find(stateMachine);
+            BlackFadePanelGui = BlackFadePanelGui.Find(stateMachine);
             
 
             // Each settings type maps to exactly one controller. All controllers receive the same
@@ -62,7 +62,7 @@ namespace PuzzleStateLib
                     PuzzleHelpPanelGui,
                     PuzzleCompletedPanelGui,
                     PuzzleWinPanelGui,
-                    ZtmlPanelGui,
+                    FadePanelGui,
                     stateMachineData,
                     stateMachine,
                     stateMachine
@@ -80,7 +80,7 @@ namespace PuzzleStateLib
                     PuzzleHelpPanelGui,
                     PuzzleCompletedPanelGui,
                     PuzzleWinPanelGui,
-                    ZtmlPanelGui,
+                    FadePanelGui,
                     stateMachineData,
                     stateMachine,
                     stateMachine
@@ -98,7 +98,7 @@ namespace PuzzleStateLib
                     PuzzleHelpPanelGui,
                     PuzzleCompletedPanelGui,
                     PuzzleWinPanelGui,
-                    ZtmlPanelGui,
+                    FadePanelGui,
                     stateMachineData,
                     stateMachine,
                     stateMachine
@@ -116,7 +116,7 @@ namespace PuzzleStateLib
                     PuzzleHelpPanelGui,
                     PuzzleCompletedPanelGui,
                     PuzzleWinPanelGui,
-                    ZtmlPanelGui,
+                    FadePanelGui,
                     stateMachineData,
                     stateMachine,
                     stateMachine
@@ -134,7 +134,7 @@ namespace PuzzleStateLib
                     PuzzleHelpPanelGui,
                     PuzzleCompletedPanelGui,
                     PuzzleWinPanelGui,
-                    ZtmlPanelGui,
+                    FadePanelGui,
                     stateMachineData,
                     stateMachine,
                     stateMachine
@@ -152,7 +152,7 @@ namespace PuzzleStateLib
                     PuzzleHelpPanelGui,
                     PuzzleCompletedPanelGui,
                     PuzzleWinPanelGui,
-                    ZtmlPanelGui,
+                    FadePanelGui,
                     stateMachineData,
                     stateMachine,
                     stateMachine
@@ -170,7 +170,7 @@ namespace PuzzleStateLib
                     PuzzleHelpPanelGui,
                     PuzzleCompletedPanelGui,
                     PuzzleWinPanelGui,
-                    ZtmlPanelGui,
+                    FadePanelGui,
                     stateMachineData,
                     stateMachine,
                     stateMachine
@@ -188,7 +188,7 @@ namespace PuzzleStateLib
                     PuzzleHelpPanelGui,
                     PuzzleCompletedPanelGui,
                     PuzzleWinPanelGui,
-                    ZtmlPanelGui,
+                    FadePanelGui,
                     stateMachineData,
                     stateMachine,
                     stateMachine
@@ -206,7 +206,7 @@ namespace PuzzleStateLib
                     PuzzleHelpPanelGui,
                     PuzzleCompletedPanelGui,
                     PuzzleWinPanelGui,
-                    ZtmlPanelGui,
+                    FadePanelGui,
                     stateMachineData,
                     stateMachine,
                     stateMachine
@@ -224,7 +224,7 @@ namespace PuzzleStateLib
                     PuzzleHelpPanelGui,
                     PuzzleCompletedPanelGui,
                     PuzzleWinPanelGui,
-                    ZtmlPanelGui,
+                    FadePanelGui,
                     stateMachineData,
                     stateMachine,
                     stateMachine
@@ -242,7 +242,7 @@ namespace PuzzleStateLib
                     PuzzleHelpPanelGui,
                     PuzzleCompletedPanelGui,
                     PuzzleWinPanelGui,
-                    ZtmlPanelGui,
+                    FadePanelGui,
                     stateMachineData,
                     stateMachine,
                     stateMachine
@@ -284,9 +284,9 @@ namespace PuzzleStateLib
         /// <summary>
         /// Returns the state's own black panel, which the controllers are not given.
         /// </summary>
-        public override InterfacesLib.IBlackZtmlPanelGui GetBlackZtmlPanelGui()
+        public override InterfacesLib.IBlackFadePanelGui GetBlackFadePanelGui()
         {
-            return BlackZtmlPanelGui;
+            return BlackFadePanelGui;
         }
 
         /// <summary>

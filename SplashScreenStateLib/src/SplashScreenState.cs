@@ -13,8 +13,8 @@ namespace SplashScreenStateLib
 
         private readonly List<Texture2D> SplashScreenList = new();
 
-        private readonly MoveableBool ZtmVisible = new(false);
-        private readonly IImageGui SplashScreenZtm;
+        private readonly MoveableBool FadeVisible = new(false);
+        private readonly IImageGui SplashScreenFade;
         private readonly GameObject SplashScreenQuad;
 
         private const int SplashScreenShowTime = 2;
@@ -26,14 +26,14 @@ namespace SplashScreenStateLib
             stateMachineData, stateMachine)
         {
             SplashScreenQuad = RenderHelper.Find("SplashScreenQuad");
-            SplashScreenZtm = ((IStateMachineGf)stateMachine).CreateImageGui(RenderHelper.Find("SplashScreenZtm"));
+            SplashScreenFade = ((IStateMachineGf)stateMachine).CreateImageGui(RenderHelper.Find("SplashScreenZtm"));
 
             // 获取所有的闪屏图片
             LoadAllSplashScreen();
-            ZtmVisible.SetSpeed(3f);
+            FadeVisible.SetSpeed(3f);
             // The cover starts fully shown at once, so the first image fades in from it rather
             // than popping up.
-            ZtmVisible.Set(true, true);
+            FadeVisible.Set(true, true);
 
             NextSplashScreen();
         }
@@ -89,20 +89,20 @@ namespace SplashScreenStateLib
 
         public override void OnUpdate(float elapse)
         {
-            ZtmVisible.OnUpdate(elapse);
+            FadeVisible.OnUpdate(elapse);
             Time += elapse;
-            SplashScreenZtm.SetCanvasGroupAlpha(ZtmVisible.ValueFloat);
+            SplashScreenFade.SetCanvasGroupAlpha(FadeVisible.ValueFloat);
             // Only once the cover has fully faded back in does the next image swap in, so images
             // never change while visible.
-            if (ZtmVisible.IsOneVersion.BecomeTrue())
+            if (FadeVisible.IsOneVersion.BecomeTrue())
             {
                 NextSplashScreen();
             }
-            else if (!ZtmVisible.ValueBool && Input.GetMouseButtonDown(0) || Time >= SplashScreenShowTime)
+            else if (!FadeVisible.ValueBool && Input.GetMouseButtonDown(0) || Time >= SplashScreenShowTime)
             {
                 // Fades the cover back in on a click while it is fading or faded out, or once the
                 // image has been up for two seconds, whichever comes first.
-                ZtmVisible.Set(true);
+                FadeVisible.Set(true);
             }
         }
 
@@ -119,7 +119,7 @@ namespace SplashScreenStateLib
             {
                 Time = 0f;
                 SetSplashScreen(SplashScreenList[CurrentSplashScreen]);
-                ZtmVisible.Set(false);
+                FadeVisible.Set(false);
             }
         }
 

@@ -50,7 +50,7 @@ namespace StateMachineDataLib
         {
         }
 
-        public virtual IBlackZtmlPanelGui GetBlackZtmlPanelGui()
+        public virtual IBlackFadePanelGui GetBlackFadePanelGui()
         {
             return null;
         }

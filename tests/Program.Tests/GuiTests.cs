@@ -383,7 +383,7 @@ namespace Program.Tests
             machine.SetStateRequest("mosaic");
             machine.OnGui();
             machine.OnUpdate(0.1f);
-            Assert.Equal(Machine.StateMachinePhase.WaitingForBlackZtm, machine.Phase);
+            Assert.Equal(Machine.StateMachinePhase.WaitingForBlackFade, machine.Phase);
             machine.OnUpdate(0.1f);
             machine.OnUpdate(0.1f);
             Assert.Equal(Machine.StateMachinePhase.WaitingForLoadScene, machine.Phase);
@@ -418,7 +418,7 @@ namespace Program.Tests
             protected override void WriteException(Exception e) { }
         }
 
-        private sealed class RecordingState : IAbstractState, IBlackZtmlPanelGui
+        private sealed class RecordingState : IAbstractState, IBlackFadePanelGui
         {
             private readonly List<string> Log;
             private int FadeUpdates = -1;
@@ -436,7 +436,7 @@ namespace Program.Tests
             public void OnExit() => Log.Add(Name + " exit");
             public void OnApplicationQuit() => Log.Add(Name + " quit");
             public void RefreshLocalization() => Log.Add(Name + " localization");
-            public IBlackZtmlPanelGui GetBlackZtmlPanelGui() => this;
+            public IBlackFadePanelGui GetBlackFadePanelGui() => this;
 
             public void Show()
             {
@@ -446,7 +446,7 @@ namespace Program.Tests
 
             public bool Showed() => FadeUpdates >= 2;
 
-            void IBlackZtmlPanelGui.OnUpdate(float elapse)
+            void IBlackFadePanelGui.OnUpdate(float elapse)
             {
                 if (FadeUpdates >= 0)
                 {

@@ -9,9 +9,9 @@ namespace StateMachineDataLib
     /// A panel that fades in and out. Its alpha follows VisibleValue, and it is deactivated while
     /// fully hidden.
     /// </summary>
-    public class ZtmlPanelGui
+    public class FadePanelGui
     {
-        protected ZtmlPanelGui(IStateMachineGf stateMachineGf, GameObject gameObject)
+        protected FadePanelGui(IStateMachineGf stateMachineGf, GameObject gameObject)
         {
             this.Base = stateMachineGf.CreateGameObjectGui(gameObject);
             // A speed of 3 makes a full fade take about a third of a second, assuming VisibleValue
@@ -20,16 +20,16 @@ namespace StateMachineDataLib
             this.Base.SetActive(false);
         }
 
-        public static ZtmlPanelGui Find(IStateMachineGf stateMachineGf)
+        public static FadePanelGui Find(IStateMachineGf stateMachineGf)
         {
             GameObject gameObject = RenderHelper.Find("ZtmPanelGui");
-            return new ZtmlPanelGui(stateMachineGf, gameObject);
+            return new FadePanelGui(stateMachineGf, gameObject);
         }
 
-        public static ZtmlPanelGui Create(IStateMachineGf stateMachineGf, GameObject canvas)
+        public static FadePanelGui Create(IStateMachineGf stateMachineGf, GameObject canvas)
         {
             GameObject gameObject = RenderHelper.CreateGameObject("Gui/ZtmPanelGui");
-            ZtmlPanelGui panel = new ZtmlPanelGui(stateMachineGf, gameObject);
+            FadePanelGui panel = new FadePanelGui(stateMachineGf, gameObject);
             panel.SetParent(canvas);
             return panel;
         }

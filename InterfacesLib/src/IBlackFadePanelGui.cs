@@ -3,7 +3,7 @@ namespace InterfacesLib
     /// <summary>
     /// The black fade panel a state shows while the state machine switches scenes.
     /// </summary>
-    public interface IBlackZtmlPanelGui
+    public interface IBlackFadePanelGui
     {
         void Show();
         bool Showed();

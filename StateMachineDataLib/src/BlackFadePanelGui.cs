@@ -7,9 +7,9 @@ namespace StateMachineDataLib
     /// <summary>
     /// Full-screen black panel used for fades.
     /// </summary>
-    public class BlackZtmlPanelGui : ZtmlPanelGui, IBlackZtmlPanelGui
+    public class BlackFadePanelGui : FadePanelGui, IBlackFadePanelGui
     {
-        protected BlackZtmlPanelGui(IStateMachineGf stateMachineGf, GameObject gameObject) : base(stateMachineGf, gameObject)
+        protected BlackFadePanelGui(IStateMachineGf stateMachineGf, GameObject gameObject) : base(stateMachineGf, gameObject)
         {
             // Starts fully visible, then targets hidden, so it fades out at speed 4.
             VisibleValue.Set(true, true);
@@ -17,18 +17,18 @@ namespace StateMachineDataLib
             VisibleValue.SetSpeed(4.0f);
         }
 
-        public static BlackZtmlPanelGui Find(IStateMachineGf stateMachineGf)
+        public static BlackFadePanelGui Find(IStateMachineGf stateMachineGf)
         {
             // The panel must already exist in the scene under this exact name.
             GameObject gameObject = RenderHelper.Find("BlackZtmPanelGui");
-            var result = new BlackZtmlPanelGui(stateMachineGf, gameObject);
+            var result = new BlackFadePanelGui(stateMachineGf, gameObject);
             return result;
         }
 
-        public static BlackZtmlPanelGui Create(IStateMachineGf stateMachineGf, GameObject canvas)
+        public static BlackFadePanelGui Create(IStateMachineGf stateMachineGf, GameObject canvas)
         {
             GameObject gameObject = RenderHelper.CreateGameObject("Gui/BlackZtmPanelGui");
-            var result = new BlackZtmlPanelGui(stateMachineGf, gameObject);
+            var result = new BlackFadePanelGui(stateMachineGf, gameObject);
             result.SetParent(canvas);
             return result;
         }
