@@ -68,7 +68,7 @@ namespace InterfacesLib
         MirrorMove = MosaicSelection,
         Move = MosaicSelection,
         SimpleMove = MosaicSelection,
-        KakeruPaneru = MosaicSelection,
+        Puzzle4Move = MosaicSelection,
         BombTikk = MosaicSelection,
         Puzzle3Move = MosaicSelection,
         Puzzle5_Shift = MosaicSelection,

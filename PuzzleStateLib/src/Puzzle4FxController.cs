@@ -40,7 +40,7 @@ namespace PuzzleStateLib
                 // TileRealPosition, with a sound for each slide.
                 GridManager.Move(fifteenMovePuzzleFxProcess.TileRightPosition, fifteenMovePuzzleFxProcess.TileRealPosition);
 
-                StateMachineSm.PlaySound(SoundType.KakeruPaneru);
+                StateMachineSm.PlaySound(SoundType.Puzzle4Move);
             }
             else if (fxProcess is FifteenShowHoleFxProcess)
             {
