@@ -31,7 +31,7 @@ namespace AssetBundleLoadingStateLib
 
     private void LoadNextState()
     {
-      ((IStateMachineSwitcher)StateMachine).SetMainMenuState();
+      StateMachine.SetMainMenuState();
     }
   }
 }

@@ -97,17 +97,17 @@ namespace EpisodeMenuStateLib
             BaseTooltipAnimButtonGui = stateMachineGf.CreateTooltipAnimButtonGui(LocalizedTextType.Episode, gameObject);
             EpisodeIndex = episodeIndex;
             Localizer = (ILocalizer)stateMachine;
-            ((IGameObjectGui)BaseTooltipAnimButtonGui).SetVirtualPosition(vposition);
-            ((IGameObjectGui)BaseTooltipAnimButtonGui).SetParent(parent);
-            ((ITooltipButtonGui)BaseTooltipAnimButtonGui).SetTooltipText(tooltip);
-            EpisodeImage = stateMachineGf.CreateImageGui(((IGameObjectGui)BaseTooltipAnimButtonGui).GetChild("EpisodeImage"));
-            Background = stateMachineGf.CreateGameObjectGui(((IGameObjectGui)BaseTooltipAnimButtonGui).GetChild("Background"));
-            Lock = stateMachineGf.CreateGameObjectGui(((IGameObjectGui)BaseTooltipAnimButtonGui).GetChild("Lock"));
-            EpisodeIndexText = stateMachineGf.CreateTextGui(((IGameObjectGui)BaseTooltipAnimButtonGui).GetChild("EpisodeIndexText"));
-            Star1 = stateMachineGf.CreateGameObjectGui(((IGameObjectGui)BaseTooltipAnimButtonGui).GetChild("Star1"));
-            Star2 = stateMachineGf.CreateGameObjectGui(((IGameObjectGui)BaseTooltipAnimButtonGui).GetChild("Star2"));
-            Star3 = stateMachineGf.CreateGameObjectGui(((IGameObjectGui)BaseTooltipAnimButtonGui).GetChild("Star3"));
-            StarBlue = stateMachineGf.CreateGameObjectGui(((IGameObjectGui)BaseTooltipAnimButtonGui).GetChild("StarBlue"));
+            BaseTooltipAnimButtonGui.SetVirtualPosition(vposition);
+            BaseTooltipAnimButtonGui.SetParent(parent);
+            BaseTooltipAnimButtonGui.SetTooltipText(tooltip);
+            EpisodeImage = stateMachineGf.CreateImageGui(BaseTooltipAnimButtonGui.GetChild("EpisodeImage"));
+            Background = stateMachineGf.CreateGameObjectGui(BaseTooltipAnimButtonGui.GetChild("Background"));
+            Lock = stateMachineGf.CreateGameObjectGui(BaseTooltipAnimButtonGui.GetChild("Lock"));
+            EpisodeIndexText = stateMachineGf.CreateTextGui(BaseTooltipAnimButtonGui.GetChild("EpisodeIndexText"));
+            Star1 = stateMachineGf.CreateGameObjectGui(BaseTooltipAnimButtonGui.GetChild("Star1"));
+            Star2 = stateMachineGf.CreateGameObjectGui(BaseTooltipAnimButtonGui.GetChild("Star2"));
+            Star3 = stateMachineGf.CreateGameObjectGui(BaseTooltipAnimButtonGui.GetChild("Star3"));
+            StarBlue = stateMachineGf.CreateGameObjectGui(BaseTooltipAnimButtonGui.GetChild("StarBlue"));
 
             // The sprite name comes from the index as two digits, for example index 3 gives
             // "episode_03".
@@ -168,14 +168,14 @@ namespace EpisodeMenuStateLib
         {
             // Only EpisodeLocked locks the box; every other state leaves it open.
             var isLocked = episodeStateType == EpisodeStateType.EpisodeLocked;
-            ((ITooltipButtonGui)BaseTooltipAnimButtonGui).SetEnableTooltip(!isLocked);
-            ((IGameObjectGui)EpisodeImage).SetActive(!isLocked);
+            BaseTooltipAnimButtonGui.SetEnableTooltip(!isLocked);
+            EpisodeImage.SetActive(!isLocked);
             Lock.SetActive(isLocked);
 
             // The number text is refreshed on every call, whether the box is locked or not.
             var episodeIndexValue = EpisodeIndex.ToString();
             EpisodeIndexText.SetText(episodeIndexValue);
-            ((IClickableGui)BaseTooltipAnimButtonGui).SetAvailable(!isLocked);
+            BaseTooltipAnimButtonGui.SetAvailable(!isLocked);
 
             Star1.SetActive(star >= 1);
             Star2.SetActive(star >= 2);
@@ -185,12 +185,12 @@ namespace EpisodeMenuStateLib
 
         public void OnUpdate(float elapse)
         {
-            ((IButtonGui)BaseTooltipAnimButtonGui).OnUpdate(elapse);
+            BaseTooltipAnimButtonGui.OnUpdate(elapse);
         }
 
         public void SetClickAction(UnityAction actionOk, UnityAction actionFail, SoundType positiveSoundType, SoundType negativeSoundType)
         {
-            ((IClickableGui)BaseTooltipAnimButtonGui).SetClickAction(actionOk, actionFail, positiveSoundType, negativeSoundType);
+            BaseTooltipAnimButtonGui.SetClickAction(actionOk, actionFail, positiveSoundType, negativeSoundType);
         }
     }
 }

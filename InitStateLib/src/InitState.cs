@@ -23,11 +23,11 @@ namespace InitStateLib
             // splash-screen switch below from also running.
             if (StateMachineData.PlatformController is VkPlatformController)
             {
-                ((IStateMachineSwitcher)StateMachine).SetAuthState();
+                StateMachine.SetAuthState();
                 return;
             }
 
-            ((IStateMachineSwitcher)StateMachine).SetSplashScreenState();
+            StateMachine.SetSplashScreenState();
         }
 
         public override MusicType GetMusicType()

@@ -32,7 +32,7 @@ namespace PuzzleStateLib {
         }
         protected override string GetPuzzleDesription()
         {
-            return ((ILocalizer)StateMachineStpSmLoc).GetLocalizedText(LocalizedTextType.Puzzle11Description);
+            return StateMachineStpSmLoc.GetLocalizedText(LocalizedTextType.Puzzle11Description);
         }
         /// <summary>
         /// Each frame: a press on a tile starts the drag, and moving over a neighbour while held

@@ -26,7 +26,7 @@ namespace SplashScreenStateLib
             stateMachineData, stateMachine)
         {
             SplashScreenQuad = RenderHelper.Find("SplashScreenQuad");
-            SplashScreenFade = ((IStateMachineGf)stateMachine).CreateImageGui(RenderHelper.Find("SplashScreenZtm"));
+            SplashScreenFade = stateMachine.CreateImageGui(RenderHelper.Find("SplashScreenZtm"));
 
             // 获取所有的闪屏图片
             LoadAllSplashScreen();
@@ -126,7 +126,7 @@ namespace SplashScreenStateLib
 
         private void SetNextState()
         {
-            ((IStateMachineSwitcher)StateMachine).SetAssetBundleLoadingState();
+            StateMachine.SetAssetBundleLoadingState();
         }
 
         public override InterfacesLib.MusicType GetMusicType()
