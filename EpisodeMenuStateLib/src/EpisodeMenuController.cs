@@ -57,8 +57,7 @@ namespace EpisodeMenuStateLib
 
         public bool OnCheatGui()
         {
-            var result = false;
-			return result;
+            return false;
         }
 
         public void OnEpisodeButtonClick(Index1<EpisodeSet> index)

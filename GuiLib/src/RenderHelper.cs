@@ -135,8 +135,7 @@ namespace GuiLib
 
         public static GameObject CreateEmptyGameObject(string name)
         {
-            GameObject gameObject = new GameObject(name);
-            return gameObject;
+            return new GameObject(name);
         }
 
         /// <summary>

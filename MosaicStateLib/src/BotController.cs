@@ -27,8 +27,7 @@ namespace MosaicStateLib {
 		public static LevelCheck CheckLevel(LevelData levelData, LevelNumber levelNumber, GameplayMode gameplayMode, out LevelProgress levelProgress, DataBase dataBase) {			
 			levelProgress = new LevelProgress(levelData, levelNumber, true, gameplayMode, new FakeMosaicProfileManager(), dataBase);
 			var botController = new BotController(levelProgress);
-			var levelCheck = botController.AutoComplete();
-			return levelCheck;
+			return botController.AutoComplete();
 		}
 
 		public LevelCheck AutoComplete() {
@@ -85,8 +84,7 @@ namespace MosaicStateLib {
 			}
 			// This line is written even when the count is 0.
 			log += String.Format("ERROR: Unknown cell count. Count = {0}\n", unknownCellCount);
-			var levelCheck = new LevelCheck(iterationCount, LevelProgress.Completed, log, groupCheckResult);
-			return levelCheck;
+			return new LevelCheck(iterationCount, LevelProgress.Completed, log, groupCheckResult);
 		}
 
 		public List<BotMove> CalcIteration() {
@@ -236,8 +234,7 @@ namespace MosaicStateLib {
 				var groupCount = groupProgress.Count;
 				if (groupProgress.Completed) {
 					groupPositionController.SetTruePosition(groupProgress);
-					var result = CalcMinPosition(colorIndex, lineCellInfo, positionList.FindSublist(groupPositionController.GetTruePosition(groupProgress)).GetSublist(groupCount + 1), groupProgressList.GetTail(0), groupPositionController);
-					return result;
+					return CalcMinPosition(colorIndex, lineCellInfo, positionList.FindSublist(groupPositionController.GetTruePosition(groupProgress)).GetSublist(groupCount + 1), groupProgressList.GetTail(0), groupPositionController);
 				}
 				else {					
 					foreach (var positionSublist in positionList.TraverseSublist()) {

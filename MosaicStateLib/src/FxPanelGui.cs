@@ -30,8 +30,7 @@ namespace MosaicStateLib
         public static FxPanelGui Find(IStateMachineGf stateMachineGf)
         {
             var createGameObject = RenderHelper.Find("FxPanelGui");
-            var fxPanelGui = new FxPanelGui(stateMachineGf, createGameObject);
-            return fxPanelGui;
+            return new FxPanelGui(stateMachineGf, createGameObject);
         }
 
         private void SetParent(GameObject go)

@@ -873,8 +873,7 @@ namespace MosaicStateLib
             ZenColor.Set(cellCoord, colorIndex);
             ColorProgressList.Get(colorIndex).ZenCellDot.Set(cellCoord, false);
             AddRefreshFxProcess(cellCoord, moveResult, timeoutFxProcess);
-            CellMoveInfo cellMoveInfo = new CellMoveInfo(LevelChangeset.SetColor(cellCoord), timeoutFxProcess, false);
-            return cellMoveInfo;
+            return new CellMoveInfo(LevelChangeset.SetColor(cellCoord), timeoutFxProcess, false);
         }
         
         /// <summary>
@@ -907,8 +906,7 @@ namespace MosaicStateLib
                 CellOpened.Set(cellCoord, true);
                 AddRefreshFxProcess(cellCoord, moveResult, timeoutFxProcess);
                 // Only a correct paint can collect a pickup.
-                CellMoveInfo cellMoveInfo = new CellMoveInfo(LevelChangeset.SetColor(cellCoord), timeoutFxProcess, true);
-                return cellMoveInfo;
+                return new CellMoveInfo(LevelChangeset.SetColor(cellCoord), timeoutFxProcess, true);
             }
             MakeMistake(cellCoord, moveResult, timeoutFxProcess);
             ColorProgressList[colorIndex].CellMistake.Set(cellCoord, true);
@@ -940,8 +938,7 @@ namespace MosaicStateLib
                     ColorProgressList.Get(colorIndex).ZenCellDot.Set(cellCoord, false);
                 }
                 AddRefreshFxProcess(cellCoord, moveResult, timeoutFxProcess);
-                CellMoveInfo cellMoveInfo = new CellMoveInfo(LevelChangeset.RemoveColor(cellCoord), timeoutFxProcess, false);
-                return cellMoveInfo;
+                return new CellMoveInfo(LevelChangeset.RemoveColor(cellCoord), timeoutFxProcess, false);
             }
             ColorProgressList.Get(colorIndex).ZenCellDot.Set(cellCoord, true);
             AddRefreshFxProcess(cellCoord, moveResult, timeoutFxProcess);
@@ -968,8 +965,7 @@ namespace MosaicStateLib
             {
                 ColorProgressList.Get(colorIndex).CellDot.Set(cellCoord, true);
                 AddRefreshFxProcess(cellCoord, moveResult, timeoutFxProcess);
-                CellMoveInfo cellMoveInfo = new CellMoveInfo(LevelChangeset.SetDot(cellCoord, colorIndex), timeoutFxProcess, false);
-                return cellMoveInfo;
+                return new CellMoveInfo(LevelChangeset.SetDot(cellCoord, colorIndex), timeoutFxProcess, false);
             }
             MakeMistake(cellCoord, moveResult, timeoutFxProcess);
             CellOpened.Set(cellCoord, true);

@@ -41,8 +41,7 @@ namespace PuzzleStateLib
 		)
 		{
 			var find = RenderHelper.Find(nameof(PuzzleCompletedPanelGui));
-			var panelGui = new PuzzleCompletedPanelGui(stateMachineGf, stateMachineStpSmLoc, find);
-			return panelGui;
+			return new PuzzleCompletedPanelGui(stateMachineGf, stateMachineStpSmLoc, find);
 		}
 
 		public void OnUpdate(float elapse)

@@ -88,8 +88,7 @@ namespace PuzzleStateLib
             Vector3 p = new Vector3(ray.origin.x, ray.origin.y, 0.0f);
             // The z argument is ignored. This is Unity's point multiply, so the translation is
             // applied.
-            var relativePosition = WorldToLocalMatrix.MultiplyPoint3x4(p);
-            return relativePosition;
+            return WorldToLocalMatrix.MultiplyPoint3x4(p);
         }
 
         public  Vector3 GetMousePosition2(Camera camera, float z)

@@ -21,8 +21,7 @@ namespace StateMachineDataLib
         {
             // The panel must already exist in the scene under this exact name.
             GameObject gameObject = RenderHelper.Find("BlackZtmPanelGui");
-            var result = new BlackFadePanelGui(stateMachineGf, gameObject);
-            return result;
+            return new BlackFadePanelGui(stateMachineGf, gameObject);
         }
 
         public static BlackFadePanelGui Create(IStateMachineGf stateMachineGf, GameObject canvas)

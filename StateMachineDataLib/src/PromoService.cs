@@ -217,7 +217,6 @@ public class PromoService : MonoBehaviour
 
 	private string GetCachePath(string key)
 	{
-		string path = Path.Combine (GetAssetCachePath (), key);
-		return path;
+		return Path.Combine (GetAssetCachePath (), key);
 	}
 }

@@ -23,15 +23,13 @@ namespace StateMachineDataLib
 		public int ReadInt()
 		{
 			string text = ReadString ();
-			int intValue = int.Parse (text);
-			return intValue;
+			return int.Parse (text);
 		}
 
 		public float ReadFloat()
 		{
 			string text = ReadString ();
-			float floatValue = float.Parse (text, System.Globalization.CultureInfo.InvariantCulture);
-			return floatValue;
+			return float.Parse (text, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		public string ReadString()
