@@ -125,7 +125,7 @@ namespace StateMachineDataLib {
 		/// down, left as row and column deltas.
 		/// </summary>
 		public static IndexDelta2<T> ToDelta<T>(this Index1<DirectionSet> direction) {
-			switch (direction.Value.Mod(4)) {
+			switch (direction.Value.Mod(DirectionCount)) {
 				case 0:
 					return new IndexDelta2<T>(-1, 0);
 				case 1:

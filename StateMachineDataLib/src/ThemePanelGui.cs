@@ -44,7 +44,7 @@ namespace StateMachineDataLib
 
             // The 5x5 grid matches CellRow, and cells are found under CellConner by the name
             // "Cell_{row}_{col}".
-            this.CellGrid = new Array2<LevelGrid, ThemeCellGui>(new LevelGrid(5, 5));
+            this.CellGrid = new Array2<LevelGrid, ThemeCellGui>(new LevelGrid(CellRow, CellRow));
 
             foreach (Index2<LevelGrid> index in this.CellGrid.TraverseIndex())
             {
