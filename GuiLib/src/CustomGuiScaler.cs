@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Sets the scale factor so the reference resolution fits entirely on screen, scaling by the axis
-/// that is tighter.
+/// Sets the scale factor so the reference resolution covers the screen, as GuiHelper maps screen
+/// to virtual space: a narrower screen is fitted by height, a wider one by width.
 /// </summary>
 public class CustomGuiScaler : MonoBehaviour
 {

@@ -294,7 +294,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void ScreenConversionsFitByTheTighterAxis()
+        public void ScreenConversionsScaleTheDefaultLayoutToCoverTheScreen()
         {
             Assert.Equal(2560f / 1920, GuiHelper.GetRealToVirtualScaleFactor(1920, 1080));
             Assert.Equal(1706f / 1200, GuiHelper.GetRealToVirtualScaleFactor(1200, 1200));
