@@ -151,8 +151,7 @@ namespace StateMachineDataLib
         }
 
         /// <summary>
-        /// Only these widgets are ticked each frame. Theme2Button and Instruction2Button are in
-        /// this list.
+        /// Only these widgets are ticked each frame.
         /// </summary>
         public override void OnUpdate(float elapse)
         {
