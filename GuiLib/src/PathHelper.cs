@@ -11,7 +11,7 @@ namespace GuiLib
         /// <summary>
         /// Resolves to the folder "Forge3d/".
         /// </summary>
-        public const string Frge3dPrefab = "Forge3d/";
+        public const string Forge3dPrefab = "Forge3d/";
         public const string UeToolsPrefab = "UeTools/";
         public const string ParticleIngredientPackPrefab = "Particle Ingredient Pack/";
         public const string GuiPrefab = "Gui/";
