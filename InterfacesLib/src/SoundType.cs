@@ -49,7 +49,7 @@ namespace InterfacesLib
         MenuClickFailed = ButtonDisabled,
         WindowOpenTransition = WindowShow,
         WindowCloseTransition = WindowHide,
-        DialogBaloonHide = WindowHide,
+        DialogBaloonShow = WindowShow,
         FigureComplete = MosaicCompletionIndividualFigure,
         Pick = MosaicPickUpTime,
         Paint = MosaicOk,

@@ -207,8 +207,7 @@ namespace LevelMenuStateLib
 
         public IProcessStatus ShowBaloon(DialogDirectionType dialogDirectionType, string text)
         {
-            // The hide sound is played even though a balloon is being shown.
-            StateMachineStpSmLocProp.PlaySound(SoundType.DialogBaloonHide);
+            StateMachineStpSmLocProp.PlaySound(SoundType.DialogBaloonShow);
             
             return DialogSceneCanvas.ShowBaloon(dialogDirectionType, text);
         }
