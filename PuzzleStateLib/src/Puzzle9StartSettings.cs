@@ -11,7 +11,7 @@ namespace PuzzleStateLib
 		public readonly int Iteration;
 
 		public Puzzle9StartSettings(int iteration, int row, int column, Index1<EpisodeSet> levelIndex)
-			:base(row, column, PuzzleType.Puzzle8SwapVerticalHorizontal, levelIndex)
+			:base(row, column, PuzzleType.Puzzle9SwapNearDiagonal, levelIndex)
 		{
 			this.Iteration = iteration;
 		}

@@ -42,7 +42,7 @@ namespace Program.Tests
                 PuzzleTable table = dataBase.GetEpisode(new Index1<EpisodeSet>(episode)).GetPuzzleTable();
                 StartSettings settings = dataBase.GetPuzzleStartSetting(new Index1<EpisodeSet>(episode));
                 Assert.Equal("Puzzle" + (int)table.PuzzleType + "StartSettings", settings.GetType().Name);
-                Assert.Equal((table.Row, table.Column, episode), (settings.Row, settings.Column, settings.LevelIndex.Value));
+                Assert.Equal((table.PuzzleType, table.Row, table.Column, episode), (settings.PuzzleType, settings.Row, settings.Column, settings.LevelIndex.Value));
             }
             Assert.Equal((6, 2), (Settings<Puzzle2StartSettings>(2).ImageCount, Settings<Puzzle2StartSettings>(2).MatchCount));
             Assert.Equal(1, Settings<Puzzle4StartSettings>(4).Hole);
